@@ -1,0 +1,137 @@
+using System;
+
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+using IXRIVAN.DAL;
+using IXRIVAN.Parameters;
+
+
+namespace IXRIVAN
+{
+	/// <summary>
+	/// Lists accounts of one type, chosen by the "HesabType" extra.
+	/// </summary>
+	[Activity (Label = "لیست حسابها", MainLauncher = false, Icon = "@drawable/icon")]
+	public class Hesab_List_Activity : Activity 
+	{
+		#region [ Private Properties ]
+
+		private ENHesabType _Type;
+		private ListView _listView_hesab_list;
+		#endregion
+		#region [ Private Methods ]
+		protected override void OnCreate (Bundle bundle)
+		{
+			base.OnCreate (bundle);
+						
+			SetContentView(_Resources.Layout.Hesab_List_1_Main);
+
+			// The extra is parsed as a number with a default of 0 and then cast to ENHesabType, so
+			// a missing or unreadable extra becomes whichever member has the value 0.
+			_Type = (ENHesabType)(Int32)(ParametersManagment.Parameter2float( this.Intent.GetStringExtra("HesabType"),0 ));
+
+			// The list adapter is built here, before the title is set and the other list view is
+			// looked up.
+			List_Hesab();
+
+			setFromTitle();
+
+			_listView_hesab_list = FindViewById<ListView>(_Resources.Id.hesab_list_listView);
+		}
+
+
+		private void List_Hesab()
+		{
+			try
+			{
+				var lstitems = FindViewById<ListView>(_Resources.Id.hesab_list_1_list);
+
+				// Any error during loading is shown as a toast and leaves the list empty.
+				lstitems.Adapter = new ListHesab_Adapter(this,CLSHesabTree.GetAll(this._Type) ,""  );
+			}
+			catch(Exception ex)
+			{
+				Toast.MakeText(this,"خطا در بارگذاری اطلاعات لیست پیش فاکتور : " + ex.Message,ToastLength.Long).Show();
+			}
+		}
+
+		protected void OnListItemClick ( object sender, ListView.ItemClickEventArgs e )
+		{
+			// generate intent
+			Intent item = new Intent ( );
+			if ( item != null )				
+			{
+				long _ID = 0;
+				
+				// The id comes from the adapter's GetItemId, so it depends on how
+				// ListHesab_Adapter assigns ids.
+				_ID = ((ListView)sender).Adapter.GetItemId(e.Position);
+
+				Intent newActivity = new Intent ( this , typeof ( Factor_Activity ) );
+				
+				// The account id is passed under the key "PishFactor_ID".
+				newActivity.PutExtra ( "PishFactor_ID" , _ID.ToString()  );
+				
+				this.StartActivityForResult( newActivity , 0 );
+			}
+		}
+
+		public override void OnAttachedToWindow ()
+		{
+			base.OnAttachedToWindow ();
+			
+			// The title is set again here as well as in OnCreate.
+			setFromTitle();
+		}
+
+		private void setFromTitle()
+		{
+			switch (_Type) {
+			case ENHesabType.All:
+				this.Window.SetTitle ( "لیست کلیه حسابها" );
+				this.Window.SetTitle ( "لیست کلیه حسابها" );
+				break;
+				
+			case ENHesabType.Customers:
+				this.Window.SetTitle ( "لیست حسابهای اشخاص" );
+				this.Window.SetTitle ( "لیست حسابهای اشخاص" );
+				break;
+				
+			case ENHesabType.Hazine:
+				this.Window.SetTitle ( "لیست هزینه ها" );
+				this.Window.SetTitle ( "لیست هزینه ها" );
+				break;
+				
+			case ENHesabType.Bardasht:
+				this.Window.SetTitle ( "لیست برداشت ها" );
+				this.Window.SetTitle ( "لیست برداشت ها" );
+				break;
+				
+			case ENHesabType.Sandogh:
+				this.Window.SetTitle ( "لیست صندوق ها" );
+				this.Window.SetTitle ( "لیست صندوق ها" );
+				break;
+				
+			case ENHesabType.Bank:
+				this.Window.SetTitle ( "لیست بانک ها" );
+				this.Window.SetTitle ( "لیست بانک ها" );
+				break;
+			case ENHesabType.Hesab:
+				this.Window.SetTitle ( "لیست حسابها" );
+				this.Window.SetTitle ( "لیست حسابها" );
+				break;
+			// Any unlisted type gets the same title as All.
+			default:
+				this.Window.SetTitle ( "لیست کلیه حسابها" );
+				this.Window.SetTitle ( "لیست کلیه حسابها" );
+				break;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+using Android.App;
+using Android.OS;
+using Android.Widget;
+
+namespace IXRIVAN
+{
+    [Activity(Label = "مشاهده تصویر کالا", MainLauncher = false, Icon = "@drawable/icon")]
+    public class product_full_screen_img_Activity : Activity
+    {
+        private int _PRDID;
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            SetContentView(2130903052);
+            // A missing or invalid "PishFactorDets_PRDID" extra falls back to product id 1.
+            PRDID = IXRIVAN.Parameters.ParametersManagment.Parameter2int(Intent.GetStringExtra("PishFactorDets_PRDID"), 1);
+            try
+            {
+                // Asks for a square image as wide as the screen.
+                int width = IXRIVAN.Info.Screen.Width;
+                IXRIVAN.DAL.CLSProducts product = new IXRIVAN.DAL.CLSProducts(PRDID);
+                FindViewById<ImageView>(2131099766).SetImageBitmap(IXRIVAN.DAL.Images.GetImage(product.pic, width, width, this));
+            }
+            catch (Exception ex)
+            {
+                // Load failures are only logged, so the image view stays empty.
+                IXRIVAN.DAL.Loger.StartLog("Product_Adapter", "GetView(int position, View convertView, ViewGroup parent)", ex);
+            }
+        }
+
+        public int PRDID
+        {
+            get { return _PRDID; }
+            set { _PRDID = value; }
+        }
+    }
+}
