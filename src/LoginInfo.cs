@@ -597,7 +597,7 @@ namespace IXRIVAN
                 // is swallowed and leaves Ime unchanged.
                 if (Ime == "")
                 {
-                    var tel = (Android.Telephony.TelephonyManager)MainActivity.MainContext.GetSystemService(Context.TelephonyService);
+                    var tel = (Android.Telephony.TelephonyManager)Main_Activity.MainContext.GetSystemService(Context.TelephonyService);
                     Ime = tel.Imei;
                     // A second read is tried once if the first gave null or empty.
                     if (string.IsNullOrEmpty(Ime))

@@ -41,7 +41,7 @@ namespace IXRIVAN
                 TextView versionText = FindViewById<TextView>(2131099858);
                 versionText.SetText("Ver : " + IXRIVAN.Info.Application.AppVersion, TextView.BufferType.Normal);
                 ImageView logo = FindViewById<ImageView>(2131099855);
-                IXRIVAN.Info.Screen.GetResolotion(this);
+                IXRIVAN.Info.Screen.GetResolution(this);
                 // The logo is a square two thirds of the screen's smaller side, e.g. 720 / 1.5 =
                 // 480 pixels.
                 int size = (int)(IXRIVAN.Info.Screen.minOf_W_H / 1.5);

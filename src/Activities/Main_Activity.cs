@@ -28,6 +28,7 @@ namespace IXRIVAN.Activities
         Timer _timer;
         public static int LastMSGSt = 0;
         public static Context MainContext = null;
+        static Firebase.Analytics.FirebaseAnalytics analytics;
         private LocationManager _locationManager;
         private string _locationProvider;
         private Location _currentLocation;
@@ -67,6 +68,7 @@ namespace IXRIVAN.Activities
             {
                 MainContext = this;
                 base.OnCreate(bundle);
+                analytics = Firebase.Analytics.FirebaseAnalytics.GetInstance(this);
                 SetContentView(Resource.Layout.Main);
                 IXRIVAN.Info.Screen.GetResolution(this);
                 _Toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar_ActionBar);
@@ -262,7 +264,7 @@ namespace IXRIVAN.Activities
                 _currentLocation = location;
                 if (_currentLocation != null)
                 {
-                    CLSGPS.SaveLocation(_currentLocation, this);
+                    ClsGps.SaveLocation(_currentLocation, this);
                 }
             }
             catch (Exception ex)
@@ -1090,5 +1092,12 @@ namespace IXRIVAN.Activities
             }
         }
 
+        public static void SendFirebaseEvent(string eventName, Bundle bun)
+        {
+            if (analytics != null && MainContext != null && !string.IsNullOrEmpty(eventName) && bun != null)
+            {
+                analytics.LogEvent(eventName, bun);
+            }
+        }
     }
 }

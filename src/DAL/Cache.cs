@@ -716,7 +716,7 @@ namespace IXRIVAN.DAL
 			// 1.2 s in the service out of 3 s total gives "0.400".
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		public static Task Reload_Customers()
@@ -895,7 +895,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		/// <summary>
@@ -1051,7 +1051,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		public static string Reload_Products()
@@ -1271,7 +1271,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 
@@ -1365,7 +1365,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 
@@ -1456,7 +1456,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 			return success;
 		}
 
@@ -1564,7 +1564,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		public static string Reload_Product_Groups()
@@ -1673,7 +1673,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		/// <summary>
@@ -1738,7 +1738,7 @@ namespace IXRIVAN.DAL
 				bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 				bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 				bundle.PutString("username", LoginInfo.UserName);
-				MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+				Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 			}
 		}
 
@@ -1833,7 +1833,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		/// <summary>
@@ -1979,7 +1979,7 @@ namespace IXRIVAN.DAL
 			try
 			{
 				string android_sync_android_time_permission = "android.permission.SET_TIME";
-				if (MainActivity.MainContext.CheckCallingOrSelfPermission(android_sync_android_time_permission) == Android.Content.PM.Permission.Granted)
+				if (Main_Activity.MainContext.CheckCallingOrSelfPermission(android_sync_android_time_permission) == Android.Content.PM.Permission.Granted)
 				{
 					IxriVan service = new IxriVan
 					{
@@ -1989,9 +1989,9 @@ namespace IXRIVAN.DAL
 					DateTime serverTime = service.ServerTime();
 					var cal = Java.Util.Calendar.GetInstance(Java.Util.TimeZone.GetTimeZone("Tehran"));
 					cal.Set(serverTime.Year, serverTime.Month, serverTime.Day, serverTime.Hour, serverTime.Minute, serverTime.Second);
-					var am = (Android.App.AlarmManager)MainActivity.MainContext.GetSystemService(Android.Content.Context.AlarmService);
-					var intent = new Android.Content.Intent(MainActivity.MainContext, typeof(MainActivity));
-					var pendingIntent = Android.App.PendingIntent.GetBroadcast(MainActivity.MainContext, 0, intent, 0);
+					var am = (Android.App.AlarmManager)Main_Activity.MainContext.GetSystemService(Android.Content.Context.AlarmService);
+					var intent = new Android.Content.Intent(Main_Activity.MainContext, typeof(Main_Activity));
+					var pendingIntent = Android.App.PendingIntent.GetBroadcast(Main_Activity.MainContext, 0, intent, 0);
 					am.Set(Android.App.AlarmType.ElapsedRealtime, 10000, pendingIntent);
 					Android.OS.SystemClock.SetCurrentTimeMillis(serverTime.Ticks);
 				}
@@ -2623,7 +2623,7 @@ namespace IXRIVAN.DAL
 			bundle.PutString("service_time_seconds", elapsedTimeInWeb.TotalSeconds.ToString("N3"));
 			bundle.PutString("ratio", (elapsedTimeInWeb.TotalSeconds / elapsedTime.TotalSeconds).ToString("N3"));
 			bundle.PutString("username", LoginInfo.UserName);
-			MainActivity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
+			Main_Activity.SendFirebaseEvent("Webservice_Update_Performance", bundle);
 		}
 
 		/// <summary>

@@ -151,17 +151,17 @@ namespace IXRIVAN.Fragments
 			// time format set by the current culture.
 			PersianCalendar calendar1 = new PersianCalendar();
 
-			productDate.Text = calendar1.GetMonth(Info.Settings.Products_LastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.Products_LastSync) + " " + Info.Settings.Products_LastSync.ToShortTimeString();
+			productDate.Text = calendar1.GetMonth(Info.Settings.ProductsLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.ProductsLastSync) + " " + Info.Settings.ProductsLastSync.ToShortTimeString();
 
-			customerDate.Text = calendar1.GetMonth(Info.Settings.Customers_LastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.Customers_LastSync) + " " + Info.Settings.Customers_LastSync.ToShortTimeString();
+			customerDate.Text = calendar1.GetMonth(Info.Settings.CustomersLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.CustomersLastSync) + " " + Info.Settings.CustomersLastSync.ToShortTimeString();
 
-			settingDate.Text = calendar1.GetMonth(Info.Settings.Settings_LastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.Settings_LastSync) + " " + Info.Settings.Settings_LastSync.ToShortTimeString();
+			settingDate.Text = calendar1.GetMonth(Info.Settings.SettingsLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.SettingsLastSync) + " " + Info.Settings.SettingsLastSync.ToShortTimeString();
 
-			accountsDate.Text = calendar1.GetMonth(Info.Settings.HesabTree_LastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.HesabTree_LastSync) + " " + Info.Settings.HesabTree_LastSync.ToShortTimeString();
+			accountsDate.Text = calendar1.GetMonth(Info.Settings.HesabTreeLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.HesabTreeLastSync) + " " + Info.Settings.HesabTreeLastSync.ToShortTimeString();
 
 			userDate.Text = calendar1.GetMonth(Info.Settings.UsersLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.UsersLastSync) + " " + Info.Settings.UsersLastSync.ToShortTimeString();
 
-			picturesDate.Text = calendar1.GetMonth(Info.Settings.PicturesLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.PicturesLastSync) + " " + Info.Settings.PicturesLastSync.ToShortTimeString();
+			picturesDate.Text = calendar1.GetMonth(Info.Settings.ImagesLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.ImagesLastSync) + " " + Info.Settings.ImagesLastSync.ToShortTimeString();
 
 			prdGroupDate.Text = calendar1.GetMonth(Info.Settings.ProductGroupsLastSync) + "/" + calendar1.GetDayOfMonth(Info.Settings.ProductGroupsLastSync) + " " + Info.Settings.ProductGroupsLastSync.ToShortTimeString();
 
@@ -298,7 +298,7 @@ namespace IXRIVAN.Fragments
 			picturesProgress.Post(() => picturesProgress.Visibility = ViewStates.Invisible);
 			// Settings is read inside the lambda rather than before Post, so the label picks up
 			// the value present when the UI thread runs it.
-			picturesDate.Post(() => picturesDate.Text = calendar1.GetMonth(Settings.PicturesLastSync) + "/" + calendar1.GetDayOfMonth(Settings.PicturesLastSync) + " " + Settings.PicturesLastSync.ToShortTimeString());
+			picturesDate.Post(() => picturesDate.Text = calendar1.GetMonth(Settings.ImagesLastSync) + "/" + calendar1.GetDayOfMonth(Settings.ImagesLastSync) + " " + Settings.ImagesLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Refreshes the accounts tree. Its label reads HesabTree_LastSync.
@@ -312,7 +312,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			accountsProgress.Post(() => accountsProgress.Visibility = ViewStates.Invisible);
-			accountsDate.Post(() => accountsDate.Text = calendar1.GetMonth(Settings.HesabTree_LastSync) + "/" + calendar1.GetDayOfMonth(Settings.HesabTree_LastSync) + " " + Settings.HesabTree_LastSync.ToShortTimeString());
+			accountsDate.Post(() => accountsDate.Text = calendar1.GetMonth(Settings.HesabTreeLastSync) + "/" + calendar1.GetDayOfMonth(Settings.HesabTreeLastSync) + " " + Settings.HesabTreeLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Refreshes the transactions row. The running flag checked in Populate is
@@ -352,7 +352,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			settingProgress.Post(() => settingProgress.Visibility = ViewStates.Invisible);
-			settingDate.Post(() => settingDate.Text = calendar1.GetMonth(Settings.Settings_LastSync) + "/" + calendar1.GetDayOfMonth(Settings.Settings_LastSync) + " " + Settings.Settings_LastSync.ToShortTimeString());
+			settingDate.Post(() => settingDate.Text = calendar1.GetMonth(Settings.SettingsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.SettingsLastSync) + " " + Settings.SettingsLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// The running flag is Updating_CustGRP; the label reads CustomerGroupsLastSync.
@@ -380,7 +380,7 @@ namespace IXRIVAN.Fragments
 			PersianCalendar calendar1 = new PersianCalendar();
 
 			customerProgress.Post(() => customerProgress.Visibility = ViewStates.Invisible);
-			customerDate.Post(() => customerDate.Text = calendar1.GetMonth(Settings.Customers_LastSync) + "/" + calendar1.GetDayOfMonth(Settings.Customers_LastSync) + " " + Settings.Customers_LastSync.ToShortTimeString());
+			customerDate.Post(() => customerDate.Text = calendar1.GetMonth(Settings.CustomersLastSync) + "/" + calendar1.GetDayOfMonth(Settings.CustomersLastSync) + " " + Settings.CustomersLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// The running flag is Updating_User; the label reads UsersLastSync.
@@ -421,7 +421,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			productProgress.Post(() => productProgress.Visibility = ViewStates.Invisible);
-			productDate.Post(() => productDate.Text = calendar1.GetMonth(Settings.Products_LastSync) + "/" + calendar1.GetDayOfMonth(Settings.Products_LastSync) + " " + Settings.Products_LastSync.ToShortTimeString());
+			productDate.Post(() => productDate.Text = calendar1.GetMonth(Settings.ProductsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.ProductsLastSync) + " " + Settings.ProductsLastSync.ToShortTimeString());
 		}
 	}
 }
