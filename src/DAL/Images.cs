@@ -50,7 +50,7 @@ namespace IXRIVAN.DAL
 		}
 		private static async Task _LoadImagesAsync(List<WebFileInfo> downloadList)
 		{
-			foreach (FileManagment_Parts part in Enum.GetValues(typeof(FileManagment_Parts)))
+			foreach (FileManagment_Parts part in System.Enum.GetValues(typeof(FileManagment_Parts)))
 				if (!Directory.Exists(ImagePath(part)))
 					Directory.CreateDirectory(ImagePath(part));
 
@@ -94,6 +94,17 @@ namespace IXRIVAN.DAL
 		#endregion
 
 		#region Image
+		/// <summary>
+		/// تصویر منابع برنامه با اندازه خواسته شده
+		/// </summary>
+		public static Bitmap GetImage(int resId, int width, int height, Android.Content.Context cntx)
+		{
+			var opt = new BitmapFactory.Options { InJustDecodeBounds = true };
+			BitmapFactory.DecodeResource(cntx.Resources, resId, opt);
+			opt.InSampleSize = CalculateInSampleSize(opt, width, height);
+			opt.InJustDecodeBounds = false;
+			return BitmapFactory.DecodeResource(cntx.Resources, resId, opt);
+		}
 		public static async Task<Bitmap> GetImage(string fileName, int width, int height, Android.Content.Context cntx, FileManagment_Parts type)
 		{
 			return await Task.Run(() => _GetImage(fileName, width, height, cntx, type));
