@@ -5,16 +5,12 @@ using Android.OS;
 using Android.Content;
 using Android.Views;
 using Android.Text;
-using IXRIVAN.CLSInterface;
 using IXRIVAN.DAL;
-using IXRIVAN.Bank;
 using Android.Database.Sqlite;
 using System.Drawing;
-using IXRIVAN.Sanad;
 using IXRIVAN.Parameters;
 using Android.Graphics;
 using Android.Database;
-using IXRIVAN.Centeral;
 
 namespace IXRIVAN
 {

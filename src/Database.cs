@@ -627,6 +627,49 @@ namespace IXRIVAN
         }
 
         /// <summary>
+        /// The same with the values bound to the query's ? placeholders.
+        /// </summary>
+        public static ICursor GetRecordCursor(String sqlQuery, params string[] args)
+        {
+            if (_sqldb == null)
+            {
+                CreateDatabase(DbName);
+            }
+            try
+            {
+                return _sqldb.RawQuery(sqlQuery, args);
+            }
+            catch (SQLiteException ex)
+            {
+                Loger.StartLog(ex, sqlQuery);
+                Firebase.Crash.FirebaseCrash.Report(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// ExecuteQuery with the values bound to the query's ? placeholders.
+        /// </summary>
+        public static bool ExecuteQuery(String sqlQuery, params object[] args)
+        {
+            if (_sqldb == null)
+            {
+                CreateDatabase(DbName);
+            }
+            try
+            {
+                _sqldb.ExecSQL(sqlQuery, args);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Loger.StartLog(ex, sqlQuery);
+                Firebase.Crash.FirebaseCrash.Report(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Runs RawQuery on a thread-pool thread. csr is assigned inside the lambda, so it stays
         /// null if the query throws a SQLiteException.
         /// </summary>

@@ -5,23 +5,15 @@ using Android.OS;
 using Android.Content;
 using Android.Views;
 using Android.Text;
-using IXRIVAN.CLSInterface;
 using IXRIVAN.DAL;
 using Android.Database.Sqlite;
-using IXRIVAN.Centeral;
 using System.Drawing;
-using IXRIVAN.Sanad;
 using IXRIVAN.Parameters;
 using Android.Graphics;
 using Android.Database;
-using IXRIVAN.KartableManagment;
 using System.Net.NetworkInformation;
 using Java.Nio;
-using IXRIVAN.Bank;
 using Android.Util;
-using IXRIVAN.CodingSystem;
-using IXRIVAN.AccountCheck;
-using IXRIVAN.Tax;
 
 namespace IXRIVAN
 {

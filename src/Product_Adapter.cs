@@ -11,7 +11,6 @@ using Java.Lang;
 using System.Data;
 using Square.Picasso;
 using IXRIVAN.Classes;
-using IXRIVAN.Brower;
 using Android.Support.V7.Widget;
 using System;
 using System.Collections.Generic;

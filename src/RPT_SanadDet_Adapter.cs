@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Widget;
 using Android.App;
 using Android.Views;
-using Unicorn;
 using Java.IO;
 using Android.Content;
 using Java.Net;

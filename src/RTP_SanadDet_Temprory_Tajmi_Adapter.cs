@@ -4,7 +4,6 @@ using Android.App;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using IXRIVAN.CLSInterface;
 using IXRIVAN.DAL;
 
 namespace IXRIVAN

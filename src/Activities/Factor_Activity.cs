@@ -10,7 +10,6 @@ using Android.Support.V4.Widget;
 using IXRIVAN.ViewAux;
 using Android.Content;
 using Android.Views;
-using IXRIVAN.Base;
 using IXRIVAN.DAL;
 using IXRIVAN.Parameters;
 

@@ -21,7 +21,6 @@ using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 using IXRIVAN.ViewAux;
 using Android.Database;
 using IXRIVAN.Classes;
-using IXRIVAN.DAL.Schema;
 using IXRIVAN.Parameters;
 using FragmentManager = Android.Support.V4.App.FragmentManager;
 

@@ -9,7 +9,6 @@ using Android.Widget;
 using Firebase.Crash;
 using IXRIVAN.Adapters;
 using IXRIVAN.DAL;
-using IXRIVAN.DAL.Tables;
 using IXRIVAN.ViewAux;
 using System;
 using Toolbar = Android.Support.V7.Widget.Toolbar;

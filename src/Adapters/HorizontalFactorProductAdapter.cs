@@ -18,7 +18,6 @@ using IXRIVAN.Enum;
 using IXRIVAN.Fragments.Factor;
 using IXRIVAN.Interfaces;
 using IXRIVAN.ViewAux;
-using IXRIVAN.ViewHolders;
 using System;
 using IXRIVAN.Fragments;
 using System.Linq;

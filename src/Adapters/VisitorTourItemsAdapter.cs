@@ -11,7 +11,6 @@ using Android.Widget;
 using Firebase.Crash;
 using IXRIVAN.Classes;
 using IXRIVAN.DAL;
-using IXRIVAN.Paging;
 using IXRIVAN.Fragments;
 using Java.IO;
 using Java.Lang;

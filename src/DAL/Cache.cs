@@ -7,7 +7,6 @@ using Firebase.Crash;
 using IXRIVAN.Activities;
 using IXRIVAN.Classes;
 using IXRIVAN.Classes.Misc;
-using IXRIVAN.Droid;
 using IXRIVAN.Enum;
 using IXRIVAN.Info;
 using IXRIVAN.galtemex.Factor;

@@ -19,7 +19,7 @@ namespace IXRIVAN.DAL
         public static List<ClsImage> GetAll(FileManagment_Parts part)
         {
             var list = new List<ClsImage>();
-            ICursor cr = Database.GetRecordCursor("SELECT Modified,Crc,Name,FullPath,Part FROM ImageInfo WHERE Part=" + (int)part);
+            ICursor cr = Database.GetRecordCursor("SELECT Modified,Crc,Name,FullPath,Part FROM ImageInfo WHERE Part=?", ((int)part).ToString());
             if (cr == null)
             {
                 return list;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Database;
 
-using ErrorDialog;
 using IXRIVAN;
 using IXRIVAN.Info;
-using IXRIVAN.Config;
 using IXRIVAN.galtemex.Payment;
 using Firebase.Crash;
 

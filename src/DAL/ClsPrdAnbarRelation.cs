@@ -5,10 +5,8 @@ using Android.Database;
 
 using IXRIVAN;
 using IXRIVAN.Info;
-using ErrorDialog;
 using Firebase.Crash;
 
-using IXRIVAN.DataBase;
 
 namespace IXRIVAN.DAL
 {

@@ -7,8 +7,6 @@ using Newtonsoft.Json;
 using IXRIVAN.DAL;
 using IXRIVAN.Enum;
 using IXRIVAN.Info;
-using IXRIVAN.Resources;
-using IXRIVAN.Services;
 using Android.Database;
 using Android.Util;
 using IXRIVAN.Misc;

@@ -9,7 +9,6 @@ using Android.Support.V4.App;
 using IXRIVAN.DAL;
 using IXRIVAN.Classes;
 using static Android.Support.V7.Widget.RecyclerView;
-using IXRIVAN.Models;
 using Android.Support.V7.Widget;
 using IXRIVAN.Adapters;
 using IXRIVAN.Classes.Misc;

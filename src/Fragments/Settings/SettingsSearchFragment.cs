@@ -4,7 +4,6 @@ using Android.Support.V4.App;
 using Android.Widget;
 using Android.OS;
 using Android.Views;
-using IXRIVAN.DB;
 using IXRIVAN.Info;
 using IXRIVAN.ViewAux;
 
