@@ -13,7 +13,7 @@ namespace IXRIVAN.DAL
         public string FileName { get; set; } = "";
         public string FullPath { get; set; } = "";
         public DateTime Modified { get; set; } = DateTime.MinValue;
-        public int CRC { get; set; }
+        public long CRC { get; set; }
         public FileManagment_Parts Part { get; set; }
 
         public static List<ClsImage> GetAll(FileManagment_Parts part)
@@ -27,7 +27,7 @@ namespace IXRIVAN.DAL
             for (var ok = cr.MoveToFirst(); ok; ok = cr.MoveToNext())
             {
                 DateTime.TryParse(cr.GetString(0), out DateTime modified);
-                list.Add(new ClsImage { Modified = modified, CRC = cr.GetInt(1), FileName = cr.GetString(2), FullPath = cr.GetString(3), Part = (FileManagment_Parts)cr.GetInt(4) });
+                list.Add(new ClsImage { Modified = modified, CRC = cr.GetLong(1), FileName = cr.GetString(2), FullPath = cr.GetString(3), Part = (FileManagment_Parts)cr.GetInt(4) });
             }
             cr.Close();
             return list;
