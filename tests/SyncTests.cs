@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Threading;
+using IXRIVAN.DAL;
+using Xunit;
+
+namespace IXRIVAN.Tests
+{
+    [Collection("server")]
+    public class SyncTests
+    {
+        readonly ServerFixture _server;
+
+        public SyncTests(ServerFixture server) => _server = server;
+
+        static int Rows(string table)
+        {
+            var c = Database.GetRecordCursor("SELECT COUNT(*) FROM " + table);
+            c.MoveToFirst();
+            var n = c.GetInt(0);
+            c.Close();
+            return n;
+        }
+
+        static bool WaitFor(Func<bool> condition, int seconds = 60)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Thread.Sleep(250);
+            }
+            return true;
+        }
+
+        [Fact]
+        public void LoadAllData_fills_every_table_and_the_pictures_folder()
+        {
+            Cache.LoadAllData().Wait();
+
+            foreach (var table in new[] { "User_", "Setting", "CusDetail", "WebCusTitle", "WebCusGroup", "WebPrdGroup2", "webProducts", "WebProducts_anbar_relation2", "WebPrdVahed", "WebDepot", "Web_HesabTree", "Web_SanadDetail_Temporary" })
+                Assert.True(WaitFor(() => Rows(table) > 0), table + " stays empty");
+            var pictures = Images.ImagePath(galtemex.FileManagement.FileManagment_Parts.Pic_PRD);
+            Assert.True(WaitFor(() => Directory.Exists(pictures) && Directory.GetFiles(pictures).Length >= 2), "pictures not downloaded");
+            Assert.True(Info.Settings.CustomersLastSync > new DateTime(2001, 1, 1));
+        }
+    }
+
+    [CollectionDefinition("server")]
+    public class ServerCollection : ICollectionFixture<ServerFixture> { }
+}
