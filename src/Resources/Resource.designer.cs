@@ -2387,6 +2387,78 @@ namespace IXRIVAN
 			// aapt resource value: 0x7F0602C0
 			public const int xuse0pp43 = 2131100352;
 			
+			// aapt resource value: 0x7F060380
+			public const int customerDetail_name = 2131100544;
+			
+			// aapt resource value: 0x7F060381
+			public const int customerDetail_balance = 2131100545;
+			
+			// aapt resource value: 0x7F060382
+			public const int customerDetail_mobile1 = 2131100546;
+			
+			// aapt resource value: 0x7F060383
+			public const int customerDetail_mobile2 = 2131100547;
+			
+			// aapt resource value: 0x7F060384
+			public const int customerDetail_tel1 = 2131100548;
+			
+			// aapt resource value: 0x7F060385
+			public const int customerDetail_tel2 = 2131100549;
+			
+			// aapt resource value: 0x7F060386
+			public const int customerDetail_fax = 2131100550;
+			
+			// aapt resource value: 0x7F060387
+			public const int customerDetail_address1 = 2131100551;
+			
+			// aapt resource value: 0x7F060388
+			public const int customerDetail_address2 = 2131100552;
+			
+			// aapt resource value: 0x7F060389
+			public const int customerDetail_zip = 2131100553;
+			
+			// aapt resource value: 0x7F06038A
+			public const int customerDetail_email = 2131100554;
+			
+			// aapt resource value: 0x7F06038B
+			public const int customerDetail_description = 2131100555;
+			
+			// aapt resource value: 0x7F06038C
+			public const int customerDetail_account1 = 2131100556;
+			
+			// aapt resource value: 0x7F06038D
+			public const int customerDetail_account2 = 2131100557;
+			
+			// aapt resource value: 0x7F06038E
+			public const int customerDetail_card1 = 2131100558;
+			
+			// aapt resource value: 0x7F06038F
+			public const int customerDetail_card2 = 2131100559;
+			
+			// aapt resource value: 0x7F060390
+			public const int customerDetail_location = 2131100560;
+			
+			// aapt resource value: 0x7F060391
+			public const int visitTour_title = 2131100561;
+			
+			// aapt resource value: 0x7F060392
+			public const int visitTour_state = 2131100562;
+			
+			// aapt resource value: 0x7F060393
+			public const int visitTour_items = 2131100563;
+			
+			// aapt resource value: 0x7F060394
+			public const int visitTour_history = 2131100564;
+			
+			// aapt resource value: 0x7F060395
+			public const int calendar_month = 2131100565;
+			
+			// aapt resource value: 0x7F060396
+			public const int calendar_today = 2131100566;
+			
+			// aapt resource value: 0x7F060397
+			public const int calendar_days = 2131100567;
+			
 			static Id()
 			{
 			}
@@ -2728,6 +2800,18 @@ namespace IXRIVAN
 			
 			// aapt resource value: 0x7F03003E
 			public const int VisitorTourItemsCell = 2130903102;
+			
+			// aapt resource value: 0x7F0300A0
+			public const int CustomerDetail = 2130903200;
+			
+			// aapt resource value: 0x7F0300A1
+			public const int VisitorTour = 2130903201;
+			
+			// aapt resource value: 0x7F0300A2
+			public const int fragment_calendar = 2130903202;
+			
+			// aapt resource value: 0x7F0300A3
+			public const int CalendarDayRow = 2130903203;
 			
 			static Layout()
 			{
