@@ -132,7 +132,7 @@ namespace IXRIVAN.Activities
         /// <summary>
         /// Called by MapEditDialogFragment once the new location is saved and sent.
         /// </summary>
-        public void AfterUpdate(CustomerEditColumn col, LatLng loc)
+        internal void AfterUpdate(CustomerEditColumn col, LatLng loc)
         {
             RunOnUiThread(() =>
             {
