@@ -432,7 +432,7 @@ namespace IXRIVAN
                             ID,
                             QT,
                             product.sell1,
-                            (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccID()).DepotID),
+                            (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID),
                             "",
                             cls.Discount,
                             VId,

@@ -429,7 +429,7 @@ namespace IXRIVAN
                     var p = new CLSProducts(ID);
                     // Math.Abs keeps the depot ID non-negative before the cast to short, and the
                     // draft's discount is copied onto the new line.
-                    var q = new CLSPishfactorDetails(0, ID, QT, p.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccID()).DepotID), "", cls.Discount, 0);
+                    var q = new CLSPishfactorDetails(0, ID, QT, p.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID), "", cls.Discount, 0);
                     cls.Items.Add(q);
                 }
             }

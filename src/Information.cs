@@ -30,7 +30,7 @@ namespace IXRIVAN
 
                 // Reads the per-user setting "U" plus the account ID; a non-numeric value caches
                 // 0, and the cache is never cleared for a later user.
-                var s_VisitorId=new IXRIVAN.DAL.CLSSetting("U"+LoginInfo.GetUserAccID());
+                var s_VisitorId=new IXRIVAN.DAL.ClsSetting("U"+LoginInfo.GetUserAccId());
                 int VisitorId;
                 
                 if(int.TryParse(s_VisitorId.Value,out VisitorId))
@@ -92,7 +92,7 @@ namespace IXRIVAN
                 if (_Dastrasi_AllDepots == null)
                 {
 
-                    var s_VisitorId = new IXRIVAN.DAL.CLSSetting("UA" + LoginInfo.GetUserAccID());
+                    var s_VisitorId = new IXRIVAN.DAL.ClsSetting("UA" + LoginInfo.GetUserAccId());
                     bool VisitorId = true;
 
                     // Any parsable value, true or false, means no access to all depots; only a
@@ -134,7 +134,7 @@ namespace IXRIVAN
                 else
                 {
 
-                    var s_Value = new IXRIVAN.DAL.CLSSetting("A_2017_U" + LoginInfo.GetUserAccID());
+                    var s_Value = new IXRIVAN.DAL.ClsSetting("A_2017_U" + LoginInfo.GetUserAccId());
                     bool Value = true;
 
                     // A missing or unparsable setting defaults to true, meaning products and
@@ -172,7 +172,7 @@ namespace IXRIVAN
 
                     // A single global setting, not per user; a missing or unparsable value
                     // defaults to true.
-                    var s_Value = new IXRIVAN.DAL.CLSSetting("PRDSite_JustMojood");
+                    var s_Value = new IXRIVAN.DAL.ClsSetting("PRDSite_JustMojood");
                     bool Value = true;
 
                     if (bool.TryParse(s_Value.Value, out Value))
@@ -191,5 +191,34 @@ namespace IXRIVAN
             }
         }
         private static bool? justStocked;
+    
+        /// <summary>
+        /// Product group ids the user may see, from the per-user setting "UP" plus the account ID
+        /// (comma separated); an empty list means no restriction.
+        /// </summary>
+        public static System.Collections.Generic.List<int> GetProductAccess()
+        {
+            return IdList(new IXRIVAN.DAL.ClsSetting("UP" + LoginInfo.GetUserAccId()).Value);
+        }
+
+        /// <summary>
+        /// Account levels (TafsilLevel) the user may see, from the per-user setting "UH" plus the
+        /// account ID (comma separated); an empty list means no restriction.
+        /// </summary>
+        public static System.Collections.Generic.List<int> GetHesabAccess()
+        {
+            return IdList(new IXRIVAN.DAL.ClsSetting("UH" + LoginInfo.GetUserAccId()).Value);
+        }
+
+        private static System.Collections.Generic.List<int> IdList(string value)
+        {
+            var list = new System.Collections.Generic.List<int>();
+            foreach (var part in (value ?? "").Split(','))
+            {
+                if (int.TryParse(part.Trim(), out int id))
+                    list.Add(id);
+            }
+            return list;
+        }
     }
 }

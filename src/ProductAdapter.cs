@@ -88,7 +88,7 @@ namespace IXRIVAN
                 // Without this access, products are kept only if both the product name and its
                 // group name lack "#". A product whose IdGroup matches no cached group is also
                 // dropped by the inner join, and a product matching two groups would appear twice.
-                if (!Information.AccessKalaBekhosos)
+                if (!Information.Dastrasi_KalaBekhosos)
                     items = (from e in items
                                 join grp in Cache.ProductGroups on e.IdGroup equals grp.Id
                                 select new

@@ -23,7 +23,7 @@ namespace IXRIVAN
         {
             // The static context is set before anything else, so it exists even if the setup below
             // throws.
-            Main_Activity.MainContext = this;
+            Activities.Main_Activity.MainContext = this;
             try
             {
                 base.OnCreate(bundle);
@@ -34,8 +34,7 @@ namespace IXRIVAN
                 t.Interval = 1000d;
                 t.Elapsed += t_Elapsed;
                 t.Start();
-                Database database = new Database();
-                database.RunDataBaseErtegha();
+                Database.RunDataBaseErtegha();
                 TextView versionNameText = FindViewById<TextView>(2131099857);
                 versionNameText.SetText("نسخه : " + IXRIVAN.Info.Application.VersionName, TextView.BufferType.Normal);
                 TextView versionText = FindViewById<TextView>(2131099858);
@@ -52,7 +51,7 @@ namespace IXRIVAN
             }
             catch (Exception ex)
             {
-                IXRIVAN.DAL.Loger.StartLog("Splash_Activity", "OnCreate(Bundle bundle)", ex);
+                IXRIVAN.DAL.Loger.StartLog(ex, "Splash_Activity OnCreate(Bundle bundle)");
             }
         }
 
@@ -73,7 +72,7 @@ namespace IXRIVAN
                     break;
                 default:
                     t.Stop();
-                    Intent intent = new Intent(this, typeof(Main_Activity));
+                    Intent intent = new Intent(this, typeof(Activities.Main_Activity));
                     StartActivityForResult(intent, 0);
                     break;
             }

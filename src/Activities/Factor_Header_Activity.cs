@@ -521,7 +521,7 @@ namespace IXRIVAN.Activities
 
                 CLSReception rec = Reception;
 
-                CLS.UserACCID = LoginInfo.GetUserAccID();
+                CLS.UserACCID = LoginInfo.GetUserAccId();
 
                 CLS.Description = Description;
                 CLS.Discount = Discount;
@@ -539,7 +539,7 @@ namespace IXRIVAN.Activities
                 rec.IDCustomer = CLS.HID;
                 rec.Date = CLS.Date;
                 rec.Description = "فروش (" + CLS.ID2.ToString() + ")";
-                rec.IDUser = (short)LoginInfo.GetUserAccID();
+                rec.IDUser = (short)LoginInfo.GetUserAccId();
 
                 if (rec.ISTemp == true)
                 {

@@ -253,7 +253,7 @@ namespace IXRIVAN.Activities
                 {
                     // With no depot passed in, the logged-in user's depot is used; Abs keeps the
                     // id positive when the stored value is negative.
-                    _DPTID = Abs(new CLSUser(LoginInfo.GetUserAccID()).DepotID);
+                    _DPTID = Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID);
                 }
 
                 _factordet_qt1_value.RequestFocus();

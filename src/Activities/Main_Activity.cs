@@ -157,7 +157,7 @@ namespace IXRIVAN.Activities
                     StartActivityForResult(activityIntent, 1111);
                 }
 
-                if (LoginInfo.GetUserAccID() <= 0 && LoginInfo.UserName.Trim() != "" && !loginInflated)
+                if (LoginInfo.GetUserAccId() <= 0 && LoginInfo.UserName.Trim() != "" && !loginInflated)
                 {
                     Intent activityIntent = new Intent(this, typeof(User_login_Activity));
                     StartActivityForResult(activityIntent, 2222);
@@ -685,7 +685,7 @@ namespace IXRIVAN.Activities
 
                 if (requestCode == 2222)
                 {
-                    if ((resultCode != Result.Ok) || LoginInfo.GetUserAccID() <= 0)
+                    if ((resultCode != Result.Ok) || LoginInfo.GetUserAccId() <= 0)
                     {
                         Finish();
                     }

@@ -535,7 +535,7 @@ namespace IXRIVAN.Adapters
                     CLSProducts product = new CLSProducts(ID);
                     // A new line takes its unit price from the product loaded by id, the absolute
                     // value of the logged-in user's depot id, and the order's current discount.
-                    CLSPishfactorDetails temp = new CLSPishfactorDetails(0, ID, QT, product.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccID()).DepotID), "", cls.Discount, 0, 0, 0, "");
+                    CLSPishfactorDetails temp = new CLSPishfactorDetails(0, ID, QT, product.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID), "", cls.Discount, 0, 0, 0, "");
                     cls.Items.Add(temp);
                 }
             }

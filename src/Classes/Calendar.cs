@@ -15,7 +15,7 @@ namespace IXRIVAN.Classes
         {
             try
             {
-                return new PersianCalendar().ToDateTime(Y, M, D, 1, 1, 1, 1);
+                return new System.Globalization.PersianCalendar().ToDateTime(Y, M, D, 1, 1, 1, 1);
             }
             catch(Exception ex)
             {

@@ -1,4 +1,4 @@
-namespace IXRIVAN.Classes
+namespace IXRIVAN
 {
     public static class Text
     {

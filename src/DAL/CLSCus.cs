@@ -95,8 +95,7 @@ namespace IXRIVAN.DAL
         {
             // ID is an int, so concatenating it into the query cannot inject text.
             string query = "Select ID,Name,Family,Tell1,Tell2,FAX,MOB1,Mob2,ADD1,ADD2,DESCRIPTION,ZIP,ACCOUNT_FIRST,Account,ID_GROUP,STATUS,Title,EtebarCheck,EghtesadiNO,CodeMeli,Company,Job,Etebar,Code,VisitorID from WebCUS where ID=" + ID.ToString();
-            Database db = new Database();
-            ICursor cr = db.GetRecordCursor(query);
+            ICursor cr = Database.GetRecordCursor(query);
 
             LoadData(cr, 0);
         }
@@ -160,8 +159,7 @@ namespace IXRIVAN.DAL
             // The filter compares against the text form of true, matching what Save writes into
             // STATUS; changing how Save writes the flag breaks this filter.
             string query="Select ID,Name,Family,Tell1,Tell2,FAX,MOB1,Mob2,ADD1,ADD2,DESCRIPTION,ZIP,ACCOUNT_FIRST,Account,ID_GROUP,STATUS,Title,EtebarCheck,EghtesadiNO,CodeMeli,Company,Job,Etebar,Code,VisitorID from WebCUS where STATUS='"+true.ToString()+"'";
-            Database db = new Database();
-            ICursor cr=db.GetRecordCursor(query);
+            ICursor cr=Database.GetRecordCursor(query);
             if(cr==null)return List;
             for (int i = 0; i < cr.Count; i++)
             {
@@ -190,8 +188,7 @@ namespace IXRIVAN.DAL
                 // INSERT OR REPLACE keyed on ID overwrites any existing row with the same ID, so
                 // saving a new customer with an ID already in use replaces that customer.
                 query="INSERT OR REPLACE INTO WebCUS (ID,Name,Family,Tell1,Tell2,FAX,MOB1,Mob2,ADD1,ADD2,DESCRIPTION,ZIP,ACCOUNT_FIRST,Account,ID_GROUP,STATUS,Title,EtebarCheck,EghtesadiNO,CodeMeli,Company,Job,Etebar,Code,VisitorID) values('" + ID.ToString() + "','" + Escape(Name) + "','" + Escape(Family) + "','" + Escape(Tell1) + "','" + Escape(Tell2) + "','" + Escape(FAX) + "','" + Escape(MOB1) + "','" + Escape(Mob2) + "','" + Escape(ADD1) + "','" + Escape(ADD2) + "','" + Escape(DESCRIPTION) + "','" + Escape(ZIP) + "','" + ACCOUNT_FIRST.ToString() + "','" + Account.ToString() + "','" + ID_GROUP.ToString() + "','" + STATUS.ToString() + "','" + Title.ToString() + "','" + EtebarCheck.ToString() + "','" + Escape(EghtesadiNO) + "','" + Escape(CodeMeli) + "','" + Escape(Company) + "','" + Escape(Job) + "','" + Etebar.ToString() + "','" + Escape(Code.ToString()) + "','" + VisitorID.ToString() + "')";
-                Database db = new Database();
-                db.ExecuteQuery(query);
+                Database.ExecuteQuery(query);
                 return true;
             }
             catch (Exception)

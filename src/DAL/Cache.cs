@@ -1992,7 +1992,7 @@ namespace IXRIVAN.DAL
 					var intent = new Android.Content.Intent(Main_Activity.MainContext, typeof(Main_Activity));
 					var pendingIntent = Android.App.PendingIntent.GetBroadcast(Main_Activity.MainContext, 0, intent, 0);
 					am.Set(Android.App.AlarmType.ElapsedRealtime, 10000, pendingIntent);
-					Android.OS.SystemClock.SetCurrentTimeMillis(serverTime.Ticks);
+					Android.OS.SystemClock.SetCurrentTimeMillis(new DateTimeOffset(serverTime).ToUnixTimeMilliseconds());
 				}
 			}
 			catch (System.Net.WebException)

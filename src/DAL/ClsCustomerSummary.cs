@@ -58,7 +58,7 @@ namespace IXRIVAN.DAL
                 }
                 catch (Exception ex)
                 {
-                    IXRIVAN.Info.Loger.StartLog(ex);
+                    Loger.StartLog(ex);
                     FirebaseCrash.Report(ex);
                     return "";
                 }
@@ -81,7 +81,7 @@ namespace IXRIVAN.DAL
                 }
                 catch (Exception ex)
                 {
-                    IXRIVAN.Info.Loger.StartLog(ex);
+                    Loger.StartLog(ex);
                     FirebaseCrash.Report(ex);
                     return "";
                 }
@@ -102,7 +102,7 @@ namespace IXRIVAN.DAL
                 }
                 catch (Exception ex)
                 {
-                    IXRIVAN.Info.Loger.StartLog(ex);
+                    Loger.StartLog(ex);
                     FirebaseCrash.Report(ex);
                     return "";
                 }
@@ -121,7 +121,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
         }
@@ -133,7 +133,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
         }
@@ -154,7 +154,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
             }
         }
 
@@ -176,7 +176,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
         }
@@ -205,7 +205,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
         }
@@ -229,8 +229,8 @@ namespace IXRIVAN.DAL
 
                     // This visitor filter is repeated in ApplyPermissions, so it changes nothing
                     // in the result.
-                    if (IXRIVAN.Info.Information.VisitorId > 0)
-                        lstCus = lstCus.Where(x => x.VisitorId == IXRIVAN.Info.Information.VisitorId).ToList();
+                    if (Information.VisitorID > 0)
+                        lstCus = lstCus.Where(x => x.VisitorId == Information.VisitorID).ToList();
                 }
                 else
                     lstCus = new List<ClsCustomerSummary>();
@@ -246,7 +246,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
                 return null;
             }
@@ -287,7 +287,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
                 return null;
             }
@@ -424,16 +424,16 @@ namespace IXRIVAN.DAL
             // Without the special-persons right, customers who are special or whose group is
             // special are dropped. The inner join also drops customers whose GroupId is not in
             // Cache.CustomerGroups.
-            if (!IXRIVAN.Info.Information.Dastrasi_AshkhasBekhosos)
+            if (!Information.Dastrasi_AshkhasBekhosos)
                 cus = cus.Join(Cache.CustomerGroups, e => (int)e.GroupId, grp => grp.Id, (e, grp) => new { e, grp }).Where(a => a.grp.IsSpecial == false && a.e.IsSpecial == false).Select(a => a.e).ToList();
 
-            var visitorId = IXRIVAN.Info.Information.VisitorId;
+            var visitorId = Information.VisitorID;
             if (visitorId > 0)
                 cus = cus.Where(x => x.VisitorId == visitorId).ToList();
 
             // An empty access list means no restriction; otherwise only customers whose
             // TafsilLevel is listed are kept, and a level listed twice repeats the customer.
-            var tafsilsAccess = IXRIVAN.Info.Information.GetHesabAccess();
+            var tafsilsAccess = Information.GetHesabAccess();
             if (tafsilsAccess.Count > 0)
             {
                 cus = cus.Join(tafsilsAccess, x => x.TafsilLevel, y => y, (x, y) => x).ToList();
@@ -559,7 +559,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 Firebase.Crash.FirebaseCrash.Report(ex);
             }
         }

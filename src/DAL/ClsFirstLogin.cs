@@ -34,7 +34,7 @@ namespace IXRIVAN.DAL
                 }
                 catch (Exception ex)
                 {
-                    IXRIVAN.Info.Loger.StartLog(ex);
+                    Loger.StartLog(ex);
                     FirebaseCrash.Report(ex);
                     // A query failure reads as "not logged in", so an unreadable table shows the
                     // first-login path again.
@@ -54,7 +54,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
         }

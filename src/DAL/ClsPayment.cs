@@ -712,7 +712,7 @@ namespace IXRIVAN.DAL
         {
             get
             {
-                var d = new PersianCalendar();
+                var d = new System.Globalization.PersianCalendar();
                 // Solar Hijri date without zero padding, for example 1402/7/5.
                 return d.GetYear(Date) + @"/" + d.GetMonth(Date) + @"/" + d.GetDayOfMonth(Date);
             }

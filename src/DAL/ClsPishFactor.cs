@@ -948,7 +948,7 @@ namespace IXRIVAN.DAL
                     decimal tax = 0;
                     // All rows share one marketer account id, looked up from the visitor id as a
                     // customer account. Abs makes a negative visitor id map to the same account.
-                    var b1HTreeID = new ClsHesabTree(HesabTypes.Customers, Math.Abs(Information.VisitorId)).Id;
+                    var b1HTreeID = new ClsHesabTree(HesabTypes.Customers, Math.Abs(Information.VisitorID)).Id;
                     for (var i = 0; i < wpf.ListKala.Count(); i++)
                     {
                         var prd = new ClsProducts(wpf.ListKala[i].ProductId);

@@ -228,7 +228,7 @@ namespace IXRIVAN.DAL
 
                 string query;
 
-                if (Information.AccessAllDepots)
+                if (Information.Dastrasi_AllDepots)
                 {
                     query = " UPDATE [webProducts] SET amount=" +
                             "(SELECT sum([amount]) FROM [WebProducts_anbar_relation2] where [id_products]=[webProducts].ID)";

@@ -179,7 +179,7 @@ namespace IXRIVAN.DAL
         /// </summary>
         private static List<ClsPrdGroup> ApplyPermissions(List<ClsPrdGroup> prdGroups)
         {
-            if (!Information.AccessKalaBekhosos)
+            if (!Information.Dastrasi_KalaBekhosos)
             {
                 prdGroups = prdGroups.Where(x => !x.IsSpecial).ToList();
             }

@@ -446,9 +446,9 @@ namespace IXRIVAN.DAL
         {
             get
             {
-                if (!string.IsNullOrEmpty(this.Pic) && IXRIVAN.Info.LoginInfo.Info != null && IXRIVAN.Info.LoginInfo.Info.RelativePath != null)
+                if (!string.IsNullOrEmpty(this.Pic) && LoginInfo.Info != null && LoginInfo.Info.RelativePath != null)
                 {
-                    return IXRIVAN.Info.LoginInfo.Info.RelativePath + "/products/" + this.Pic;
+                    return LoginInfo.Info.RelativePath + "/products/" + this.Pic;
                 }
 
                 return "";
@@ -1073,25 +1073,25 @@ namespace IXRIVAN.DAL
             try
             {
                 int beforCount = prods.Count;
-                if (!IXRIVAN.Info.Information.AccessKalaBekhosos)
+                if (!Information.Dastrasi_KalaBekhosos)
                 {
                     // The inner join also drops any product whose group is missing from the group
                     // cache, not only the special ones.
                     prods = (from e in prods
-                             join grp in IXRIVAN.Cache.ProductGroups on e.IdGroup equals grp.Id
+                             join grp in IXRIVAN.DAL.Cache.ProductGroups on e.IdGroup equals grp.Id
                              where grp.IsSpecial == false && e.IsSpecial == false
                              select e).ToList();
                 }
 
                 int afterGroupSharp = prods.Count;
-                if (IXRIVAN.Info.Information.JustStocked)
+                if (Information.JustStocked)
                 {
                     prods = prods.Where(x => x.Amount > 0).ToList();
                 }
 
                 int afterJustStocked = prods.Count;
                 //Get comm permissions
-                List<int> prdGroups = IXRIVAN.Info.Information.GetProductAccess();
+                List<int> prdGroups = Information.GetProductAccess();
                 // A null or empty access list means no group restriction, not "no groups allowed".
                 if (prdGroups != null && prdGroups.Count > 0)
                 {

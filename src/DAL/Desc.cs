@@ -52,7 +52,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
 
@@ -86,7 +86,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
             return list;
@@ -117,7 +117,7 @@ namespace IXRIVAN.DAL
             }
             catch (Exception ex)
             {
-                IXRIVAN.Info.Loger.StartLog(ex);
+                Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
 

@@ -100,7 +100,7 @@ namespace IXRIVAN.Fragments
                 _btn_naghd_escape.Click += (sender, e) => { ClearForm(); };
 
                 // user is created but never read here.
-                var user = new CLSUser(LoginInfo.GetUserAccID());
+                var user = new CLSUser(LoginInfo.GetUserAccId());
 
                 // A cash box whose ID is not in this list makes First() throw. The catch then logs
                 // and skips the rest of setup, but the handlers added above stay attached.

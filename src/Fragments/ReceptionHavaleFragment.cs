@@ -65,7 +65,7 @@ namespace IXRIVAN.Fragments
                 // The user's bank slots are checked in order 1 to 4, and each one found overrides
                 // the last. So the highest-numbered slot that is set decides the default
                 // selection.
-                CLSUser userr = new CLSUser(LoginInfo.GetUserAccID());
+                CLSUser userr = new CLSUser(LoginInfo.GetUserAccId());
                 if (userr.IDBank1 > 0)
                 {
                     try
