@@ -82,6 +82,7 @@ namespace Android.Widget
     {
         public HorizontalScrollView(Context context) : base(context) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public bool FullScroll(FocusSearchDirection direction) => true;
         public void SmoothScrollTo(int x, int y) { }
     }
