@@ -19,7 +19,6 @@ namespace IXRIVAN
             _Model = ino.Model();
             _UDID = ino.UDID();
 
-            Database drv = new Database();
             
             return true;
         }

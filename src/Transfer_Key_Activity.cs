@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using IXRIVAN.AccountSystem.Access;
 
 namespace IXRIVAN
 {
@@ -82,7 +81,7 @@ namespace IXRIVAN
             {
                 galtemex.IxriVan.IxriVan api = new galtemex.IxriVan.IxriVan();
                 api.CookieContainer = new System.Net.CookieContainer();
-                return api.Login2(UserName, Password, LoginInfo.Extention_IxriVan);
+                return api.Login2(UserName, Password, LoginInfo.ExtentionIxriVan);
             }
             catch
             {

@@ -33,7 +33,7 @@ namespace IXRIVAN
             {
                 // login() runs a second time here, which builds a second CLSUser from the same
                 // code and password.
-                LoginInfo.UserAccID = login();
+                LoginInfo.SetUserAccID(login());
                 Intent intent = new Intent();
                 if (intent != null)
                 {
@@ -42,7 +42,7 @@ namespace IXRIVAN
                     Finish();
                 }
             }
-            IXRIVAN.DAL.DAL.LoadAllData();
+            IXRIVAN.DAL.Cache.LoadAllData();
         }
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace IXRIVAN
         /// </summary>
         private int login()
         {
-            IXRIVAN.DAL.CLSUser user = new IXRIVAN.DAL.CLSUser(Code, Pass);
-            return user.ID;
+            IXRIVAN.DAL.ClsUser user = new IXRIVAN.DAL.ClsUser(Code, Pass);
+            return user.Id;
         }
 
         /// <summary>

@@ -148,8 +148,8 @@ namespace IXRIVAN.Activities
                     System.Environment.Exit(0);
                 }
                 #endregion
-                DBStatus.cls.Customer_Update += new DBStatus.Customer_Progress(Customer_Update);
-                DBStatus.cls.Products_Update += new DBStatus.Products_Progress(Products_Update);
+                DbStatus.Cls.CustomerUpdate += new DbStatus.CustomerProgress(Customer_Update);
+                DbStatus.Cls.ProductsUpdate += new DbStatus.ProductsProgress(Products_Update);
 
                 if (LoginInfo.UserName.Trim() == "")
                 {
@@ -375,8 +375,8 @@ namespace IXRIVAN.Activities
         {
             try
             {
-                string msg = "اشخاص(" + DBStatus.cls.CustomerPercent.ToString().Replace(".", "/") + "%)";
-                msg += "  کالا(" + DBStatus.cls.ProductsPercent.ToString().Replace(".", "/") + "%)";
+                string msg = "اشخاص(" + DbStatus.Cls.CustomerPercent.ToString().Replace(".", "/") + "%)";
+                msg += "  کالا(" + DbStatus.Cls.ProductsPercent.ToString().Replace(".", "/") + "%)";
                 this._Toolbar.FindViewById<Android.Widget.TextView>(Resource.Id.material_drawer_account).Text = msg;
             }
             catch (Exception ex)
@@ -416,7 +416,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(FactorActivity));
-                new_activity.PutExtra("FactorType", (int)IXRIVAN.DAL.FactorTypes.PishFactor);
+                new_activity.PutExtra("FactorType", (int)IXRIVAN.FactorTypes.PishFactor);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -430,7 +430,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Hesab_List_Activity));
-                new_activity.PutExtra("HesabType", (int)Hesab_Type.Bank);
+                new_activity.PutExtra("HesabType", (int)HesabTypes.Bank);
                 new_activity.PutExtra("SelectMode", "false");
                 StartActivityForResult(new_activity, 0);
             }
@@ -445,7 +445,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Hesab_List_Activity));
-                new_activity.PutExtra("HesabType", (int)Hesab_Type.Sandogh);
+                new_activity.PutExtra("HesabType", (int)HesabTypes.Sandogh);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -459,7 +459,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(FactorActivity));
-                new_activity.PutExtra("FactorType", (int)IXRIVAN.DAL.FactorTypes.BackBuy);
+                new_activity.PutExtra("FactorType", (int)IXRIVAN.FactorTypes.BackBuy);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -473,7 +473,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(FactorActivity));
-                new_activity.PutExtra("FactorType", (int)IXRIVAN.DAL.FactorTypes.BackSell);
+                new_activity.PutExtra("FactorType", (int)IXRIVAN.FactorTypes.BackSell);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -487,7 +487,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(FactorActivity));
-                new_activity.PutExtra("FactorType", (int)IXRIVAN.DAL.FactorTypes.Buy);
+                new_activity.PutExtra("FactorType", (int)IXRIVAN.FactorTypes.Buy);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -501,7 +501,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(FactorActivity));
-                new_activity.PutExtra("FactorType", (int)IXRIVAN.DAL.FactorTypes.Sell);
+                new_activity.PutExtra("FactorType", (int)IXRIVAN.FactorTypes.Sell);
                 StartActivityForResult(new_activity, 0);
             }
             catch (Exception ex)
@@ -600,7 +600,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Factor_List_Activity));
-                new_activity.PutExtra("FactorType", ((int)IXRIVAN.DAL.FactorTypes.PishFactor).ToString());
+                new_activity.PutExtra("FactorType", ((int)IXRIVAN.FactorTypes.PishFactor).ToString());
                 StartActivity(new_activity);
             }
             catch (Exception ex)
@@ -613,7 +613,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Factor_List_Activity));
-                new_activity.PutExtra("FactorType", ((int)IXRIVAN.DAL.FactorTypes.Sell).ToString());
+                new_activity.PutExtra("FactorType", ((int)IXRIVAN.FactorTypes.Sell).ToString());
                 StartActivity(new_activity);
             }
             catch (Exception ex)
@@ -627,7 +627,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Factor_List_Activity));
-                new_activity.PutExtra("FactorType", ((int)IXRIVAN.DAL.FactorTypes.BackSell).ToString());
+                new_activity.PutExtra("FactorType", ((int)IXRIVAN.FactorTypes.BackSell).ToString());
                 StartActivity(new_activity);
             }
             catch (Exception ex)
@@ -641,7 +641,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Factor_List_Activity));
-                new_activity.PutExtra("FactorType", ((int)IXRIVAN.DAL.FactorTypes.Buy).ToString());
+                new_activity.PutExtra("FactorType", ((int)IXRIVAN.FactorTypes.Buy).ToString());
                 StartActivity(new_activity);
             }
             catch (Exception ex)
@@ -655,7 +655,7 @@ namespace IXRIVAN.Activities
             try
             {
                 var new_activity = new Intent(this, typeof(Factor_List_Activity));
-                new_activity.PutExtra("FactorType", ((int)IXRIVAN.DAL.FactorTypes.BackBuy).ToString());
+                new_activity.PutExtra("FactorType", ((int)IXRIVAN.FactorTypes.BackBuy).ToString());
                 StartActivity(new_activity);
             }
             catch (Exception ex)

@@ -180,23 +180,23 @@ namespace IXRIVAN.Fragments
 			// shows the indicator on the new views and issues the reload call again with a
 			// continuation bound to them. Passing null for sender and e is only valid because
 			// every handler ignores both.
-			if (DAL.Cache.Updating_CustGRP)
+			if (DAL.Cache.UpdatingCustGrp)
 				CustomerGroupButton_Click(null, null);
 			else
 				customerGroupProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_Customers)
+			if (DAL.Cache.UpdatingCustomers)
 				CustomerButton_Click(null, null);
 			else
 				customerProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_User)
+			if (DAL.Cache.UpdatingUser)
 				UserButton_Click(null, null);
 			else
 				userProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_AppSettings)
+			if (DAL.Cache.UpdatingAppSettings)
 				SettingButton_Click(null, null);
 			else
 				settingProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_Products)
+			if (DAL.Cache.UpdatingProducts)
 				ProductButton_Click(null, null);
 			else
 				productProgress.Visibility = ViewStates.Invisible;
@@ -208,11 +208,11 @@ namespace IXRIVAN.Fragments
 				ProductGroupButton_Click(null, null);
 			else
 				productGroupProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_SanadDetTemp)
+			if (DAL.Cache.UpdatingSanadDetTemp)
 				GardeshButton_Click(null, null);
 			else
 				gardeshProgress.Visibility = ViewStates.Invisible;
-			if (DAL.Cache.Updating_HesabTree)
+			if (DAL.Cache.UpdatingHesabTree)
 				AccountsButton_Click(null, null);
 			else
 				accountsProgress.Visibility = ViewStates.Invisible;
@@ -278,12 +278,12 @@ namespace IXRIVAN.Fragments
 			DAL.Cache.Reload_ProductsAsync().ContinueWith((result) => AfterProduct());
 			DAL.Cache.ReloadHesabTreeAsync().ContinueWith((result) => AfterAccounts());
 			DAL.Cache.Reload_SanadDetTempAsync().ContinueWith((result) => AfterGardesh());
-			DAL.Images.LoadImagesAsync().ContinueWith((result) => AfterPictures());
+			DAL.Cache.ReloadImagesAsync().ContinueWith((result) => AfterPictures());
 		}
 		void PicturesButton_Click(object sender, EventArgs e)
 		{
 			Activity.RunOnUiThread(() => picturesProgress.Visibility = ViewStates.Visible);
-			DAL.Images.LoadImagesAsync().ContinueWith((result) => AfterPictures());
+			DAL.Cache.ReloadImagesAsync().ContinueWith((result) => AfterPictures());
 		}
 		/// <summary>
 		/// Completion handlers run off the UI thread. The indicator is hidden even when the reload

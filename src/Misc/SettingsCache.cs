@@ -13,7 +13,7 @@ namespace IXRIVAN.Misc
         /// </summary>
         public static string GetKey(string key)
         {
-            var name = Classes.Text.FixString(key.Trim().ToLower());
+            var name = Text.FixString(key.Trim().ToLower());
             return ClsSetting.GetAll()?.FirstOrDefault(x => x.Name == name)?.Value;
         }
     }

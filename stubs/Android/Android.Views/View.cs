@@ -166,6 +166,7 @@ namespace Android.Views
         public float GetX() => 0;
         public float GetY() => 0;
         public void Invalidate() { }
+        public void PostInvalidate() { }
         public void RequestLayout() { }
         public void ForceLayout() { }
         public void Measure(int w, int h) { }
