@@ -96,6 +96,8 @@ namespace IXRIVAN.DAL
 
 				taskList.Add(Reload_ProductsAsync());
 
+				Reload_Product_Vahed();
+
 				// Second call to ReloadCustomer_Title. It starts nothing while the task from the
 				// first call is still running or waiting.
 				ReloadCustomer_Title();
