@@ -21,7 +21,7 @@ namespace IXRIVAN
 	{
 		#region [ Private Properties ]
 
-		private ENHesabType _Type;
+		private HesabTypes _Type;
 		private ListView _listView_hesab_list;
 		#endregion
 		#region [ Private Methods ]
@@ -31,9 +31,8 @@ namespace IXRIVAN
 						
 			SetContentView(_Resources.Layout.Hesab_List_1_Main);
 
-			// The extra is parsed as a number with a default of 0 and then cast to ENHesabType, so
-			// a missing or unreadable extra becomes whichever member has the value 0.
-			_Type = (ENHesabType)(Int32)(ParametersManagment.Parameter2float( this.Intent.GetStringExtra("HesabType"),0 ));
+			// The home screen puts the extra as an int HesabTypes value; a missing extra gives 0 (All).
+			_Type = (HesabTypes)this.Intent.GetIntExtra("HesabType", 0);
 
 			// The list adapter is built here, before the title is set and the other list view is
 			// looked up.
@@ -41,7 +40,8 @@ namespace IXRIVAN
 
 			setFromTitle();
 
-			_listView_hesab_list = FindViewById<ListView>(_Resources.Id.hesab_list_listView);
+			_listView_hesab_list = FindViewById<ListView>(_Resources.Id.hesab_list_1_list);
+			_listView_hesab_list.ItemClick += OnListItemClick;
 		}
 
 
@@ -52,7 +52,7 @@ namespace IXRIVAN
 				var lstitems = FindViewById<ListView>(_Resources.Id.hesab_list_1_list);
 
 				// Any error during loading is shown as a toast and leaves the list empty.
-				lstitems.Adapter = new ListHesab_Adapter(this,CLSHesabTree.GetAll(this._Type) ,""  );
+				lstitems.Adapter = new ListHesab_Adapter(this,ClsHesabTree.GetAll(this._Type) ,this._Type  );
 			}
 			catch(Exception ex)
 			{
@@ -68,14 +68,14 @@ namespace IXRIVAN
 			{
 				long _ID = 0;
 				
-				// The id comes from the adapter's GetItemId, so it depends on how
-				// ListHesab_Adapter assigns ids.
-				_ID = ((ListView)sender).Adapter.GetItemId(e.Position);
+				// The ledger is keyed by the account's HesabID, not the row id.
+				_ID = ((ListHesab_Adapter)((ListView)sender).Adapter).GetItemHesabId(e.Position);
 
-				Intent newActivity = new Intent ( this , typeof ( Factor_Activity ) );
+				Intent newActivity = new Intent ( this , typeof ( RPT_Sanad_Det_Activity ) );
 				
-				// The account id is passed under the key "PishFactor_ID".
-				newActivity.PutExtra ( "PishFactor_ID" , _ID.ToString()  );
+				// The account's HesabID and type go to the ledger.
+				newActivity.PutExtra ( "CustomerID" , _ID.ToString()  );
+				newActivity.PutExtra ( "HesabType" , ((short)_Type).ToString()  );
 				
 				this.StartActivityForResult( newActivity , 0 );
 			}
@@ -92,36 +92,36 @@ namespace IXRIVAN
 		private void setFromTitle()
 		{
 			switch (_Type) {
-			case ENHesabType.All:
+			case HesabTypes.All:
 				this.Window.SetTitle ( "لیست کلیه حسابها" );
 				this.Window.SetTitle ( "لیست کلیه حسابها" );
 				break;
 				
-			case ENHesabType.Customers:
+			case HesabTypes.Customers:
 				this.Window.SetTitle ( "لیست حسابهای اشخاص" );
 				this.Window.SetTitle ( "لیست حسابهای اشخاص" );
 				break;
 				
-			case ENHesabType.Hazine:
+			case HesabTypes.Hazine:
 				this.Window.SetTitle ( "لیست هزینه ها" );
 				this.Window.SetTitle ( "لیست هزینه ها" );
 				break;
 				
-			case ENHesabType.Bardasht:
+			case HesabTypes.Bardasht:
 				this.Window.SetTitle ( "لیست برداشت ها" );
 				this.Window.SetTitle ( "لیست برداشت ها" );
 				break;
 				
-			case ENHesabType.Sandogh:
+			case HesabTypes.Sandogh:
 				this.Window.SetTitle ( "لیست صندوق ها" );
 				this.Window.SetTitle ( "لیست صندوق ها" );
 				break;
 				
-			case ENHesabType.Bank:
+			case HesabTypes.Bank:
 				this.Window.SetTitle ( "لیست بانک ها" );
 				this.Window.SetTitle ( "لیست بانک ها" );
 				break;
-			case ENHesabType.Hesab:
+			case HesabTypes.Hesab:
 				this.Window.SetTitle ( "لیست حسابها" );
 				this.Window.SetTitle ( "لیست حسابها" );
 				break;

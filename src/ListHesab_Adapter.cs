@@ -18,18 +18,18 @@ namespace IXRIVAN
     /// Lists accounts with a search filter and writes the count and total of the shown rows into
     /// header views that belong to the activity.
     /// </summary>
-    class ListHesab_Adapter : BaseAdapter<CLSHesabTree>, Android.Widget.IFilterable
+    class ListHesab_Adapter : BaseAdapter<ClsHesabTree>, Android.Widget.IFilterable
     {
-        public List<CLSHesabTree> items;
+        public List<ClsHesabTree> items;
         Activity context;
         HesabFilter filter;
-        IEnumerable<CLSHesabTree> originalList;
+        IEnumerable<ClsHesabTree> originalList;
         RelativeLayout remContainer;
         PersianTextView rem;
         PersianTextView hesabCount;
         HesabTypes type;
 
-        public ListHesab_Adapter(Activity context, List<CLSHesabTree> items, HesabTypes type) : base()
+        public ListHesab_Adapter(Activity context, List<ClsHesabTree> items, HesabTypes type) : base()
         {
             try
             {
@@ -37,7 +37,7 @@ namespace IXRIVAN
                 if(items == null)
                 {
                     // Null input becomes an empty list, so the sum and count below start at 0.
-                    items = new List<CLSHesabTree>();
+                    items = new List<ClsHesabTree>();
                 }
                 // The filter copies this full list when it is built, so every search runs over the
                 // starting set and not over the last result.
@@ -64,7 +64,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].ID;
+                return items[position].Id;
             }
             catch (System.Exception error)
             {
@@ -80,7 +80,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].HesabID;
+                return items[position].HesabId;
             }
             catch (System.Exception error)
             {
@@ -89,7 +89,7 @@ namespace IXRIVAN
             }
         }
 
-        public override CLSHesabTree this[int position]
+        public override ClsHesabTree this[int position]
         {
             get
             {
@@ -101,7 +101,7 @@ namespace IXRIVAN
                 {
                     Loger.StartLog(error);
                     // An out-of-range index returns an empty placeholder instead of throwing.
-                    return new CLSHesabTree();
+                    return new ClsHesabTree();
                 }
             }
         }
@@ -139,10 +139,10 @@ namespace IXRIVAN
 
         class HesabFilter : Filter
         {
-            List<CLSHesabTree> list;
+            List<ClsHesabTree> list;
             ListHesab_Adapter adapter;
 
-            public HesabFilter(IEnumerable<CLSHesabTree> list, ListHesab_Adapter adapter) : base()
+            public HesabFilter(IEnumerable<ClsHesabTree> list, ListHesab_Adapter adapter) : base()
             {
                 this.list = list.ToList() ?? throw new System.ArgumentNullException(nameof(list));
                 this.adapter = adapter ?? throw new System.ArgumentNullException(nameof(adapter));
@@ -155,12 +155,12 @@ namespace IXRIVAN
             protected override FilterResults PerformFiltering(ICharSequence constraint)
             {
                 FilterResults filterReults = new FilterResults();
-                List<CLSHesabTree> result = new List<CLSHesabTree>();
+                List<ClsHesabTree> result = new List<ClsHesabTree>();
                 string constraintt = constraint.ToString();
                 // The query goes through FixString first, so the typed text and the stored names
                 // compare in the same form.
-                constraintt = IXRIVAN.DAL.Text.FixString(constraintt);
-                foreach(CLSHesabTree clsHes in list)
+                constraintt = IXRIVAN.Text.FixString(constraintt);
+                foreach(ClsHesabTree clsHes in list)
                 {
                     if (clsHes.ParentName.Contains(constraintt) || clsHes.Name.Contains(constraintt))
                     {
@@ -194,11 +194,11 @@ namespace IXRIVAN
                 using (Java.Lang.Object values = results.Values)
                     if (values == null)
                     {
-                        adapter.items = new List<CLSHesabTree>();
+                        adapter.items = new List<ClsHesabTree>();
                     }
                     else
                     {
-                        adapter.items = values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<CLSHesabTree>()).ToList();
+                        adapter.items = values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<ClsHesabTree>()).ToList();
                     }
                 // Posted to the UI thread. RefreshSum then runs right away on the filtered list,
                 // so the header matches the rows.
@@ -217,7 +217,7 @@ namespace IXRIVAN
         {
             try
             {
-                CLSHesabTree tempItem = items[position];
+                ClsHesabTree tempItem = items[position];
                 View view = convertView;
 
                 if (view == null)
@@ -280,7 +280,7 @@ namespace IXRIVAN
         {
             decimal sum = 0;
             int count = 0;
-            foreach (CLSHesabTree tempTree in items)
+            foreach (ClsHesabTree tempTree in items)
             {
                 count++;
                 sum += tempTree.Account;

@@ -212,7 +212,7 @@ namespace IXRIVAN.Activities
                 {
                     if (toolbar.GetChildAt(i).GetType() == typeof(TextView))
                     {
-                        ((TextView)toolbar.GetChildAt(i)).Typeface = SplashActivity.VazirTypeFace;
+                        ((TextView)toolbar.GetChildAt(i)).Typeface = Typeface.Default;
                     }
                 }
             }
