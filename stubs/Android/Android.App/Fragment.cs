@@ -22,6 +22,8 @@ namespace Android.App
         public Fragment TargetFragment => HostTarget as Fragment;
         public void SetTargetFragment(Fragment fragment, int requestCode) { HostTarget = fragment; TargetRequestCode = requestCode; }
         public Activity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException("Fragment " + GetType().Name + " not attached to an activity.");
+        public virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
+        internal override void HostActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
         public static Fragment Instantiate(Context context, string fname) => (Fragment)Activator.CreateInstance(Type.GetType(fname, true));
     }
 

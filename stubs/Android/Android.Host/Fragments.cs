@@ -46,7 +46,8 @@ namespace Android.Host
         public bool IsRemoving { get; internal set; }
         public bool IsInLayout => false;
         public bool RetainInstance { get; set; }
-        public bool UserVisibleHint { get; set; } = true;
+        bool _userVisibleHint = true;
+        public virtual bool UserVisibleHint { get => _userVisibleHint; set => _userVisibleHint = value; }
         public int TargetRequestCode { get; internal set; }
         public Android.Content.Res.Resources Resources => HostActivity?.Resources ?? throw new Java.Lang.IllegalStateException("Fragment " + GetType().Name + " not attached to a context.");
         public LayoutInflater LayoutInflater => LayoutInflater.From(HostActivity);
@@ -72,7 +73,7 @@ namespace Android.Host
         public virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void SetUserVisibleHint(bool isVisibleToUser) => UserVisibleHint = isVisibleToUser;
-        public virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
+        internal abstract void HostActivityResult(int requestCode, Result resultCode, Intent data);
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
         public virtual void OnPrepareOptionsMenu(IMenu menu) { }
@@ -301,7 +302,7 @@ namespace Android.Host
             return false;
         }
 
-        internal void DispatchActivityResult(HostFragment f, int requestCode, Result resultCode, Intent data) => f.OnActivityResult(requestCode, resultCode, data);
+        internal void DispatchActivityResult(HostFragment f, int requestCode, Result resultCode, Intent data) => f.HostActivityResult(requestCode, resultCode, data);
     }
 
     internal enum OpKind { Add, Replace, Remove, Hide, Show, Attach, Detach }

@@ -180,6 +180,15 @@ namespace Android.Views
         public void ScrollTo(int x, int y) { }
         public void ScrollBy(int x, int y) { }
         public void SetOnScrollChangeListener(Java.Lang.Object l) { }
+        public virtual bool DispatchTouchEvent(MotionEvent e) => false;
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
+        public virtual bool OnInterceptTouchEvent(MotionEvent e) => false;
+        protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnAttachedToWindow() { }
+        protected virtual void OnDetachedFromWindow() { }
+        protected virtual void OnFinishInflate() { }
         public bool PerformHapticFeedback(FeedbackConstants c) => true;
 
         public virtual bool RequestFocus() { IsFocused = true; FocusChange?.Invoke(this, new FocusChangeEventArgs(true)); return true; }
