@@ -242,6 +242,12 @@ namespace Android.Host
             throw new ArgumentException("no view " + id + " on the screen");
         }
 
+        static IEnumerable<View> Walk(View v)
+        {
+            yield return v;
+            if (v is ViewGroup g) foreach (var c in g.Children.ToList()) foreach (var x in Walk(c)) yield return x;
+        }
+
         static View FindShown(View v, int id)
         {
             if (v.Visibility != ViewStates.Visible) return null;
@@ -336,6 +342,13 @@ namespace Android.Host
             var n = id == "home" ? Android.Resource.Id.Home : IdOf(id);
             if (HostMenus.Any(f => f(n))) return;
             var top = ActivityManager.Top ?? throw new InvalidOperationException("no activity");
+            // Menus of toolbars that are not the action bar, and of navigation views, answer first.
+            var supportBar = (top as Android.Support.V7.App.AppCompatActivity)?.HostToolbar;
+            foreach (var v in Roots().SelectMany(Walk))
+            {
+                if (v is Android.Support.V7.Widget.Toolbar tb && (tb != supportBar || n == Android.Resource.Id.Home) && tb.HostMenuSelect(n)) return;
+                if (v is Android.Support.Design.Widget.NavigationView nv && nv.HostMenuSelect(n)) return;
+            }
             var target = top.HostChildActivity ?? top;
             if (top.HostMenuStale && top.HostState == HostLifecycle.Resumed) top.HostBuildMenu();
             var item = top.HostOptionsMenu?.FindItem(n) as HostMenuItem;

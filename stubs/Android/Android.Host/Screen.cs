@@ -97,7 +97,26 @@ namespace Android.Host
 
         /// <summary>Views that describe more of themselves (lists, pagers, tabs, web views) register here.</summary>
         internal static readonly List<Func<View, IEnumerable<string>>> Describers = new List<Func<View, IEnumerable<string>>>();
-        static IEnumerable<string> HostExtras(View v) => Describers.SelectMany(f => f(v) ?? Enumerable.Empty<string>());
+        static IEnumerable<string> HostExtras(View v)
+        {
+            switch (v)
+            {
+                case Android.Support.V7.Widget.Toolbar t: foreach (var x in t.HostDescribe()) yield return x; break;
+                case Android.Support.V7.Widget.SearchView sv: yield return "query=\"" + Esc(sv.Query) + "\""; break;
+                case Android.Support.V4.View.ViewPager p: yield return "page " + p.CurrentItem + "/" + (p.Adapter?.Count ?? 0); break;
+                case Android.Support.Design.Widget.TabLayout tl: yield return "tabs: " + string.Join(", ", tl.HostTabs()); break;
+                case TabHost th: yield return "tabs: " + string.Join(", ", th.HostTabs()); break;
+                case Android.Webkit.WebView w: yield return "url=" + (w.Url ?? "(none)"); break;
+                case Android.Support.V4.Widget.DrawerLayout d:
+                    foreach (var c in d.Children.Skip(1)) yield return (Id(c.Id) ?? c.GetType().Name) + (d.HostIsOpen(c) ? " open" : " closed");
+                    break;
+                case Android.Support.Design.Widget.NavigationView nv:
+                    if (nv.Menu is HostMenu m) yield return "menu: " + string.Join(", ", m.All().Where(i => i.IsVisible).Select(i => (Id(i.ItemId) ?? "-") + " \"" + Esc(i.Title) + "\""));
+                    break;
+                case Android.Support.V7.Widget.CardView _: break;
+            }
+            foreach (var f in Describers) foreach (var x in f(v) ?? Enumerable.Empty<string>()) yield return x;
+        }
 
         static bool Worth(View v) => Screen.Id(v.Id) != null || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;
 
@@ -119,6 +138,15 @@ namespace Android.Host
                 {
                     sb.Append(new string(' ', inner * 2)).Append("row ").Append(i).Append(':').AppendLine();
                     PrintView(sb, av.Rows[i], inner + 1);
+                }
+                return;
+            }
+            if (v is Android.Support.V7.Widget.RecyclerView rv)
+            {
+                for (int i = 0; i < rv.HostHolders.Count; i++)
+                {
+                    sb.Append(new string(' ', inner * 2)).Append("row ").Append(i).Append(':').AppendLine();
+                    PrintView(sb, rv.HostHolders[i].ItemView, inner + 1);
                 }
                 return;
             }
