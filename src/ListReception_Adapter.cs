@@ -13,13 +13,13 @@ namespace IXRIVAN
     /// Lists receipts, optionally narrowed once at construction to those whose Description contains
     /// the search text.
     /// </summary>
-    class ListReception_Adapter : BaseAdapter<CLSReception>
+    class ListReception_Adapter : BaseAdapter<ClsReception>
     {
 
-        public List<CLSReception> items = new List<CLSReception>();
+        public List<ClsReception> items = new List<ClsReception>();
         Activity context;
 
-        public ListReception_Adapter(Activity context, List<CLSReception> items, string SearchString) : base()
+        public ListReception_Adapter(Activity context, List<ClsReception> items, string SearchString) : base()
         {
             try
             {
@@ -36,8 +36,8 @@ namespace IXRIVAN
                 }
                 else
                 {
-                    this.items = new List<CLSReception>();
-                    foreach (CLSReception clsFactor in items)
+                    this.items = new List<ClsReception>();
+                    foreach (ClsReception clsFactor in items)
                     {
                         // Case-sensitive substring match, and a receipt with a null Description
                         // throws here; the catch only logs it, which leaves the list partly
@@ -60,7 +60,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].ID;
+                return items[position].Id;
             }
             catch (System.Exception error)
             {
@@ -69,7 +69,7 @@ namespace IXRIVAN
             }
         }
 
-        public override CLSReception this[int position]
+        public override ClsReception this[int position]
         {
             get
             {
@@ -80,7 +80,7 @@ namespace IXRIVAN
                 catch (System.Exception error)
                 {
                     IXRIVAN.DAL.Loger.StartLog(error);
-                    return new CLSReception();
+                    return new ClsReception();
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace IXRIVAN
         {
             try
             {
-                CLSReception tempItem = items[position];
+                ClsReception tempItem = items[position];
                 View view = convertView;
 
                 if (view == null)
@@ -114,14 +114,14 @@ namespace IXRIVAN
 
                 }
 
-                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_id).Text = tempItem.ID2.ToString();
+                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_id).Text = tempItem.Id2.ToString();
                 view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_sum).Text = tempItem.Sum.ToString("N0");
                 view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_desc).Text = tempItem.Description;
-                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_date).Text = tempItem.DateSH;
+                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_date).Text = tempItem.DateSh;
                 // CustomerInfo has to be set; otherwise the catch returns a null view for this
                 // row.
                 view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_fullname).Text = tempItem.CustomerInfo.FullName;
-                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_severst).Text = tempItem.ServerST;
+                view.FindViewById<TextView>(Resource.Id.list_item_rec_tv_severst).Text = tempItem.ServerSt;
                 return view;
             }
             catch (System.Exception error)
@@ -138,8 +138,8 @@ namespace IXRIVAN
         void Item_DeliveryStatusChanged(object sender, DeliveryStatusChangedEventArgs e)
         {
 
-            var tempSender = (sender as CLSReception);
-            var index = items.FindIndex(x => x.ID2 == tempSender.ID2);
+            var tempSender = (sender as ClsReception);
+            var index = items.FindIndex(x => x.Id2 == tempSender.Id2);
             items[index] = e.Item;
 
             this.NotifyDataSetChanged();

@@ -8,7 +8,7 @@ using Android.Widget;
 namespace IXRIVAN
 {
     [Activity(Label = "سند دریافت", MainLauncher = false, Icon = "@drawable/icon", Theme = "@android:style/Theme.NoTitleBar")]
-    public class Reception_Activity : Activity
+    public class Reception_Activity : Activity, Interfaces.IReception
     {
         private EditText _reception_number_value;
         private TextView _reception_date_value;
@@ -19,8 +19,8 @@ namespace IXRIVAN
         private Button _btn_add_havale;
         private Button _btn_add_check;
         private Button _btn_add_naghd;
-        private ListView Aghlam_ListView;
-        private IXRIVAN.DAL.CLSReception _CLS;
+        private Android.Support.V7.Widget.RecyclerView Aghlam_ListView;
+        private IXRIVAN.DAL.ClsReception _CLS;
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -37,24 +37,24 @@ namespace IXRIVAN
                 _btn_add_havale = (Button)FindViewById(2131099782);
                 _btn_add_check = (Button)FindViewById(2131099781);
                 _btn_add_naghd = (Button)FindViewById(2131099780);
-                Aghlam_ListView = (ListView)FindViewById(2131099784);
+                Aghlam_ListView = (Android.Support.V7.Widget.RecyclerView)FindViewById(2131099784);
 
                 _btn_reception_save.Click += BTNSave_Click;
                 _btn_add_havale.Click += BTNHavale_Click;
                 _btn_add_check.Click += BTNCheck_Click;
                 _btn_add_naghd.Click += BTNNaghd_Click;
-                Aghlam_ListView.ItemClick += OnListItemClick;
+                Aghlam_ListView.SetLayoutManager(new Android.Support.V7.Widget.LinearLayoutManager(this));
 
                 // The voucher is loaded from the "ReceptionID" extra; a missing or unparsable
                 // extra gives id 0.
                 if (_CLS == null)
                 {
                     int receptionId = IXRIVAN.Parameters.ParametersManagment.Parameter2int(Intent.GetStringExtra("ReceptionID"), 0);
-                    _CLS = new IXRIVAN.DAL.CLSReception(receptionId);
+                    _CLS = new IXRIVAN.DAL.ClsReception(receptionId);
                 }
                 // Without a customer the customer list opens in select mode first; its choice
                 // comes back as request code 1 and is stored in IDCustomer.
-                if (_CLS.IDCustomer <= 0)
+                if (_CLS.IdCustomer <= 0)
                 {
                     Intent intent = new Intent(this, typeof(Customer_List_Activity));
                     intent.PutExtra("SelectMode", "true");
@@ -82,7 +82,7 @@ namespace IXRIVAN
                 // A missing or non-numeric "SelectedID" leaves customerId at 0, which
                 // BTNSave_Click later rejects.
                 int.TryParse(data.GetStringExtra("SelectedID"), out customerId);
-                _CLS.IDCustomer = customerId;
+                _CLS.IdCustomer = customerId;
                 RefreshForm();
                 return;
             }
@@ -96,7 +96,7 @@ namespace IXRIVAN
                     decimal price = IXRIVAN.Parameters.ParametersManagment.Parameter2Decimapl(data.GetStringExtra("ItemPrice"), 0m);
                     int hesabId = IXRIVAN.Parameters.ParametersManagment.Parameter2int(data.GetStringExtra("ItemHID"), 0);
                     string description = IXRIVAN.Parameters.ParametersManagment.Parameter2String(data.GetStringExtra("ItemDescription"), "");
-                    IXRIVAN.DAL.CLSReceptionNaghd naghd = new IXRIVAN.DAL.CLSReceptionNaghd(0, hesabId, price, date, description, DateTime.Now);
+                    IXRIVAN.DAL.ClsReceptionNaghd naghd = new IXRIVAN.DAL.ClsReceptionNaghd(0, hesabId, price, date, description, DateTime.Now);
                     if (requestCode == 2)
                     {
                         _CLS.ItemsNaghd.Add(naghd);
@@ -116,7 +116,7 @@ namespace IXRIVAN
                     string number = IXRIVAN.Parameters.ParametersManagment.Parameter2String(data.GetStringExtra("ItemNumber"), "");
                     // New transfers always start with state 0.
                     short state = 0;
-                    IXRIVAN.DAL.CLSReceptionHavale havale = new IXRIVAN.DAL.CLSReceptionHavale(0, number, hesabId, price, date, description, DateTime.Now, state);
+                    IXRIVAN.DAL.ClsReceptionHavale havale = new IXRIVAN.DAL.ClsReceptionHavale(0, number, hesabId, price, date, description, DateTime.Now, state);
                     if (requestCode == 6)
                     {
                         _CLS.ItemsHavale.Add(havale);
@@ -138,7 +138,7 @@ namespace IXRIVAN
                     // A missing "ItemPersonal" defaults to "false"; any other text that is not
                     // "true" or "false" makes bool.Parse throw here.
                     string personal = IXRIVAN.Parameters.ParametersManagment.Parameter2String(data.GetStringExtra("ItemPersonal"), "false");
-                    IXRIVAN.DAL.CLSReceptionCheck check = new IXRIVAN.DAL.CLSReceptionCheck(0, false, number, bankName, price, (short)1, bool.Parse(personal), date, hesabNo, poshtNomreh, "", DateTime.Now);
+                    IXRIVAN.DAL.ClsReceptionCheck check = new IXRIVAN.DAL.ClsReceptionCheck(0, false, number, bankName, price, (short)1, bool.Parse(personal), date, hesabNo, poshtNomreh, "", DateTime.Now);
                     if (requestCode == 4)
                     {
                         _CLS.ItemsCheck.Add(check);
@@ -157,7 +157,7 @@ namespace IXRIVAN
             try
             {
                 List_Reception_Details();
-                _reception_date_value.SetText(_CLS.DateSH, TextView.BufferType.Normal);
+                _reception_date_value.SetText(_CLS.DateSh, TextView.BufferType.Normal);
                 // Minutes are not zero padded, so 9:05 shows as "9:5".
                 _reception_time_value.SetText(_CLS.Date.Hour.ToString() + ":" + _CLS.Date.Minute.ToString(), TextView.BufferType.Normal);
                 _reception_taraf_hesab_value.SetText(_CLS.CustomerInfo.FullName, TextView.BufferType.Normal);
@@ -165,7 +165,7 @@ namespace IXRIVAN
                 Description = _CLS.Description;
                 // A voucher with an ID above 0 is already stored, so the save and add buttons are
                 // hidden and it stays read only.
-                if (_CLS.ID > 0)
+                if (_CLS.Id > 0)
                 {
                     _btn_reception_save.Visibility = ViewStates.Invisible;
                     _btn_add_havale.Visibility = ViewStates.Invisible;
@@ -181,6 +181,24 @@ namespace IXRIVAN
 
         protected void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
+        }
+
+        public void RemoveReceptionItem(object item)
+        {
+            if (item is IXRIVAN.DAL.ClsReceptionNaghd) _CLS.ItemsNaghd.Remove((IXRIVAN.DAL.ClsReceptionNaghd)item);
+            else if (item is IXRIVAN.DAL.ClsReceptionCheck) _CLS.ItemsCheck.Remove((IXRIVAN.DAL.ClsReceptionCheck)item);
+            else if (item is IXRIVAN.DAL.ClsReceptionHavale) _CLS.ItemsHavale.Remove((IXRIVAN.DAL.ClsReceptionHavale)item);
+        }
+
+        /// <summary>
+        /// Opens the item's screen with the odd request code (3 cash, 5 cheque, 7 transfer).
+        /// </summary>
+        public void EditReceptionItem(object item, int positionToEdit)
+        {
+            Type screen = item is IXRIVAN.DAL.ClsReceptionNaghd ? typeof(Reception_Naghd_Activity) : item is IXRIVAN.DAL.ClsReceptionCheck ? typeof(Reception_Check_Activity) : typeof(Reception_Havale_Activity);
+            Intent intent = new Intent(this, screen);
+            intent.PutExtra("SelectMode", "false");
+            StartActivityForResult(intent, screen == typeof(Reception_Naghd_Activity) ? 3 : screen == typeof(Reception_Check_Activity) ? 5 : 7);
         }
 
         /// <summary>
@@ -228,19 +246,19 @@ namespace IXRIVAN
         {
             // The cast to short keeps only the low 16 bits, so a user id above 32767 may arrive
             // negative and be rejected by the check below.
-            _CLS.IDUser = (short)LoginInfo.UserAccID;
+            _CLS.IdUser = (short)LoginInfo.GetUserAccId();
             _CLS.Description = Description;
             if (_CLS.Sum <= 0m)
             {
                 Toast.MakeText(this, "سند دریافت با مبلغ صفر یا منفی قابل ثبت نمیباشد!", ToastLength.Long).Show();
                 return;
             }
-            if (_CLS.IDUser <= 0)
+            if (_CLS.IdUser <= 0)
             {
                 Toast.MakeText(this, "کاربر صادر کننده سند دریافت مشخص نشده است!", ToastLength.Long).Show();
                 return;
             }
-            if (_CLS.IDCustomer <= 0)
+            if (_CLS.IdCustomer <= 0)
             {
                 Toast.MakeText(this, "طرف حساب سند دریافت انتخاب نشده است!", ToastLength.Long).Show();
                 return;
@@ -251,7 +269,7 @@ namespace IXRIVAN
                 // happens only when Save succeeds; on failure the screen stays open.
                 SetResult(Result.Ok);
                 Finish();
-                IXRIVAN.DAL.DAL.SendReception2Server();
+                IXRIVAN.DAL.Cache.SendReception2Server();
                 return;
             }
             Toast.MakeText(this, "خطا در ثبت فاکتور", ToastLength.Long).Show();
@@ -261,8 +279,7 @@ namespace IXRIVAN
         {
             try
             {
-                ListView listView = (ListView)FindViewById(2131099784);
-                listView.Adapter = new Reception_add_Adapter(this, _CLS.ALLItems);
+                Aghlam_ListView.SetAdapter(new Reception_add_Adapter(this, _CLS.AllItems, _CLS.Id > 0, Aghlam_ListView));
             }
             catch (Exception ex)
             {

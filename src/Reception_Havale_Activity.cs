@@ -116,13 +116,13 @@ namespace IXRIVAN
 		
 		public string Description
 		{
-			get{ return (_reception_Havale_description_val.Text).FixString().Trim();}
+			get{ return Text.FixString(_reception_Havale_description_val.Text).Trim();}
 			set {_reception_Havale_description_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		
 		public string Number
 		{
-			get{	 return (_reception_havale_number_val.Text).FixString().Trim();}
+			get{	 return Text.FixString(_reception_havale_number_val.Text).Trim();}
 			set {_reception_havale_number_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		#endregion
@@ -187,9 +187,9 @@ namespace IXRIVAN
 			string code = _reception_Havale_Bank_code_val.Text ;
 
 			// The lookup is limited to bank accounts.
-			CLSHesabTree b = new CLSHesabTree(ENHesabType.Bank,code);
+			ClsHesabTree b = new ClsHesabTree(HesabTypes.Bank,code);
 			
-			_BankID = b.HesabID ;
+			_BankID = b.HesabId ;
 			
 			_reception_Havale_Bank_name_lbl.Text = b.Name ;
 		}

@@ -42,7 +42,7 @@ namespace IXRIVAN
 			{
 				var lstitems = FindViewById<ListView>(_Resources.Id.reception_list_1_list);
 
-				lstitems.Adapter = new ListReception_Adapter(this,CLSReception.GetAll() ,""  );
+				lstitems.Adapter = new ListReception_Adapter(this,ClsReception.GetAll() ,""  );
 			}
 			catch(Exception ex)
 			{

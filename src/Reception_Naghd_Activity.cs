@@ -135,7 +135,7 @@ namespace IXRIVAN
 		
 		public string Description
 		{
-			get{ return (_reception_naghd_description_val.Text).FixString().Trim();}
+			get{ return Text.FixString(_reception_naghd_description_val.Text).Trim();}
 			set {_reception_naghd_description_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		
@@ -204,9 +204,9 @@ namespace IXRIVAN
 			
 			// The lookup is limited to cash box accounts, so a code belonging to another account
 			// type does not set an id here.
-			CLSHesabTree _Sandogh = new CLSHesabTree(ENHesabType.Sandogh,code);
+			ClsHesabTree _Sandogh = new ClsHesabTree(HesabTypes.Sandogh,code);
 
-			_SandoghID = _Sandogh.HesabID ;
+			_SandoghID = _Sandogh.HesabId ;
 			
 			_reception_naghd_sandogh_name_lbl.Text = _Sandogh.Name ;
 		}

@@ -49,17 +49,17 @@ namespace IXRIVAN
             {
                 // Exact type match: a subclass of one of these types falls through to the 0
                 // branch.
-                if (items[position].GetType().Equals(typeof(CLSReceptionCheck)))
+                if (items[position].GetType().Equals(typeof(ClsReceptionCheck)))
                 {
-                    return (items[position] as CLSReceptionCheck).ID;
+                    return (items[position] as ClsReceptionCheck).Id;
                 }
-                else if (items[position].GetType().Equals(typeof(CLSReceptionNaghd)))
+                else if (items[position].GetType().Equals(typeof(ClsReceptionNaghd)))
                 {
-                    return (items[position] as CLSReceptionNaghd).ID;
+                    return (items[position] as ClsReceptionNaghd).Id;
                 }
-                else if (items[position].GetType().Equals(typeof(CLSReceptionHavale)))
+                else if (items[position].GetType().Equals(typeof(ClsReceptionHavale)))
                 {
-                    return (items[position] as CLSReceptionHavale).ID;
+                    return (items[position] as ClsReceptionHavale).Id;
                 }
                 else
                     return 0;
@@ -122,20 +122,20 @@ namespace IXRIVAN
             string desc = "";
             decimal price = 0;
 
-            if (item.GetType().Equals(typeof(CLSReceptionCheck)))
+            if (item.GetType().Equals(typeof(ClsReceptionCheck)))
             {
-                price = (item as CLSReceptionCheck).Price;
-                desc = (item as CLSReceptionCheck).AutoDesc;
+                price = (item as ClsReceptionCheck).Price;
+                desc = (item as ClsReceptionCheck).AutoDesc;
             }
-            else if (item.GetType().Equals(typeof(CLSReceptionNaghd)))
+            else if (item.GetType().Equals(typeof(ClsReceptionNaghd)))
             {
-                price = (item as CLSReceptionNaghd).Price;
-                desc = (item as CLSReceptionNaghd).AutoDesc;
+                price = (item as ClsReceptionNaghd).Price;
+                desc = (item as ClsReceptionNaghd).AutoDesc;
             }
-            else if (item.GetType().Equals(typeof(CLSReceptionHavale)))
+            else if (item.GetType().Equals(typeof(ClsReceptionHavale)))
             {
-                price = (item as CLSReceptionHavale).Price;
-                desc = (item as CLSReceptionHavale).AutoDesc;
+                price = (item as ClsReceptionHavale).Price;
+                desc = (item as ClsReceptionHavale).AutoDesc;
             }
             else
             {
@@ -234,23 +234,23 @@ namespace IXRIVAN
             if (item.GetType() == items[position].GetType())
             {
 
-                if (item is CLSReceptionCheck)
+                if (item is ClsReceptionCheck)
                 {
-                    if ((item as CLSReceptionCheck).Guid == (items[position] as CLSReceptionCheck).Guid)
+                    if ((item as ClsReceptionCheck).Guid == (items[position] as ClsReceptionCheck).Guid)
                     {
                         items[position] = item;
                     }
                 }
-                else if (item is CLSReceptionHavale)
+                else if (item is ClsReceptionHavale)
                 {
-                    if ((item as CLSReceptionHavale).Guid == (items[position] as CLSReceptionHavale).Guid)
+                    if ((item as ClsReceptionHavale).Guid == (items[position] as ClsReceptionHavale).Guid)
                     {
                         items[position] = item;
                     }
                 }
-                else if (item is CLSReceptionNaghd)
+                else if (item is ClsReceptionNaghd)
                 {
-                    if ((item as CLSReceptionNaghd).Guid == (items[position] as CLSReceptionNaghd).Guid)
+                    if ((item as ClsReceptionNaghd).Guid == (items[position] as ClsReceptionNaghd).Guid)
                     {
                         items[position] = item;
                     }

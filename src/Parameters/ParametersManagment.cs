@@ -1,0 +1,34 @@
+using System;
+
+namespace IXRIVAN.Parameters
+{
+    /// <summary>
+    /// Reads intent extras (passed as text) back into values; text that is missing or does not
+    /// parse gives the caller's default.
+    /// </summary>
+    public static class ParametersManagment
+    {
+        public static int Parameter2int(string value, int defaultValue)
+        {
+            int result;
+            return int.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        public static string Parameter2String(string value, string defaultValue)
+        {
+            return value ?? defaultValue;
+        }
+
+        public static decimal Parameter2Decimapl(string value, decimal defaultValue)
+        {
+            decimal result;
+            return decimal.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        public static DateTime Parameter2Date(string value, DateTime defaultValue)
+        {
+            DateTime result;
+            return DateTime.TryParse(value, out result) ? result : defaultValue;
+        }
+    }
+}
