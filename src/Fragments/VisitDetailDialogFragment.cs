@@ -282,17 +282,17 @@ namespace IXRIVAN.Fragments
             var intent = new Intent(Activity, typeof(FactorActivity));
             // FactorActivity receives the type as an int, while SelectFactor_Click sends it to
             // FactorListActivity as a string.
-            intent.PutExtra("FactorType", (int)FactorType.TakePish);
+            intent.PutExtra("FactorType", (int)FactorTypes.PishFactor);
             intent.PutExtra("SelectedId",customer.Id);
             this.StartActivityForResult(intent, GetFactorRequestCode);
         }
 
         void SelectFactor_Click(object sender, EventArgs e)
         {
-            var intent = new Intent(Activity, typeof(FactorListActivity));
+            var intent = new Intent(Activity, typeof(Factor_List_Activity));
             intent.PutExtra("CustomerId", customer.Id);
             intent.PutExtra("ShowOnlyFinalizedFactors", true);
-            intent.PutExtra("FactorType", ((int)FactorType.TakePish).ToString());
+            intent.PutExtra("FactorType", ((int)FactorTypes.PishFactor).ToString());
             this.StartActivityForResult(intent, GetFactorRequestCode);
         }
 

@@ -23,6 +23,9 @@ namespace Android.Support.V4.App
         public void SetTargetFragment(Fragment fragment, int requestCode) { HostTarget = fragment; TargetRequestCode = requestCode; }
         public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException("Fragment " + GetType().Name + " not attached to an activity.");
         public static Fragment Instantiate(Context context, string fname) => (Fragment)Activator.CreateInstance(Type.GetType(fname, true));
+        // The support fragment takes the result code as an int.
+        public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) => OnActivityResult(requestCode, (int)resultCode, data);
+        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
     }
 
     public class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
