@@ -298,7 +298,7 @@ namespace IXRIVAN.Fragments
 			picturesProgress.Post(() => picturesProgress.Visibility = ViewStates.Invisible);
 			// Settings is read inside the lambda rather than before Post, so the label picks up
 			// the value present when the UI thread runs it.
-			picturesDate.Post(() => picturesDate.Text = calendar1.GetMonth(Settings.ImagesLastSync) + "/" + calendar1.GetDayOfMonth(Settings.ImagesLastSync) + " " + Settings.ImagesLastSync.ToShortTimeString());
+			picturesDate.Post(() => picturesDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.ImagesLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.ImagesLastSync) + " " + IXRIVAN.Info.Settings.ImagesLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Refreshes the accounts tree. Its label reads HesabTree_LastSync.
@@ -312,7 +312,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			accountsProgress.Post(() => accountsProgress.Visibility = ViewStates.Invisible);
-			accountsDate.Post(() => accountsDate.Text = calendar1.GetMonth(Settings.HesabTreeLastSync) + "/" + calendar1.GetDayOfMonth(Settings.HesabTreeLastSync) + " " + Settings.HesabTreeLastSync.ToShortTimeString());
+			accountsDate.Post(() => accountsDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.HesabTreeLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.HesabTreeLastSync) + " " + IXRIVAN.Info.Settings.HesabTreeLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Refreshes the transactions row. The running flag checked in Populate is
@@ -327,7 +327,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			gardeshProgress.Post(() => gardeshProgress.Visibility = ViewStates.Invisible);
-			gardeshDate.Post(() => gardeshDate.Text = calendar1.GetMonth(Settings.GardeshLastSync) + "/" + calendar1.GetDayOfMonth(Settings.GardeshLastSync) + " " + Settings.GardeshLastSync.ToShortTimeString());
+			gardeshDate.Post(() => gardeshDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.GardeshLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.GardeshLastSync) + " " + IXRIVAN.Info.Settings.GardeshLastSync.ToShortTimeString());
 		}
 		void DepotsButton_Click(object sender, EventArgs e)
 		{
@@ -338,7 +338,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			depotsProgress.Post(() => depotsProgress.Visibility = ViewStates.Invisible);
-			depotsDate.Post(() => depotsDate.Text = calendar1.GetMonth(Settings.DepotsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.DepotsLastSync) + " " + Settings.DepotsLastSync.ToShortTimeString());
+			depotsDate.Post(() => depotsDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.DepotsLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.DepotsLastSync) + " " + IXRIVAN.Info.Settings.DepotsLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Refreshes application settings. Its label reads Settings_LastSync.
@@ -352,7 +352,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			settingProgress.Post(() => settingProgress.Visibility = ViewStates.Invisible);
-			settingDate.Post(() => settingDate.Text = calendar1.GetMonth(Settings.SettingsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.SettingsLastSync) + " " + Settings.SettingsLastSync.ToShortTimeString());
+			settingDate.Post(() => settingDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.SettingsLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.SettingsLastSync) + " " + IXRIVAN.Info.Settings.SettingsLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// The running flag is Updating_CustGRP; the label reads CustomerGroupsLastSync.
@@ -368,7 +368,7 @@ namespace IXRIVAN.Fragments
 			// Wrapping the lambda in new Action has the same effect as the plain lambdas used by
 			// the other rows.
 			customerGroupProgress.Post(new Action(() => customerGroupProgress.Visibility = ViewStates.Invisible));
-			cusGroupDate.Post(new Action(() => cusGroupDate.Text = calendar1.GetMonth(Settings.CustomerGroupsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.CustomerGroupsLastSync) + " " + Settings.CustomerGroupsLastSync.ToShortTimeString()));
+			cusGroupDate.Post(new Action(() => cusGroupDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.CustomerGroupsLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.CustomerGroupsLastSync) + " " + IXRIVAN.Info.Settings.CustomerGroupsLastSync.ToShortTimeString()));
 		}
 		void CustomerButton_Click(object sender, EventArgs e)
 		{
@@ -380,7 +380,7 @@ namespace IXRIVAN.Fragments
 			PersianCalendar calendar1 = new PersianCalendar();
 
 			customerProgress.Post(() => customerProgress.Visibility = ViewStates.Invisible);
-			customerDate.Post(() => customerDate.Text = calendar1.GetMonth(Settings.CustomersLastSync) + "/" + calendar1.GetDayOfMonth(Settings.CustomersLastSync) + " " + Settings.CustomersLastSync.ToShortTimeString());
+			customerDate.Post(() => customerDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.CustomersLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.CustomersLastSync) + " " + IXRIVAN.Info.Settings.CustomersLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// The running flag is Updating_User; the label reads UsersLastSync.
@@ -394,7 +394,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			userProgress.Post(new Action(() => userProgress.Visibility = ViewStates.Invisible));
-			userDate.Post(new Action(() => userDate.Text = calendar1.GetMonth(Settings.UsersLastSync) + "/" + calendar1.GetDayOfMonth(Settings.UsersLastSync) + " " + Settings.UsersLastSync.ToShortTimeString()));
+			userDate.Post(new Action(() => userDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.UsersLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.UsersLastSync) + " " + IXRIVAN.Info.Settings.UsersLastSync.ToShortTimeString()));
 		}
 		void ProductGroupButton_Click(object sender, EventArgs e)
 		{
@@ -405,7 +405,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			productGroupProgress.Post(() => productGroupProgress.Visibility = ViewStates.Invisible);
-			prdGroupDate.Post(() => prdGroupDate.Text = calendar1.GetMonth(Settings.ProductGroupsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.ProductGroupsLastSync) + " " + Settings.ProductGroupsLastSync.ToShortTimeString());
+			prdGroupDate.Post(() => prdGroupDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.ProductGroupsLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.ProductGroupsLastSync) + " " + IXRIVAN.Info.Settings.ProductGroupsLastSync.ToShortTimeString());
 		}
 		/// <summary>
 		/// Each row handler pairs one indicator, one reload call and one completion method. When
@@ -421,7 +421,7 @@ namespace IXRIVAN.Fragments
 		{
 			PersianCalendar calendar1 = new PersianCalendar();
 			productProgress.Post(() => productProgress.Visibility = ViewStates.Invisible);
-			productDate.Post(() => productDate.Text = calendar1.GetMonth(Settings.ProductsLastSync) + "/" + calendar1.GetDayOfMonth(Settings.ProductsLastSync) + " " + Settings.ProductsLastSync.ToShortTimeString());
+			productDate.Post(() => productDate.Text = calendar1.GetMonth(IXRIVAN.Info.Settings.ProductsLastSync) + "/" + calendar1.GetDayOfMonth(IXRIVAN.Info.Settings.ProductsLastSync) + " " + IXRIVAN.Info.Settings.ProductsLastSync.ToShortTimeString());
 		}
 	}
 }

@@ -175,25 +175,25 @@ namespace IXRIVAN.Fragments.Settings
         {
             // An unknown stored number matches no case below, which leaves every radio unchecked;
             // with nothing stored, NameDesc is the default.
-            CustomerSort sort = (CustomerSort)prefs.GetInt("customerSort", (int)Info.CustomerSort.NameDesc);
+            CustomerSort sort = (CustomerSort)prefs.GetInt("customerSort", (int)IXRIVAN.CustomerSort.NameDesc);
             switch (sort)
             {
-                case Info.CustomerSort.NameAsc:
+                case IXRIVAN.CustomerSort.NameAsc:
                     nameAsc.Checked = true;
                     break;
-                case Info.CustomerSort.NameDesc:
+                case IXRIVAN.CustomerSort.NameDesc:
                     nameDesc.Checked = true;
                     break;
-                case Info.CustomerSort.CodeAsc:
+                case IXRIVAN.CustomerSort.CodeAsc:
                     codeAsc.Checked = true;
                     break;
-                case Info.CustomerSort.CodeDesc:
+                case IXRIVAN.CustomerSort.CodeDesc:
                     codeDesc.Checked = true;
                     break;
-                case Info.CustomerSort.BalanceAsc:
+                case IXRIVAN.CustomerSort.BalanceAsc:
                     balanceAsc.Checked = true;
                     break;
-                case Info.CustomerSort.BalanceDesc:
+                case IXRIVAN.CustomerSort.BalanceDesc:
                     balanceDesc.Checked = true;
                     break;
             }

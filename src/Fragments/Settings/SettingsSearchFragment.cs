@@ -145,15 +145,15 @@ namespace IXRIVAN.Fragments.Settings
             // Only the customer contact, address, fax, zip and description boxes take their labels
             // from Settings. The code, name and surname boxes and all product boxes keep the text
             // from the layout.
-            customerTel1.Text = Settings.Customers_Field1Name_Tell1;
-            customerTel2.Text = Settings.Customers_Field2Name_Tel2;
-            customerMob1.Text = Settings.Customers_Field3Name_Mob1;
-            customerMob2.Text = Settings.Customers_Field4Name_Mob2;
-            customerAdd1.Text = Settings.Customers_Field5Name_Address1;
-            customerAdd2.Text = Settings.Customers_Field6Name_Address2;
-            customerFax.Text = Settings.Customers_Field7Name_Fax;
-            customerZip.Text = Settings.Customers_Field8Name_Zip;
-            customerDescription.Text = Settings.Customers_Field9Name_Desc;
+            customerTel1.Text = IXRIVAN.Info.Settings.Customers_Field1Name_Tell1;
+            customerTel2.Text = IXRIVAN.Info.Settings.Customers_Field2Name_Tel2;
+            customerMob1.Text = IXRIVAN.Info.Settings.Customers_Field3Name_Mob1;
+            customerMob2.Text = IXRIVAN.Info.Settings.Customers_Field4Name_Mob2;
+            customerAdd1.Text = IXRIVAN.Info.Settings.Customers_Field5Name_Address1;
+            customerAdd2.Text = IXRIVAN.Info.Settings.Customers_Field6Name_Address2;
+            customerFax.Text = IXRIVAN.Info.Settings.Customers_Field7Name_Fax;
+            customerZip.Text = IXRIVAN.Info.Settings.Customers_Field8Name_Zip;
+            customerDescription.Text = IXRIVAN.Info.Settings.Customers_Field9Name_Desc;
 
             //Add Handler
             productCode.CheckedChange += Item_CheckedChange;
