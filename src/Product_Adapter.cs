@@ -22,16 +22,16 @@ namespace IXRIVAN
     /// Adapter for the product list; it keeps the full list separately so the filter can always
     /// work from the unfiltered products.
     /// </summary>
-    class Product_Adapter : BaseAdapter<CLSProducts>, IFilterable, IProductAdapter
+    class Product_Adapter : BaseAdapter<ClsProducts>, IFilterable, IProductAdapter
     {
         Activity context;
 
         #region Properties
-        public List<CLSProducts> Items { get; set; }
+        public List<ClsProducts> Items { get; set; }
         #endregion
 
         #region Constructors
-        public Product_Adapter(Activity context, List<CLSProducts> items)
+        public Product_Adapter(Activity context, List<ClsProducts> items)
         {
 
             try
@@ -42,12 +42,12 @@ namespace IXRIVAN
                 // ID_GROUP has no match in the cached groups.
                 if (Information.Dastrasi_KalaBekhosos == false)
                 {
-                    items = items.Join(IXRIVAN.DAL.Cache.Product_Groups,
-                        e => e.ID_GROUP,
-                        grp => grp.ID,
+                    items = items.Join(IXRIVAN.DAL.Cache.ProductGroups,
+                        e => e.IdGroup,
+                        grp => grp.Id,
                         (e, grp) => new { e = e, grp = grp }
                         )
-                        .Where(c => !c.grp.Name.Contains("#") && !c.e.name.Contains("#"))
+                        .Where(c => !c.grp.Name.Contains("#") && !c.e.Name.Contains("#"))
                         .Select(c => c.e).ToList();
                 }
 
@@ -61,6 +61,14 @@ namespace IXRIVAN
                 // On failure Items stays null, and Count then logs and reports zero rows.
                 Loger.StartLog(ex);
             }
+        }
+        /// <summary>
+        /// A non-empty search text is applied through the product filter; an empty one lists all products.
+        /// </summary>
+        public Product_Adapter(Activity context, List<ClsProducts> items, string searchString) : this(context, items)
+        {
+            if (!string.IsNullOrEmpty(searchString))
+                Filter.InvokeFilter(searchString);
         }
         #endregion
 
@@ -118,7 +126,7 @@ namespace IXRIVAN
             {
 
 
-                return Items[position].ID;
+                return Items[position].Id;
             }
             catch (System.Exception ex)
             {
@@ -130,7 +138,7 @@ namespace IXRIVAN
             }
         }
 
-        public override CLSProducts this[int position]
+        public override ClsProducts this[int position]
         {
             get
             {
@@ -146,7 +154,7 @@ namespace IXRIVAN
                     Loger.StartLog(ex);
                     // Returns an empty product instead of throwing, so callers never receive null
                     // from the indexer.
-                    return new CLSProducts();
+                    return new ClsProducts();
                 }
 
             }
@@ -173,7 +181,7 @@ namespace IXRIVAN
         #endregion
 
         #region Filters
-        List<CLSProducts> originalList;
+        List<ClsProducts> originalList;
         ProductFilter filter;
         public Android.Widget.Filter Filter
         {
@@ -189,6 +197,20 @@ namespace IXRIVAN
             }
         }
 
+        /// <summary>
+        /// This list keeps the order the products were given in; the constructor does not sort either.
+        /// </summary>
+        public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
+        {
+            return items;
+        }
+
+        /// <summary>
+        /// Rows show PriceInList, so the price level changes nothing here.
+        /// </summary>
+        public void ChangePriceLevel(Enum.ProductPriceLevel level)
+        {
+        }
         #endregion
 
         #region GetView
@@ -204,7 +226,7 @@ namespace IXRIVAN
                 _Position = position;
 
                 step = 2;
-                CLSProducts item = Items[position];
+                ClsProducts item = Items[position];
                 step = 3;
                 View v = convertView;
                 step = 4;
@@ -235,9 +257,9 @@ namespace IXRIVAN
                     view = v.Tag as ProductsViewHolder;
                 }
                 step = 9;
-                view.Name.Text = item.name;
+                view.Name.Text = item.Name;
                 step = 10;
-                view.Code.Text = item.ID_PRODUCTS;
+                view.Code.Text = item.IdProducts;
                 step = 11;
                 view.Price.Text = item.PriceInList;
                 step = 12;
@@ -252,7 +274,7 @@ namespace IXRIVAN
                 step = 16;
                 // The tag must be reset on every bind because recycled rows would otherwise report
                 // the previous product's ID.
-                view.Image.SetTag(view.Image.Id, item.ID.ToString());
+                view.Image.SetTag(view.Image.Id, item.Id.ToString());
                 step = 17;
                 
                 step = 18;

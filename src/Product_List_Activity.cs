@@ -14,7 +14,6 @@ using Android.Database;
 using System.Net.NetworkInformation;
 using Java.Nio;
 using Android.Util;
-using IXRIVAN.AccountSystem.Sanad;
 
 namespace IXRIVAN
 {
@@ -74,7 +73,7 @@ namespace IXRIVAN
                 
                 SearchString = Text.FixString(SearchString);
                 ListView _Products_ListView = FindViewById<ListView>(Resource.Id.list_products);
-                _Products_ListView.Adapter = new Product_Adapter(this, DAL.DAL.Products, SearchString);
+                _Products_ListView.Adapter = new Product_Adapter(this, Cache.Products, SearchString);
                ( (Product_Adapter)_Products_ListView.Adapter).click += ShowIMG;
             }
             catch (Exception E)

@@ -20,13 +20,13 @@ namespace IXRIVAN
             {
                 // Asks for a square image as wide as the screen.
                 int width = IXRIVAN.Info.Screen.Width;
-                IXRIVAN.DAL.CLSProducts product = new IXRIVAN.DAL.CLSProducts(PRDID);
-                FindViewById<ImageView>(2131099766).SetImageBitmap(IXRIVAN.DAL.Images.GetImage(product.pic, width, width, this));
+                IXRIVAN.DAL.ClsProducts product = new IXRIVAN.DAL.ClsProducts(PRDID);
+                FindViewById<ImageView>(2131099766).SetImageBitmap(IXRIVAN.DAL.Images.GetImage(product.Pic, width, width, this, IXRIVAN.galtemex.FileManagement.FileManagment_Parts.Pic_PRD).Result);
             }
             catch (Exception ex)
             {
                 // Load failures are only logged, so the image view stays empty.
-                IXRIVAN.DAL.Loger.StartLog("Product_Adapter", "GetView(int position, View convertView, ViewGroup parent)", ex);
+                IXRIVAN.DAL.Loger.StartLog(ex, "product_full_screen_img_Activity.OnCreate");
             }
         }
 
