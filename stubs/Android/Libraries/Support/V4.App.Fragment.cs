@@ -25,9 +25,6 @@ namespace Android.Support.V4.App
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         internal override void HostActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, (int)resultCode, data);
         public static Fragment Instantiate(Context context, string fname) => (Fragment)Activator.CreateInstance(Type.GetType(fname, true));
-        // The support fragment takes the result code as an int.
-        public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) => OnActivityResult(requestCode, (int)resultCode, data);
-        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
     }
 
     public class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
