@@ -19,7 +19,7 @@ namespace IXRIVAN
     /// </summary>
     class FactorListAdapter : RecyclerView.Adapter, ISwipeable<IDataItem>
     {
-        FactorListActivity context;
+        Factor_List_Activity context;
         RecyclerView recycler;
         public List<ClsPishFactor> items = new List<ClsPishFactor>();
 
@@ -27,7 +27,7 @@ namespace IXRIVAN
         /// A null or empty search string keeps the caller's list itself; any other string builds a
         /// new filtered list.
         /// </summary>
-        public FactorListAdapter(RecyclerView recycler, FactorListActivity context, List<ClsPishFactor> items,string SearchString)
+        public FactorListAdapter(RecyclerView recycler, Factor_List_Activity context, List<ClsPishFactor> items,string SearchString)
         {
             try
             {

@@ -8,7 +8,7 @@ using Android.Text;
 using IXRIVAN.DAL;
 using Android.Database.Sqlite;
 using System.Drawing;
-using IXRIVAN.Parameters;
+using Android.Support.V7.Widget;
 using Android.Graphics;
 using Android.Database;
 using System.Net.NetworkInformation;
@@ -20,21 +20,20 @@ namespace IXRIVAN
     [Activity(Label = "گزارش فروش", MainLauncher = false,Icon = "@drawable/icon")]
     public class Factor_List_Activity : Activity
     {
-        ListView listView_factor_list;
-        private ENFactorType _Type;
+        private FactorTypes _Type;
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.List_Factor_Layout);
             // The extra is a string that is parsed as a float and cast to the enum; when it is
             // missing or unparsable, the fallback of 0 becomes the factor type.
-            _Type =(ENFactorType) Parameters.ParametersManagment.Parameter2float(Intent.GetStringExtra("FactorType"), 0);
+            float type;
+            float.TryParse(Intent.GetStringExtra("FactorType"), out type);
+            _Type = (FactorTypes)(int)type;
             // This list is filled before the ListView field is assigned, so List_PishFactor looks
             // the view up again itself instead of using the field.
             List_PishFactor();
             setFromTitle();
-            listView_factor_list     = FindViewById<ListView>(Resource.Id.list_factors);
-            listView_factor_list.ItemClick += OnListItemClick;
         }
 
 
@@ -46,10 +45,11 @@ namespace IXRIVAN
 
             try
             {
-                ListView _listView_factor_list = FindViewById<ListView>(Resource.Id.list_factors);
+                RecyclerView _listView_factor_list = FindViewById<RecyclerView>(Resource.Id.list_factors);
+                _listView_factor_list.SetLayoutManager(new LinearLayoutManager(this));
                 // The empty search string passes every row to the adapter, so the list shows all
                 // factors of the chosen type.
-                _listView_factor_list.Adapter = new Factor_List_Adapter(this,DAL.CLSPishFactor.GetAll(_Type),"");
+                _listView_factor_list.SetAdapter(new FactorListAdapter(_listView_factor_list, this, ClsPishFactor.GetAll(_Type), ""));
             }
             catch (Exception E)
             {
@@ -63,24 +63,29 @@ namespace IXRIVAN
 
 
         /// <summary>
-        /// Opens the chosen factor by its adapter item id, which Factor_Activity receives as a
-        /// string extra named "PishFactor_ID".
+        /// Opens the chosen factor by its adapter item id in FactorActivity, which reads the int
+        /// extras "PishFactor_ID" and "FactorType" (the list's kind, the invoice's own).
         /// </summary>
-        protected void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        public void OnListItemClick(long id)
         {
             Intent intent = new Intent();
             if (intent != null)
             {
-                long id = 0;
-               id =  ((ListView)sender).Adapter.GetItemId(e.Position);
-               var _Intent = new Intent(this, typeof(Factor_Activity));
-               _Intent.PutExtra("PishFactor_ID", id.ToString());
+               var _Intent = new Intent(this, typeof(Activities.FactorActivity));
+               _Intent.PutExtra("PishFactor_ID", (int)id);
+               _Intent.PutExtra("FactorType", (int)_Type);
                
            
                StartActivityForResult(_Intent, 0);
             
 
             }
+        }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            List_PishFactor();
         }
 
         /// <summary>
@@ -99,29 +104,29 @@ namespace IXRIVAN
             // including a bad parse, shows the fallback title.
             switch (_Type)
             {
-                case ENFactorType.Sell:
+                case FactorTypes.Sell:
                     this.Window.SetTitle("گزارش فاکتور فروش");
                     this.Window.SetTitle("گزارش فاکتور فروش");
                     break;
 
-                case ENFactorType.Buy:
+                case FactorTypes.Buy:
                     this.Window.SetTitle("گزارش فاکتور خرید");
                     this.Window.SetTitle("گزارش فاکتور خرید");
                     break;
 
-                case ENFactorType.BackBuy:
+                case FactorTypes.BackBuy:
                     this.Window.SetTitle("گزارش فاکتور مرجوعی خرید");
                     this.Window.SetTitle("گزارش فاکتور مرجوعی خرید");
                     break;
-                case ENFactorType.BackSell:
+                case FactorTypes.BackSell:
                     this.Window.SetTitle("گزارش فاکتور مرجوعی فروش");
                     this.Window.SetTitle("گزارش فاکتور مرجوعی فروش");
                     break;
-                case ENFactorType.Zayeat:
+                case FactorTypes.Zayeat:
                     this.Window.SetTitle("گزارش ضایعات");
                     this.Window.SetTitle("گزارش ضایعات");
                     break;
-                case ENFactorType.PishFactor:
+                case FactorTypes.PishFactor:
                     this.Window.SetTitle("گزارش پیش فاکتور فروش");
                     this.Window.SetTitle("گزارش پیش فاکتور فروش");
                     break;

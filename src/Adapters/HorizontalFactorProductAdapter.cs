@@ -41,7 +41,7 @@ namespace IXRIVAN.Adapters
 
         ProductFilter filter;
         
-        Fragment fragmentParent;
+        Android.Support.V4.App.Fragment fragmentParent;
 
         int groupId;
 
@@ -63,7 +63,7 @@ namespace IXRIVAN.Adapters
         /// The incoming list is re-ordered by Id. A null list is passed through as null, which
         /// makes ItemCount throw on first use.
         /// </summary>
-        public HorizontalFactorProductAdapter(Fragment fragParent, List<ClsProducts> items, RecyclerView recycler, FragmentActivity ctxt, int groupId)
+        public HorizontalFactorProductAdapter(Android.Support.V4.App.Fragment fragParent, List<ClsProducts> items, RecyclerView recycler, FragmentActivity ctxt, int groupId)
         {
             try
             {
@@ -325,9 +325,9 @@ namespace IXRIVAN.Adapters
                     x = AddQT(ID, -prd.V2Qt, -1, prd.V2Id, x, false, position);
                 }
                 var temp =
-                    from e in x.Items
-                    where e.ProductId == ID
-                    select e;
+                    from it in x.Items
+                    where it.ProductId == ID
+                    select it;
                 if (temp.Any())
                 {
                     if (prd.V2Qt != 0f)
@@ -512,6 +512,10 @@ namespace IXRIVAN.Adapters
         /// <summary>
         /// Explicit interface member so that IProductAdapter callers can trigger a full rebind.
         /// </summary>
+        public void ChangePriceLevel(ProductPriceLevel level)
+        {
+        }
+
         void IProductAdapter.NotifyDataSetChanged()
         {
             base.NotifyDataSetChanged();

@@ -3,9 +3,14 @@ namespace IXRIVAN
     public static class Text
     {
         /// <summary>
+        /// The current culture's decimal separator, for parsing typed numbers.
+        /// </summary>
+        public static string DecimalPoint => System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+
+        /// <summary>
         /// یکسان سازی حروف عربی و ارقام با حروف و ارقام فارسی برای جستجو و ذخیره
         /// </summary>
-        public static string FixString(string value)
+        public static string FixString(this string value)
         {
             if (value == null)
             {

@@ -2459,6 +2459,42 @@ namespace IXRIVAN
 			// aapt resource value: 0x7F060397
 			public const int calendar_days = 2131100567;
 			
+			// aapt resource value: 0x7F0603A0
+			public const int factorActivity_title = 2131100576;
+			
+			// aapt resource value: 0x7F0603A1
+			public const int factorActivity_customer = 2131100577;
+			
+			// aapt resource value: 0x7F0603A2
+			public const int factorActivity_description = 2131100578;
+			
+			// aapt resource value: 0x7F0603A3
+			public const int factorActivity_sum = 2131100579;
+			
+			// aapt resource value: 0x7F0603A4
+			public const int factorActivity_tabs = 2131100580;
+			
+			// aapt resource value: 0x7F0603A5
+			public const int factorActivity_pager = 2131100581;
+			
+			// aapt resource value: 0x7F0603A6
+			public const int factorActivity_save = 2131100582;
+			
+			// aapt resource value: 0x7F0603A7
+			public const int factorActivity_saveTemp = 2131100583;
+			
+			// aapt resource value: 0x7F0603A8
+			public const int numberPicker_label = 2131100584;
+			
+			// aapt resource value: 0x7F0603A9
+			public const int numberPicker_value = 2131100585;
+			
+			// aapt resource value: 0x7F0603AA
+			public const int numberPicker_ok = 2131100586;
+			
+			// aapt resource value: 0x7F0603AB
+			public const int numberPicker_cancel = 2131100587;
+			
 			static Id()
 			{
 			}
@@ -2812,6 +2848,12 @@ namespace IXRIVAN
 			
 			// aapt resource value: 0x7F0300A3
 			public const int CalendarDayRow = 2130903203;
+			
+			// aapt resource value: 0x7F0300B0
+			public const int activity_factor = 2130903216;
+			
+			// aapt resource value: 0x7F0300B1
+			public const int dialog_number_picker = 2130903217;
 			
 			static Layout()
 			{

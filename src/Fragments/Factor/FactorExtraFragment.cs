@@ -187,7 +187,7 @@ namespace IXRIVAN.Fragments.Factor
                 double effectiveValue = Double.Parse( Text.FixString( e.Text.ToString() ) );
                 // Infinity and NaN are dropped before they can reach the decimal cast below, which
                 // would throw on them.
-                if( !Double.IsFinite(effectiveValue) )
+                if( Double.IsNaN(effectiveValue) || Double.IsInfinity(effectiveValue) )
 				{
 					return;
 				}

@@ -234,7 +234,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             // must be non-null when this runs.
             set
             {
-                var persian = new PersianCalendar();
+                var persian = new System.Globalization.PersianCalendar();
                 _reception_check_day_val.Text = persian.GetDayOfMonth(rec.Date).ToString();
                 _reception_check_month_val.Text = persian.GetMonth(rec.Date).ToString();
                 _reception_check_year_val.Text = persian.GetYear(rec.Date).ToString();

@@ -46,7 +46,7 @@ namespace Android.Host
         public bool IsRemoving { get; internal set; }
         public bool IsInLayout => false;
         public bool RetainInstance { get; set; }
-        public bool UserVisibleHint { get; set; } = true;
+        public virtual bool UserVisibleHint { get; set; } = true;
         public int TargetRequestCode { get; internal set; }
         public Android.Content.Res.Resources Resources => HostActivity?.Resources ?? throw new Java.Lang.IllegalStateException("Fragment " + GetType().Name + " not attached to a context.");
         public LayoutInflater LayoutInflater => LayoutInflater.From(HostActivity);

@@ -298,7 +298,7 @@ namespace Android.Views
         public void Start() { }
     }
 
-    public interface IViewParent : IJavaObject { }
+    public interface IViewParent : IJavaObject { IViewParent Parent { get; } }
 
     public interface IMenuItemOnMenuItemClickListener : IJavaObject { bool OnMenuItemClick(IMenuItem item); }
 }
