@@ -155,10 +155,10 @@ namespace IXRIVAN
 			var itemPos = recycler.GetChildAdapterPosition(sender as View);
 			Id = GetItemId(itemPos);
 			
-				var intent = new Intent(context, typeof(RptSanadDetActivity));
-				// This path sends the id as a string under "CustomerId", while a plain click sends
+				var intent = new Intent(context, typeof(RPT_Sanad_Det_Activity));
+				// This path sends the id as a string under "CustomerID", while a plain click sends
 				// a long under "customerId".
-				intent.PutExtra("CustomerId", Id.ToString());
+				intent.PutExtra("CustomerID", Id.ToString());
 				intent.PutExtra("HesabType", "1");
 				context.StartActivityForResult(intent, 0);
 				

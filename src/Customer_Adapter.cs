@@ -27,6 +27,7 @@ namespace IXRIVAN
         Android.App.Activity context;
         CustomersFilter filter;
         RecyclerView recycler;
+        public Action<long> ItemPicked;
         public Customer_Adapter(Android.App.Activity context, List<IXRIVAN.DAL.ClsCustomerSummary> items, RecyclerView recycler) : base()
         {
             try
@@ -211,7 +212,7 @@ namespace IXRIVAN
             // sender must be a view the RecyclerView can map to an adapter position.
             int pos = recycler.GetChildAdapterPosition(sender as View);
             id = GetItemId(pos);
-            var intent = new Intent(context, typeof(Activities.RptSanadDetActivity));
+            var intent = new Intent(context, typeof(RPT_Sanad_Det_Activity));
             // This activity receives the id as a string under "CustomerID", with HesabType as the
             // string "1". The detail activity below receives a long under "customerId".
             intent.PutExtra("CustomerID", id.ToString());
@@ -225,6 +226,7 @@ namespace IXRIVAN
                 long id = 0;
                 int pos = recycler.GetChildAdapterPosition(sender as View);
                 id = GetItemId(pos);
+                if (ItemPicked != null) { ItemPicked(id); return; }
                 var intent = new Intent(context, typeof(Activities.CustomerDetailActivity));
                 intent.PutExtra("customerId", id);
                 
@@ -276,7 +278,7 @@ namespace IXRIVAN
                     var add = constraint.ToString();
                     // Unlike the account filter, the constraint is trimmed here.
                     add = Text.FixString(add).Trim();
-                    var temp = IXRIVAN.DAL.ClsCustomerSummary.GetAllByFilter(add, filters);
+                    var temp = IXRIVAN.DAL.ClsCustomerSummary.GetAllByFilter(add, filters, -1);
 
                 results = temp.OrderBy(x => x.LastName).ThenBy(x => x.Name).ToList();
                     if (results.Count == 0)

@@ -11,13 +11,14 @@ using System.Drawing;
 using IXRIVAN.Parameters;
 using Android.Graphics;
 using Android.Database;
+using Android.Support.V7.Widget;
 
 namespace IXRIVAN
 {
     [Activity(Label = "لیست اشخاص", MainLauncher = false,Icon = "@drawable/icon" ,Theme = "@android:style/Theme.NoTitleBar")]
-    public class Customer_List_Activity : Activity
+    public class Customer_List_Activity : Activity, Filter.IFilterListener
     {
-        ListView _Customer_ListView;
+        RecyclerView _Customer_ListView;
 
         EditText _Customer_SearchField;
         TextView _list_customers_count_value;
@@ -64,16 +65,11 @@ namespace IXRIVAN
                 Toast.MakeText(this, E.Message, ToastLength.Long).Show();
             }
             
-            _Customer_ListView.FastScrollEnabled = true;
-            _Customer_ListView.ItemClick += OnListItemClick;
             CheckResoulotion();
         }
 
-        protected void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        protected void OnListItemClick(long id)
         {
-            // The id is read before the mode check because both branches pass it on as a string
-            // extra.
-            var id = ((ListView)sender).Adapter.GetItemId(e.Position);
             if (_SelectMode)
             {
                 Intent intent = new Intent();
@@ -102,18 +98,28 @@ namespace IXRIVAN
                 SearchString= Text.FixString(SearchString);
                 // The field is refreshed on every search, so it always points at the list that
                 // holds the current adapter.
-                _Customer_ListView = FindViewById<ListView>(Resource.Id.listCustomers);
-                var lv = FindViewById<ListView>(Resource.Id.listCustomers);
-                lv.Adapter = new Customer_Adapter(this,DAL.DAL.Customers, SearchString,-1, -1);
+                _Customer_ListView = FindViewById<RecyclerView>(Resource.Id.listCustomers);
+                var lv = FindViewById<RecyclerView>(Resource.Id.listCustomers);
+                lv.SetLayoutManager(new LinearLayoutManager(this));
+                var adapter = new Customer_Adapter(this, Cache.Customers, lv);
+                // In select mode a tap returns the row; otherwise the adapter opens the detail (tap) or the ledger (long tap).
+                if (_SelectMode) adapter.ItemPicked = OnListItemClick;
+                lv.SetAdapter(adapter);
+                if (SearchString != "") adapter.Filter.InvokeFilter(SearchString, this);
                 
                 // "N0" formats the count with group separators and no decimals, for example 1,234.
-                _list_customers_count_value.SetText(lv.Adapter.Count.ToString("N0"), TextView.BufferType.Normal);
+                _list_customers_count_value.SetText(adapter.ItemCount.ToString("N0"), TextView.BufferType.Normal);
             }
             catch(Exception E)
             {
                 Toast.MakeText(this, "خطا در بارگذاری اطلاعات اشخاص : " + E.Message, ToastLength.Long).Show();
             }
  
+        }
+
+        public void OnFilterComplete(int count)
+        {
+            _list_customers_count_value.SetText(count.ToString("N0"), TextView.BufferType.Normal);
         }
 
         private void CheckResoulotion()

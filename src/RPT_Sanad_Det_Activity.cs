@@ -17,8 +17,8 @@ namespace IXRIVAN
     {
         private ListView _RPT_Sanad_Det_Temp_list;
         private EditText _editText_search_sanad_det_rpt;
-        private List<IXRIVAN.DAL.CLSSanadDetTemp> list_Tafsil;
-        private List<IXRIVAN.DAL.CLSGardeshHesab> list_Tajmi;
+        private List<IXRIVAN.DAL.ClsSanadDetTemp> list_Tafsil;
+        private List<IXRIVAN.DAL.ClsGardeshHesab> list_Tajmi;
         private int _HID;
         private short _HType;
         private bool _Tafsili;
@@ -38,15 +38,15 @@ namespace IXRIVAN
                 }
                 ListAll_Tajmiee();
             };
-            // With a positive "CustomerID" extra the report opens for that customer, using account
-            // type 1. Otherwise the customer list opens in select mode.
+            // With a positive "CustomerID" extra the report opens for that account, of the "HesabType"
+            // extra's type (1, customers, when missing). Otherwise the customer list opens in select mode.
             if (_HID <= 0 || _HType <= 0)
             {
                 int customerId = IXRIVAN.Parameters.ParametersManagment.Parameter2int(Intent.GetStringExtra("CustomerID"), 0);
                 if (customerId > 0)
                 {
                     _HID = customerId;
-                    _HType = 1;
+                    _HType = (short)IXRIVAN.Parameters.ParametersManagment.Parameter2int(Intent.GetStringExtra("HesabType"), 1);
                     if (_Tafsili)
                     {
                         ListAll_Tafsili();
@@ -108,7 +108,7 @@ namespace IXRIVAN
                 // that, searching only filters the cached rows.
                 if (list_Tajmi == null || list_Tajmi.Count == 0)
                 {
-                    list_Tajmi = IXRIVAN.DAL.CLSGardeshHesab.GetAll(_HID, _HType);
+                    list_Tajmi = IXRIVAN.DAL.ClsGardeshHesab.GetAll(_HID, _HType);
                 }
                 search = Text.FixString(search);
                 _RPT_Sanad_Det_Temp_list = (ListView)FindViewById(2131099650);
@@ -133,7 +133,7 @@ namespace IXRIVAN
                 search = Text.FixString(search);
                 if (list_Tafsil == null || list_Tafsil.Count == 0)
                 {
-                    list_Tafsil = IXRIVAN.DAL.CLSSanadDetTemp.GetAll(_HID, _HType);
+                    list_Tafsil = IXRIVAN.DAL.ClsSanadDetTemp.GetAll(_HID, _HType);
                 }
                 search = Text.FixString(search);
                 _RPT_Sanad_Det_Temp_list = (ListView)FindViewById(2131099650);

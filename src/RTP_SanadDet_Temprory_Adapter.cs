@@ -12,18 +12,18 @@ namespace IXRIVAN
     /// Lists the rows of a temporary document; the constructor writes debit, credit and row totals
     /// into views of the hosting activity, so that activity must contain those ids.
     /// </summary>
-    class RTP_SanadDet_Temprory_Adapter : BaseAdapter<CLSSanadDetTemp>
+    class RTP_SanadDet_Temprory_Adapter : BaseAdapter<ClsSanadDetTemp>
     {
-        public List<CLSSanadDetTemp> items;
+        public List<ClsSanadDetTemp> items;
         Activity context;
 
-        public RTP_SanadDet_Temprory_Adapter(Activity context, List<CLSSanadDetTemp> items, string SearchString)
+        public RTP_SanadDet_Temprory_Adapter(Activity context, List<ClsSanadDetTemp> items, string SearchString)
             : base()
         {
             // A null list is treated as empty, so the three totals show zero.
             if (items == null)
             {
-                items = new List<CLSSanadDetTemp> { };
+                items = new List<ClsSanadDetTemp> { };
             }
 
             this.context = context;
@@ -46,10 +46,10 @@ namespace IXRIVAN
         }
         public override long GetItemId(int position)
         {
-            return items[position].ASID;
+            return items[position].AsId;
         }
 
-        public override CLSSanadDetTemp this[int position]
+        public override ClsSanadDetTemp this[int position]
         {
             get
             {
@@ -67,7 +67,7 @@ namespace IXRIVAN
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            CLSSanadDetTemp item = items[position];
+            ClsSanadDetTemp item = items[position];
             View view = convertView;
 
             if (view == null)
@@ -84,7 +84,7 @@ namespace IXRIVAN
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_sum).SetWidth(Info.Screen.Width / 3);
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).SetWidth(Info.Screen.Width / 3);
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_remain).SetWidth(Info.Screen.Width / 3);
-            view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).Text = item.DateSH;
+            view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).Text = item.DateSh;
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_description).Text = item.AutoDescription;
             
 

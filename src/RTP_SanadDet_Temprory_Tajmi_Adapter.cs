@@ -12,24 +12,24 @@ namespace IXRIVAN
     /// Lists ledger turnover rows filtered by description; the constructor also writes the totals
     /// into views of the hosting activity, so that activity must contain those ids.
     /// </summary>
-    class RTP_SanadDet_Temprory_Tajmi_Adapter : BaseAdapter<CLSGardeshHesab>
+    class RTP_SanadDet_Temprory_Tajmi_Adapter : BaseAdapter<ClsGardeshHesab>
     {
-        public List<CLSGardeshHesab> items;
+        public List<ClsGardeshHesab> items;
         Activity context;
 
-        public RTP_SanadDet_Temprory_Tajmi_Adapter(Activity context, List<CLSGardeshHesab> items, string SearchString)
+        public RTP_SanadDet_Temprory_Tajmi_Adapter(Activity context, List<ClsGardeshHesab> items, string SearchString)
             : base()
         {
             // A null list is treated as empty, which leaves all three totals at zero.
             if (items == null)
             {
-                items = new List<CLSGardeshHesab> { };
+                items = new List<ClsGardeshHesab> { };
             }
 
             this.context = context;
             // Contains throws on a null SearchString or on a row whose AutoDescription is null, so
             // callers pass "" to show every row.
-            this.items = items.Where(e => e.AutoDescription.Contains(SearchString)).ToList();
+            this.items = items.Where(e => e.AutoDescriptionShort.Contains(SearchString)).ToList();
             var TotalCredits = 0m;
             var TotalCreditsums = 0m;
             var TotalRow = 0;
@@ -39,13 +39,13 @@ namespace IXRIVAN
                 // A negative sum adds its absolute value to TotalCredits, which is shown in the
                 // debit view; a zero or positive sum adds to the credit total. For sums -50, 30
                 // and 0 the views show debit 50, credit 30 and count 3.
-                if (_List.sum < 0)
+                if ((_List.Credit - _List.Debit) < 0)
                 {
-                    TotalCredits += (-1) * _List.sum;
+                    TotalCredits += (-1) * (_List.Credit - _List.Debit);
                 }
                 else
                 {
-                    TotalCreditsums += _List.sum;
+                    TotalCreditsums += (_List.Credit - _List.Debit);
                 }
             }
             context.FindViewById<TextView>(Resource.Id.list_javaheReport_totalDebit).Text = TotalCredits.ToString("N0");
@@ -54,10 +54,10 @@ namespace IXRIVAN
         }
         public override long GetItemId(int position)
         {
-            return items[position].ASID;
+            return items[position].AsId;
         }
 
-        public override CLSGardeshHesab this[int position]
+        public override ClsGardeshHesab this[int position]
         {
             get
             {
@@ -75,7 +75,7 @@ namespace IXRIVAN
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            CLSGardeshHesab item = items[position];
+            ClsGardeshHesab item = items[position];
             View view = convertView;
 
             if (view == null)
@@ -83,7 +83,7 @@ namespace IXRIVAN
                 view = context.LayoutInflater.Inflate(Resource.Layout.RPT_SanadDet_layout, null);
             }
 
-            decimal sum = item.sum;
+            decimal sum = (item.Credit - item.Debit);
 
 
             // Each of the three columns gets one third of the screen width, for example 360 each
@@ -91,8 +91,8 @@ namespace IXRIVAN
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_sum).SetWidth(Info.Screen.Width / 3);
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).SetWidth(Info.Screen.Width / 3);
             view.FindViewById<TextView>(Resource.Id.list_rptSanad_remain).SetWidth(Info.Screen.Width / 3);
-            view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).Text = item.DateSH;
-            view.FindViewById<TextView>(Resource.Id.list_rptSanad_description).Text = item.AutoDescription;
+            view.FindViewById<TextView>(Resource.Id.list_rptSanad_date).Text = item.DateSh;
+            view.FindViewById<TextView>(Resource.Id.list_rptSanad_description).Text = item.AutoDescriptionShort;
 
 
             // The amount is shown without its sign, so only the colour tells negative from

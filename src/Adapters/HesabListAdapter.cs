@@ -185,9 +185,9 @@ namespace IXRIVAN.Adapters
 
                 if (!_selectMode)
                 {
-                    Intent ir = new Intent(context, typeof(RptSanadDetActivity));
+                    Intent ir = new Intent(context, typeof(IXRIVAN.RPT_Sanad_Det_Activity));
                     // The report receives HesabId and the type's short value, both as strings.
-                    ir.PutExtra("CustomerId", items[position].HesabId.ToString());
+                    ir.PutExtra("CustomerID", items[position].HesabId.ToString());
                     ir.PutExtra("HesabType", ((short)type).ToString());
                     context.StartActivity(ir);
                 }

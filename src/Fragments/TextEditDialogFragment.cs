@@ -119,7 +119,7 @@ namespace IXRIVAN.Fragments
 
             switch (editType)
             {
-                case Enum.TextEditType.Normal:
+                case Enum.TextEditType.AllCharacters:
                     break;
                 case Enum.TextEditType.Numerical:
                     edit.Post(() =>

@@ -242,6 +242,15 @@ namespace Android.Views
             return false;
         }
 
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (_onTouch != null && _onTouch.OnTouch(this, e)) return true;
+            if (Touch == null) return false;
+            var args = new TouchEventArgs(true, e);
+            Touch(this, args);
+            return args.Handled;
+        }
+
         public bool Post(Action action) { UiThread.Post(action, 0, this); return true; }
         public bool Post(Java.Lang.IRunnable action) { UiThread.Post(action.Run, 0, this); return true; }
         public bool PostDelayed(Action action, long delayMillis) { UiThread.Post(action, delayMillis, this); return true; }
