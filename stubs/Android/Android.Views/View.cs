@@ -181,7 +181,6 @@ namespace Android.Views
         public void ScrollTo(int x, int y) { }
         public void ScrollBy(int x, int y) { }
         public void SetOnScrollChangeListener(Java.Lang.Object l) { }
-        public virtual bool DispatchTouchEvent(MotionEvent e) => false;
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         public virtual bool OnInterceptTouchEvent(MotionEvent e) => false;
         protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
