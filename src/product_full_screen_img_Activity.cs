@@ -10,7 +10,7 @@ namespace IXRIVAN
     {
         private int _PRDID;
 
-        protected override void OnCreate(Bundle bundle)
+        protected override async void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
             SetContentView(2130903052);
@@ -21,7 +21,7 @@ namespace IXRIVAN
                 // Asks for a square image as wide as the screen.
                 int width = IXRIVAN.Info.Screen.Width;
                 IXRIVAN.DAL.ClsProducts product = new IXRIVAN.DAL.ClsProducts(PRDID);
-                FindViewById<ImageView>(2131099766).SetImageBitmap(IXRIVAN.DAL.Images.GetImage(product.Pic, width, width, this, IXRIVAN.galtemex.FileManagement.FileManagment_Parts.Pic_PRD).Result);
+                FindViewById<ImageView>(2131099766).SetImageBitmap(await IXRIVAN.DAL.Images.GetImage(product.Pic, width, width, this, IXRIVAN.galtemex.FileManagement.FileManagment_Parts.Pic_PRD));
             }
             catch (Exception ex)
             {
