@@ -81,13 +81,18 @@ namespace Android.Content
         public Intent PutExtra(string name, long[] value) { E.PutLongArray(name, value); return this; }
         public Intent PutExtra(string name, Bundle value) { E.PutBundle(name, value); return this; }
         public Intent PutExtra(string name, IParcelable value) { E.PutParcelable(name, value); return this; }
-        public Intent PutExtra(string name, Android.Net.Uri value) { E.PutObject(name, value); return this; }
         public Intent PutExtras(Bundle extras) { E.PutAll(extras); return this; }
         public Intent PutStringArrayListExtra(string name, IList<string> value) { E.PutStringArrayList(name, value); return this; }
         public Intent PutIntegerArrayListExtra(string name, IList<Java.Lang.Integer> value) { E.PutObject(name, value); return this; }
         /// <summary>An extra the driver gives as text (`start CLASS key=value`); the typed getters read it as their type.</summary>
         internal void HostPutText(string name, string value) => E.PutObject(name, new Bundle.Text { Value = value });
         public Intent RemoveExtra(string name) { _extras?.Remove(name); return this; }
+
+        /// <summary>The activity that would handle the intent: the app's own for an explicit one, the camera stand-in
+        /// for an image capture; null for anything else (no other app is installed).</summary>
+        public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) =>
+            Component != null ? new ComponentName(Android.Host.HostResources.PackageName, Component.FullName)
+            : Action == Android.Provider.MediaStore.ActionImageCapture ? new ComponentName("host.camera", "host.camera.Capture") : null;
 
         public bool HasExtra(string name) => _extras != null && _extras.ContainsKey(name);
         public string GetStringExtra(string name) => _extras?.GetString(name);
@@ -102,7 +107,7 @@ namespace Android.Content
         public long[] GetLongArrayExtra(string name) => _extras?.GetLongArray(name);
         public IList<string> GetStringArrayListExtra(string name) => _extras?.GetStringArrayList(name);
         public Bundle GetBundleExtra(string name) => _extras?.GetBundle(name);
-        public Java.Lang.Object GetParcelableExtra(string name) => _extras?.GetParcelable(name);
+        public IParcelable GetParcelableExtra(string name) => _extras?.GetParcelable(name);
 
         public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "") + (Component != null ? "cmp=" + Component.FullName + " " : "") + "}";
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace Android.Net
 {
-    public abstract class Uri : Java.Lang.Object
+    public abstract class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         sealed class Impl : Uri
         {

@@ -71,7 +71,7 @@ namespace Android.OS
         public long[] GetLongArray(string key) => GetObject(key) as long[];
         public IList<string> GetStringArrayList(string key) => GetObject(key) as IList<string>;
         public Bundle GetBundle(string key) => GetObject(key) as Bundle;
-        public Java.Lang.Object GetParcelable(string key) => GetObject(key) as Java.Lang.Object;
+        public IParcelable GetParcelable(string key) => GetObject(key) as IParcelable;
         public Java.IO.ISerializable GetSerializable(string key) => GetObject(key) as Java.IO.ISerializable;
         public Java.Lang.ICharSequence GetCharSequence(string key) => GetString(key) is string s ? new Java.Lang.String(s) : null;
 

@@ -67,6 +67,12 @@ namespace Android.Views
                 if (root != null && attachToRoot) { root.AddView(xml); return root; }
                 return xml;
             }
+            var plain = BuiltInLayouts.ByName(_context, HostResources.Name("Layout", resource));
+            if (plain != null)
+            {
+                if (root != null && attachToRoot) { root.AddView(plain); return root; }
+                return plain;
+            }
             var element = HostResources.LoadXml("Layout", resource);
             var name = HostResources.Name("Layout", resource);
             if (element.Name.LocalName == "merge")
@@ -171,6 +177,22 @@ namespace Android.Views
     /// <summary>The platform's own list item layouts (android.R.layout.*).</summary>
     static class BuiltInLayouts
     {
+        /// <summary>The support library's simple item layouts, when the app's Resources/layout has no file for them.</summary>
+        internal static View ByName(Context c, string name)
+        {
+            if (name == null || System.IO.File.Exists(System.IO.Path.Combine(HostResources.ResourcesDir, "layout", name + ".xml"))) return null;
+            switch (name)
+            {
+                case "support_simple_spinner_item":
+                case "support_simple_spinner_dropdown_item":
+                case "simple_spinner_item":
+                case "simple_spinner_dropdown_item":
+                case "simple_list_item_1":
+                    return new Android.Widget.TextView(c) { Id = Android.Resource.Id.Text1 };
+                default: return null;
+            }
+        }
+
         internal static View Create(Context c, int id)
         {
             switch (id)

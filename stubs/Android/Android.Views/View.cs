@@ -166,6 +166,7 @@ namespace Android.Views
         public float GetX() => 0;
         public float GetY() => 0;
         public void Invalidate() { }
+        public void PostInvalidate() { }
         public void RequestLayout() { }
         public void ForceLayout() { }
         public void Measure(int w, int h) { }
@@ -306,7 +307,10 @@ namespace Android.Views
         public void Start() { }
     }
 
-    public interface IViewParent : IJavaObject { }
+    public interface IViewParent : IJavaObject
+    {
+        IViewParent Parent { get; }
+    }
 
     public interface IMenuItemOnMenuItemClickListener : IJavaObject { bool OnMenuItemClick(IMenuItem item); }
 }

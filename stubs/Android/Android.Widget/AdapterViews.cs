@@ -349,16 +349,21 @@ namespace Android.Widget
         public bool IsPopupShowing { get; private set; }
         public int DropDownHeight { get; set; }
         public int DropDownWidth { get; set; }
-        public IListAdapter Adapter { get; private set; }
+        IListAdapter _adapter;
+        public IListAdapter Adapter
+        {
+            get => _adapter;
+            set
+            {
+                if (_adapter != null && _obs != null) _adapter.UnregisterDataSetObserver(_obs);
+                _adapter = value;
+                if (value != null) value.RegisterDataSetObserver(_obs = new Obs(this));
+            }
+        }
         internal readonly List<View> DropDownRows = new List<View>();
         DataSetObserver _obs;
 
-        public void SetAdapter<T>(T adapter) where T : class, IListAdapter, IFilterable
-        {
-            if (Adapter != null && _obs != null) Adapter.UnregisterDataSetObserver(_obs);
-            Adapter = adapter;
-            if (adapter != null) adapter.RegisterDataSetObserver(_obs = new Obs(this));
-        }
+        public void SetAdapter<T>(T adapter) where T : class, IListAdapter, IFilterable => Adapter = adapter;
 
         sealed class Obs : DataSetObserver
         {

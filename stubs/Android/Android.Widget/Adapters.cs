@@ -97,6 +97,8 @@ namespace Android.Widget
         protected ArrayAdapter(IntPtr javaReference, JniHandleOwnership transfer) { }
 
         public Context Context => HostContext;
+        public static ArrayAdapter CreateFromResource(Context context, int textArrayResId, int textViewResId) =>
+            new ArrayAdapter(context, textViewResId, 0, context.Resources.GetStringArray(textArrayResId));
         public override int Count => Items.Count;
         public override Java.Lang.Object GetItem(int position) => Java.Lang.Object.Wrap(Items[position]);
         public override long GetItemId(int position) => position;

@@ -82,6 +82,39 @@ namespace Java.Util
             get => (long)(_utc - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
             set => _utc = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(value);
         }
+        public void Set(int year, int month, int date, int hourOfDay, int minute, int second)
+        {
+            var local = new DateTime(year, 1, 1, hourOfDay, minute, second).AddMonths(month).AddDays(date - 1);
+            _utc = TimeZoneInfo.ConvertTimeToUtc(local, _zone.Info);
+        }
+        public void Set(int field, int value)
+        {
+            var d = Local;
+            switch (field)
+            {
+                case Year: d = d.AddYears(value - d.Year); break;
+                case Month: d = d.AddMonths(value - (d.Month - 1)); break;
+                case DayOfMonth: d = d.AddDays(value - d.Day); break;
+                case HourOfDay: d = d.AddHours(value - d.Hour); break;
+                case Minute: d = d.AddMinutes(value - d.Minute); break;
+                case Second: d = d.AddSeconds(value - d.Second); break;
+            }
+            _utc = TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(d, DateTimeKind.Unspecified), _zone.Info);
+        }
+        public void Add(int field, int amount)
+        {
+            var d = Local;
+            switch (field)
+            {
+                case Year: d = d.AddYears(amount); break;
+                case Month: d = d.AddMonths(amount); break;
+                case DayOfMonth: case DayOfYear: d = d.AddDays(amount); break;
+                case HourOfDay: case Hour: d = d.AddHours(amount); break;
+                case Minute: d = d.AddMinutes(amount); break;
+                case Second: d = d.AddSeconds(amount); break;
+            }
+            _utc = TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(d, DateTimeKind.Unspecified), _zone.Info);
+        }
         public Date Time { get => new Date(TimeInMillis); set => TimeInMillis = value.Time; }
         public TimeZone TimeZone { get => _zone; set => _zone = value; }
     }

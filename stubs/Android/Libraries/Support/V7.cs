@@ -413,6 +413,9 @@ namespace Android.Support.V7.Widget
             public int ItemCount => HostRecycler?.GetAdapter()?.ItemCount ?? 0;
             public virtual void ScrollToPosition(int position) { }
             public bool AutoMeasureEnabled { get; set; }
+            public virtual IParcelable OnSaveInstanceState() => new SavedState();
+            public virtual void OnRestoreInstanceState(IParcelable state) { }
+            sealed class SavedState : Java.Lang.Object, IParcelable { }
         }
 
         public abstract class ItemDecoration : Java.Lang.Object
