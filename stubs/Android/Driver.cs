@@ -32,6 +32,12 @@ namespace Android
             };
             var app = Assembly.LoadFrom(path);
             var stdout = Console.Out;
+            AppDomain.CurrentDomain.UnhandledException += (s, e) =>
+            {
+                // A thread of the app threw and nothing caught it: Android would end the app, and so does the host.
+                stdout.WriteLine("crash: " + e.ExceptionObject);
+                stdout.Flush();
+            };
 
             string screen;
             try { screen = HostApi.Start(app, args.Length > 1 ? args[1] : null); }
@@ -46,7 +52,9 @@ namespace Android
                 if (line == "quit" || line == "exit") break;
                 Print(stdout, line, HostApi.Command(line));
             }
-            return HostApi.ExitCode ?? 0;
+            var code = HostApi.ExitCode ?? 0;
+            Environment.Exit(code);
+            return code;
         }
 
         static void Print(TextWriter o, string command, string screen)

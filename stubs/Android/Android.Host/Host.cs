@@ -22,7 +22,9 @@ namespace Android.Host
         internal static void Exit(int status)
         {
             ExitCode = status;
-            throw new HostExitException(status);
+            if (UiThread.IsUiThread) throw new HostExitException(status);
+            // Another thread of the process stops here; the driver ends the process.
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
 
         /// <summary>Loads the app's resources, makes the calling thread the UI thread and starts the

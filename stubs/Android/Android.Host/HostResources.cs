@@ -194,7 +194,10 @@ namespace Android.Host
                 if (Xml.TryGetValue(key, out var x)) return x;
                 var name = Name(kind, id);
                 if (name == null) throw new Android.Content.Res.Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x"));
-                var path = Path.Combine(ResourcesDir, kind.ToLowerInvariant(), name + ".xml");
+                var dir = Path.Combine(ResourcesDir, kind.ToLowerInvariant());
+                var path = Path.Combine(dir, name + ".xml");
+                if (!File.Exists(path) && Directory.Exists(dir))
+                    path = Directory.GetFiles(dir, "*.xml").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)) ?? path;
                 if (!File.Exists(path)) throw new Android.Content.Res.Resources.NotFoundException("File res/" + kind.ToLowerInvariant() + "/" + name + ".xml from resource ID #0x" + id.ToString("x"));
                 return Xml[key] = XDocument.Load(path).Root;
             }

@@ -87,6 +87,7 @@ namespace Android.Host
         internal static void Execute(Action action)
         {
             try { action(); }
+            catch (HostExitException) { throw; }
             catch (Exception e)
             {
                 lock (Errors) Errors.Add(e.GetType().FullName + ": " + e.Message);
@@ -102,7 +103,7 @@ namespace Android.Host
             {
                 Drain();
                 var now = Now;
-                if (now >= end) break;
+                if (now >= end || Host.ExitCode != null) break;
                 long wake = end;
                 lock (Gate) foreach (var i in Items) if (i.Due < wake) wake = i.Due;
                 var ms = Math.Max(0, wake - now);
