@@ -52,11 +52,11 @@ namespace Android.Host
             SharedPreferences.Forget();
         }
 
-        static void Run(Action a) => UiThread.Execute(() =>
+        static void Run(Action a)
         {
             try { a(); }
             catch (HostExitException) { }
-        });
+        }
 
         static string Settle()
         {
@@ -172,7 +172,13 @@ namespace Android.Host
             catch (HostExitException) { }
             catch (Exception e) when (!(e is OutOfMemoryException))
             {
-                return e.Message;
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                // The driver's own refusals (no such view, disabled ...) say what; the app's exceptions say where too.
+                var own = (e is ArgumentException || e is InvalidOperationException || e is FormatException) && e.TargetSite?.DeclaringType?.Assembly == typeof(Host).Assembly;
+                if (own) return e.Message;
+                Android.Util.Log.Write("AndroidRuntime", "FATAL EXCEPTION on the UI thread: " + e);
+                var at = new System.Diagnostics.StackTrace(e, false).GetFrames()?.FirstOrDefault(f => f.GetMethod()?.DeclaringType?.Assembly != typeof(Host).Assembly)?.GetMethod();
+                return e.GetType().FullName + ": " + e.Message + (at != null ? " (at " + at.DeclaringType?.FullName + "." + at.Name + ")" : "");
             }
             lock (UiThread.Errors) return null;
         }
@@ -303,6 +309,13 @@ namespace Android.Host
             if (HostSelectors.Any(f => f(v, n))) return;
             switch (v)
             {
+                case Android.Support.Design.Widget.TabLayout tl:
+                    (tl.GetTabAt(n) ?? throw new ArgumentOutOfRangeException(nameof(n), "no tab " + n)).Select();
+                    break;
+                case Android.Support.V4.View.ViewPager vp:
+                    if (vp.Adapter == null || n < 0 || n >= vp.Adapter.Count) throw new ArgumentOutOfRangeException(nameof(n), "no page " + n);
+                    vp.CurrentItem = n;
+                    break;
                 case AdapterView a: if (n < 0 || n >= a.Count) throw new ArgumentOutOfRangeException(nameof(n), "no item " + n); a.SetSelection(n); break;
                 case TabHost th: th.CurrentTab = n; break;
                 case RadioGroup rg:

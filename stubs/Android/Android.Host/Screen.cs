@@ -26,7 +26,12 @@ namespace Android.Host
             lock (Events) { var l = Events.ToList(); Events.Clear(); return l; }
         }
 
-        public static string Id(int id) => id == -1 || id == 0 ? null : HostResources.Name("Id", id) ?? id.ToString();
+        public static string Id(int id)
+        {
+            if (id == -1 || id == 0) return null;
+            var n = HostResources.Name("Id", id);
+            return n == null ? id.ToString() : n.StartsWith("host_") ? null : n;
+        }
 
         /// <summary>Prints the screen as the driver shows it.</summary>
         public static string Print()
