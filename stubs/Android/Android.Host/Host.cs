@@ -47,6 +47,7 @@ namespace Android.Host
         public static void Stop()
         {
             ActivityManager.Reset();
+            UiThread.Clear();
             Screen.Dialogs.Clear();
             Screen.TakeEvents();
             SharedPreferences.Forget();

@@ -29,7 +29,10 @@ namespace Android.Host
         {
             AppAssembly = app;
             PackageName = app.GetName().Name.ToLowerInvariant();
-            ResourcesDir = Path.Combine(Path.GetDirectoryName(app.Location) ?? ".", "Resources");
+            // The assembly's own folder (its CodeBase: a test runner may run a shadow copy elsewhere).
+            string location = app.Location;
+            try { if (app.CodeBase != null) location = new Uri(app.CodeBase).LocalPath; } catch (Exception) { }
+            ResourcesDir = Path.Combine(Path.GetDirectoryName(location) ?? ".", "Resources");
             Type res = null;
             try { res = app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null); }
             catch (ReflectionTypeLoadException e) { res = e.Types.FirstOrDefault(t => t != null && t.Name == "Resource" && t.GetNestedType("Layout") != null); }

@@ -62,6 +62,9 @@ namespace Android.Host
             }
         }
 
+        /// <summary>Forgets all queued work (Host.Stop).</summary>
+        internal static void Clear() { lock (Gate) { Items.Clear(); _work = 0; } lock (Errors) Errors.Clear(); }
+
         internal static void RemoveOwner(object owner) { lock (Gate) Items.RemoveAll(i => i.Owner == owner); }
         internal static void RemoveAction(Action action) { lock (Gate) Items.RemoveAll(i => i.Action == action); }
 
@@ -80,8 +83,11 @@ namespace Android.Host
         /// <summary>Runs every queued item that is due, including those the items post.</summary>
         public static void Drain()
         {
+            // Work that keeps posting itself for now would never let the loop rest; the drain stops after a
+            // bounded number of items and the rest runs on the next turn.
             Item item;
-            while ((item = Next(Now)) != null) Execute(item.Action);
+            int n = 0;
+            while (n++ < 100000 && (item = Next(Now)) != null) Execute(item.Action);
         }
 
         internal static void Execute(Action action)
