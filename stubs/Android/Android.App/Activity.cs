@@ -163,7 +163,7 @@ namespace Android.App
         }
         public virtual void SetContentView(View view, ViewGroup.LayoutParams p) { view.LayoutParameters = p; SetContentView(view); }
         public virtual void AddContentView(View view, ViewGroup.LayoutParams p) { view.LayoutParameters = p; HostDecor.AddView(view); }
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        public T FindViewById<T>(int id) where T : View => Android.Host.ViewCast.To<T>(FindViewById(id), id);
         public virtual View FindViewById(int id) => HostDecor.FindViewById(id);
 
         public void RunOnUiThread(Action action) => UiThread.Run(action);

@@ -46,7 +46,7 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) { HostContent.RemoveAllViews(); LayoutInflater.Inflate(layoutResID, HostContent, true); }
         public virtual void SetContentView(View view) { HostContent.RemoveAllViews(); if (view.Parent is ViewGroup p) p.RemoveView(view); HostContent.AddView(view); }
         public virtual void SetContentView(View view, ViewGroup.LayoutParams p) => SetContentView(view);
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        public T FindViewById<T>(int id) where T : View => Android.Host.ViewCast.To<T>(FindViewById(id), id);
         public View FindViewById(int id) => HostContent.FindViewById(id);
         public virtual void SetTitle(string title) => HostTitle = title;
         public virtual void SetTitle(int titleId) => HostTitle = Context.GetString(titleId);

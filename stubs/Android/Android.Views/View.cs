@@ -257,7 +257,7 @@ namespace Android.Views
         public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { UiThread.Post(action.Run, delayMillis, this); return true; }
         public bool RemoveCallbacks(Action action) { UiThread.RemoveAction(action); return true; }
 
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        public T FindViewById<T>(int id) where T : View => Android.Host.ViewCast.To<T>(FindViewById(id), id);
         public View FindViewById(int id) => id == -1 ? null : FindViewTraversal(id);
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
         public T FindViewWithTag<T>(Java.Lang.Object tag) where T : View => FindViewWithTag(tag) as T;
