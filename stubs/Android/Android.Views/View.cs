@@ -181,7 +181,6 @@ namespace Android.Views
         public void ScrollTo(int x, int y) { }
         public void ScrollBy(int x, int y) { }
         public void SetOnScrollChangeListener(Java.Lang.Object l) { }
-        public virtual bool DispatchTouchEvent(MotionEvent e) => false;
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         public virtual bool OnInterceptTouchEvent(MotionEvent e) => false;
         protected virtual void OnDraw(Android.Graphics.Canvas canvas) { }
@@ -251,6 +250,15 @@ namespace Android.Views
             return false;
         }
 
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (_onTouch != null && _onTouch.OnTouch(this, e)) return true;
+            if (Touch == null) return false;
+            var args = new TouchEventArgs(true, e);
+            Touch(this, args);
+            return args.Handled;
+        }
+
         public bool Post(Action action) { UiThread.Post(action, 0, this); return true; }
         public bool Post(Java.Lang.IRunnable action) { UiThread.Post(action.Run, 0, this); return true; }
         public bool PostDelayed(Action action, long delayMillis) { UiThread.Post(action, delayMillis, this); return true; }
@@ -307,10 +315,7 @@ namespace Android.Views
         public void Start() { }
     }
 
-    public interface IViewParent : IJavaObject
-    {
-        IViewParent Parent { get; }
-    }
+    public interface IViewParent : IJavaObject { IViewParent Parent { get; } }
 
     public interface IMenuItemOnMenuItemClickListener : IJavaObject { bool OnMenuItemClick(IMenuItem item); }
 }

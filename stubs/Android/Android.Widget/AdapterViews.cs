@@ -349,7 +349,6 @@ namespace Android.Widget
         public bool IsPopupShowing { get; private set; }
         public int DropDownHeight { get; set; }
         public int DropDownWidth { get; set; }
-        IListAdapter _adapter;
         public IListAdapter Adapter
         {
             get => _adapter;
@@ -360,6 +359,7 @@ namespace Android.Widget
                 if (value != null) value.RegisterDataSetObserver(_obs = new Obs(this));
             }
         }
+        IListAdapter _adapter;
         internal readonly List<View> DropDownRows = new List<View>();
         DataSetObserver _obs;
 

@@ -59,6 +59,11 @@ namespace Java.Util
         public static Calendar GetInstance(TimeZone zone) => new Calendar { _zone = zone };
         public static Calendar GetInstance(Locale locale) => new Calendar();
         DateTime Local => TimeZoneInfo.ConvertTimeFromUtc(_utc, _zone.Info);
+        public void Set(int year, int month, int day, int hour, int minute, int second)
+        {
+            var local = new DateTime(year, 1, 1).AddMonths(month).AddDays(day - 1).AddHours(hour).AddMinutes(minute).AddSeconds(second);
+            _utc = TimeZoneInfo.ConvertTimeToUtc(local, _zone.Info);
+        }
         public int Get(int field)
         {
             var d = Local;
@@ -81,11 +86,6 @@ namespace Java.Util
         {
             get => (long)(_utc - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
             set => _utc = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(value);
-        }
-        public void Set(int year, int month, int date, int hourOfDay, int minute, int second)
-        {
-            var local = new DateTime(year, 1, 1, hourOfDay, minute, second).AddMonths(month).AddDays(date - 1);
-            _utc = TimeZoneInfo.ConvertTimeToUtc(local, _zone.Info);
         }
         public void Set(int field, int value)
         {

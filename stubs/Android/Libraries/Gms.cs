@@ -157,9 +157,8 @@ namespace Android.Gms.Maps
     {
         public GoogleMapOptions InvokeMapType(int mapType) => this;
         public GoogleMapOptions InvokeZoomControlsEnabled(bool enabled) => this;
-        public GoogleMapOptions InvokeZoomGesturesEnabled(bool enabled) => this;
-        public GoogleMapOptions InvokeScrollGesturesEnabled(bool enabled) => this;
         public GoogleMapOptions InvokeCompassEnabled(bool enabled) => this;
+        public GoogleMapOptions InvokeZoomGesturesEnabled(bool enabled) => this;
         public GoogleMapOptions InvokeCamera(Android.Gms.Maps.Model.CameraPosition camera) => this;
         public GoogleMapOptions InvokeLiteMode(bool lite) => this;
     }
