@@ -48,6 +48,7 @@ namespace Android.Content.PM
         {
             var v = HostResources.AppAssembly?.GetName().Version ?? new Version(1, 0);
             var info = HostResources.AppAssembly?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
+            if (info != null && info.IndexOf('+') > 0) info = info.Substring(0, info.IndexOf('+'));
             return new PackageInfo
             {
                 PackageName = packageName,

@@ -97,6 +97,7 @@ namespace Android.Views
                 var a = new LayoutAttributes(e);
                 var id = a.Get("id");
                 if (id != null) included.Id = HostResources.RefValue(id);
+                if (parent != null && a.Get("layout_width") != null) included.LayoutParameters = parent.HostLayoutParams(a);
                 var vis = a.Get("visibility");
                 if (vis == "gone") included.Visibility = ViewStates.Gone; else if (vis == "invisible") included.Visibility = ViewStates.Invisible;
                 return included;
@@ -106,6 +107,8 @@ namespace Android.Views
             if (tag == "view") tag = attrs.Get("class") ?? "View";
             var view = Create(tag, attrs);
             view.ApplyLayoutAttributes(attrs);
+            // As Android: a view gets layout params of its parent's kind from its layout_* attributes.
+            if (parent != null) view.LayoutParameters = parent.HostLayoutParams(attrs);
             if (view is ViewGroup g) AddChildren(e, g);
             else if (e.Elements().Any(x => x.Name.LocalName != "requestFocus" && x.Name.LocalName != "tag"))
                 throw new InflateException("Binary XML file: " + tag + " is not a ViewGroup but has children");

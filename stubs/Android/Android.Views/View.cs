@@ -289,8 +289,6 @@ namespace Android.Views
             if (bg != null && bg.StartsWith("@")) BackgroundResource = HostResources.RefValue(bg);
             var entries = a.Get("entries");
             if (entries != null) HostEntriesName = HostResources.Ref(entries).name;
-            var w = a.Get("layout_width"); var h = a.Get("layout_height");
-            if (w != null || h != null) LayoutParameters = new ViewGroup.LayoutParams(LayoutAttributes.Size(w), LayoutAttributes.Size(h));
         }
 
         public override string ToString() => GetType().FullName + "{" + (HostResources.Name("Id", Id) ?? Id.ToString()) + "}";

@@ -55,6 +55,7 @@ namespace Android.Views
             if (child == null) throw new Java.Lang.IllegalArgumentException("Cannot add a null child view to a ViewGroup");
             if (child.Parent != null) throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
             child.Parent = this;
+            if (child.LayoutParameters == null) child.LayoutParameters = HostDefaultLayoutParams();
             if (index < 0 || index > _children.Count) _children.Add(child); else _children.Insert(index, child);
             OnHostChildAdded(child);
         }
@@ -67,6 +68,24 @@ namespace Android.Views
         public void RemoveAllViewsInLayout() => RemoveAllViews();
         public void RemoveViews(int start, int count) { for (int i = 0; i < count; i++) RemoveViewAt(start); }
         internal virtual void OnHostChildAdded(View child) { }
+
+        /// <summary>Layout params of this group's kind (Android's generateLayoutParams / generateDefaultLayoutParams).</summary>
+        internal virtual LayoutParams HostNewLayoutParams(int width, int height) => new MarginLayoutParams(width, height);
+        internal virtual LayoutParams HostDefaultLayoutParams() => HostNewLayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+        internal LayoutParams HostLayoutParams(LayoutAttributes a)
+        {
+            var p = HostNewLayoutParams(LayoutAttributes.Size(a.Get("layout_width")), LayoutAttributes.Size(a.Get("layout_height")));
+            if (p is MarginLayoutParams m)
+            {
+                var all = a.Get("layout_margin");
+                int M(string name) => LayoutAttributes.Size(a.Get(name) ?? all ?? "0dp");
+                m.SetMargins(M(a.Get("layout_marginStart") != null ? "layout_marginStart" : "layout_marginLeft"), M("layout_marginTop"),
+                    M(a.Get("layout_marginEnd") != null ? "layout_marginEnd" : "layout_marginRight"), M("layout_marginBottom"));
+            }
+            HostLayoutExtras(p, a);
+            return p;
+        }
+        internal virtual void HostLayoutExtras(LayoutParams p, LayoutAttributes a) { }
 
         internal override View FindViewTraversal(int id)
         {

@@ -28,6 +28,18 @@ namespace Android.Widget
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
         protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public Orientation Orientation { get; set; }
+        internal override ViewGroup.LayoutParams HostNewLayoutParams(int width, int height) => new LayoutParams(width, height);
+        internal override ViewGroup.LayoutParams HostDefaultLayoutParams() =>
+            Orientation == Orientation.Vertical ? new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent) : new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+        internal override void HostLayoutExtras(ViewGroup.LayoutParams p, LayoutAttributes a)
+        {
+            if (p is LayoutParams l && float.TryParse(a.Get("layout_weight"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var w)) l.Weight = w;
+        }
+        internal override void ApplyLayoutAttributes(LayoutAttributes a)
+        {
+            base.ApplyLayoutAttributes(a);
+            if (a.Get("orientation") == "vertical") Orientation = Orientation.Vertical;
+        }
         public float WeightSum { get; set; }
         public void SetGravity(GravityFlags gravity) { }
     }
@@ -42,6 +54,7 @@ namespace Android.Widget
             public GravityFlags Gravity { get; set; }
         }
 
+        internal override ViewGroup.LayoutParams HostNewLayoutParams(int width, int height) => new LayoutParams(width, height);
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
@@ -61,6 +74,7 @@ namespace Android.Widget
             public void RemoveRule(LayoutRules verb) { }
         }
 
+        internal override ViewGroup.LayoutParams HostNewLayoutParams(int width, int height) => new LayoutParams(width, height);
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
