@@ -259,7 +259,7 @@ namespace Android.Host
 
         static View FindShown(View v, int id)
         {
-            if (v.Visibility != ViewStates.Visible) return null;
+            if (v.Visibility != ViewStates.Visible || Screen.ClosedDrawer(v)) return null;
             if (v.Id == id) return v;
             if (v is ViewGroup g) foreach (var c in g.Children.ToList()) { var r = FindShown(c, id); if (r != null) return r; }
             return null;
@@ -274,7 +274,7 @@ namespace Android.Host
         static void Tap(View v)
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
-            if (!v.IsShown) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (!Screen.Shown(v)) throw new InvalidOperationException(Describe(v) + " is not shown");
             if (!v.PerformClick())
             {
                 // A tap on a view without its own listener goes to the row it sits in (Android's list item click).

@@ -131,6 +131,7 @@ namespace Android.Host
             if (shown) sb.Append(new string(' ', depth * 2)).AppendLine(Describe(v));
             if (v.Visibility == ViewStates.Gone) return;
             var inner = shown ? depth + 1 : depth;
+            if (ClosedDrawer(v)) return;
             if (v is AdapterView av)
             {
                 if (v is Spinner sp)
@@ -162,6 +163,18 @@ namespace Android.Host
             }
             if (v is ViewGroup g)
                 foreach (var c in g.Children.ToList()) PrintView(sb, c, inner);
+        }
+
+        /// <summary>A drawer of a DrawerLayout that is closed: off the screen, as on Android.</summary>
+        internal static bool ClosedDrawer(View v) =>
+            v.Parent is Android.Support.V4.Widget.DrawerLayout d && d.IndexOfChild(v) > 0 && !d.HostIsOpen(v);
+
+        /// <summary>Shown to the user: visible up to the root and not in a closed drawer.</summary>
+        internal static bool Shown(View v)
+        {
+            for (var x = v; x != null; x = x.Parent as View)
+                if (x.Visibility != ViewStates.Visible || ClosedDrawer(x)) return false;
+            return true;
         }
 
         /// <summary>The texts of a row's views, joined.</summary>
