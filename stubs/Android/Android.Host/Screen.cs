@@ -147,6 +147,16 @@ namespace Android.Host
                 }
                 return;
             }
+            if (v is Android.Support.V4.View.ViewPager vp)
+            {
+                var pages = vp.Children.ToList();
+                for (int i = 0; i < pages.Count; i++)
+                {
+                    sb.Append(new string(' ', inner * 2)).Append(i == vp.CurrentItem ? "* " : "").Append("page ").Append(i).Append(':').AppendLine();
+                    PrintView(sb, pages[i], inner + 1);
+                }
+                return;
+            }
             if (v is Android.Support.V7.Widget.RecyclerView rv)
             {
                 for (int i = 0; i < rv.HostHolders.Count; i++)
