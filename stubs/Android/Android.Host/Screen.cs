@@ -152,7 +152,8 @@ namespace Android.Host
                 var pages = vp.Children.ToList();
                 for (int i = 0; i < pages.Count; i++)
                 {
-                    sb.Append(new string(' ', inner * 2)).Append(i == vp.CurrentItem ? "* " : "").Append("page ").Append(i).Append(':').AppendLine();
+                    if (i != vp.CurrentItem) { sb.Append(new string(' ', inner * 2)).Append("page ").Append(i).AppendLine(" (off screen)"); continue; }
+                    sb.Append(new string(' ', inner * 2)).Append("* page ").Append(i).Append(':').AppendLine();
                     PrintView(sb, pages[i], inner + 1);
                 }
                 return;
@@ -177,7 +178,8 @@ namespace Android.Host
 
         /// <summary>A drawer of a DrawerLayout that is closed: off the screen, as on Android.</summary>
         internal static bool ClosedDrawer(View v) =>
-            v.Parent is Android.Support.V4.Widget.DrawerLayout d && d.IndexOfChild(v) > 0 && !d.HostIsOpen(v);
+            v.Parent is Android.Support.V4.Widget.DrawerLayout d && d.IndexOfChild(v) > 0 && !d.HostIsOpen(v)
+            || v.Parent is Android.Support.V4.View.ViewPager p && p.IndexOfChild(v) != p.CurrentItem;
 
         /// <summary>Shown to the user: visible up to the root and not in a closed drawer.</summary>
         internal static bool Shown(View v)
