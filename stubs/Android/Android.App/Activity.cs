@@ -126,10 +126,29 @@ namespace Android.App
             HostFragments?.DispatchResume();
             OnPostResume();
             if (HostMenuStale) HostBuildMenu();
+            // The embedded activity of the current tab follows its parent (LocalActivityManager).
+            if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Paused) HostChildActivity.HostResume();
+            else if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Stopped) { HostChildActivity.HostStart(true); HostChildActivity.HostResume(); }
         }
-        internal void HostPause() { HostState = HostLifecycle.Paused; HostFragments?.DispatchPause(); OnPause(); }
-        internal void HostStop() { HostState = HostLifecycle.Stopped; HostFragments?.DispatchStop(); OnStop(); }
-        internal void HostDestroy() { HostState = HostLifecycle.Destroyed; HostFragments?.DispatchDestroy(); OnDestroy(); }
+        internal void HostPause()
+        {
+            if (HostState != HostLifecycle.Resumed) return;
+            if (HostChildActivity?.HostState == HostLifecycle.Resumed) HostChildActivity.HostPause();
+            HostState = HostLifecycle.Paused; HostFragments?.DispatchPause(); OnPause();
+        }
+        internal void HostStop()
+        {
+            if (HostState == HostLifecycle.Stopped || HostState == HostLifecycle.Destroyed) return;
+            if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Paused) HostChildActivity.HostStop();
+            HostState = HostLifecycle.Stopped; HostFragments?.DispatchStop(); OnStop();
+        }
+        internal void HostDestroy()
+        {
+            if (HostState == HostLifecycle.Destroyed) return;
+            if (this is ActivityGroup g)
+                foreach (var c in g.LocalActivityManager.Children.Values) { c.HostPause(); c.HostStop(); c.HostDestroy(); }
+            HostState = HostLifecycle.Destroyed; HostFragments?.DispatchDestroy(); OnDestroy();
+        }
         internal void HostNewIntent(Intent i) => OnNewIntent(i);
         internal void HostActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 

@@ -121,7 +121,11 @@ namespace Android.Widget
             if (_content.TryGetValue(spec, out var v))
             {
                 v.Visibility = ViewStates.Visible;
-                if (_activities.TryGetValue(spec, out var a)) a.HostResume();
+                var owner0 = HostOwner ?? Context as Activity;
+                _activities.TryGetValue(spec, out var a);
+                if (owner0 != null) owner0.HostChildActivity = a;
+                if (owner0 is ActivityGroup g0 && a != null) g0.LocalActivityManager.Current = a;
+                if (a != null && a.HostState == HostLifecycle.Paused) a.HostResume();
                 return;
             }
             if (spec.ContentIntent != null)
