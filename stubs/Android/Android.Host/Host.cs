@@ -219,7 +219,7 @@ namespace Android.Host
             return parts;
         }
 
-        static string Describe(View v) => Screen.Describe(v);
+        static string Describe(View v) => Screen.Id(v.Id) ?? v.GetType().Name;
 
         /// <summary>An id name of the app's Resource.Id (or "android:name") or a number.</summary>
         public static int IdOf(string id)
@@ -291,23 +291,14 @@ namespace Android.Host
         static void Type(View v, string text)
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
-            if (HostTypers.FirstOrDefault(f => f(v, text)) != null) return;
+            if (v is Android.Support.V7.Widget.SearchView sv) { sv.SetQuery(text, false); return; }
             if (!(v is TextView t)) throw new InvalidOperationException(Describe(v) + " takes no text");
             t.RequestFocus();
             t.Text = text;
         }
 
-        /// <summary>Views that take typing their own way (SearchView) register here.</summary>
-        internal static readonly List<Func<View, string, bool>> HostTypers = new List<Func<View, string, bool>>();
-        /// <summary>Views that select their own way (pagers, tab layouts) register here.</summary>
-        internal static readonly List<Func<View, int, bool>> HostSelectors = new List<Func<View, int, bool>>();
-        /// <summary>Views with rows of their own (RecyclerView) register here: row view of N, or null.</summary>
-        internal static readonly List<Func<View, int, View>> HostRows = new List<Func<View, int, View>>();
-        internal static readonly List<Func<View, int, bool>> HostRowTaps = new List<Func<View, int, bool>>();
-
         static void Select(View v, int n)
         {
-            if (HostSelectors.Any(f => f(v, n))) return;
             switch (v)
             {
                 case Android.Support.Design.Widget.TabLayout tl:
@@ -330,9 +321,11 @@ namespace Android.Host
 
         static void Row(View v, int n)
         {
-            if (HostRowTaps.Any(f => f(v, n))) return;
             switch (v)
             {
+                case Android.Support.V7.Widget.RecyclerView rv:
+                    if (!rv.HostRow(n).ItemView.PerformClick()) throw new InvalidOperationException("row " + n + " does nothing on a tap");
+                    break;
                 case AutoCompleteTextView ac: ac.HostPick(n); break;
                 case AdapterView a: a.HostTapRow(n); break;
                 default: throw new InvalidOperationException(Describe(v) + " has no rows");
@@ -341,7 +334,7 @@ namespace Android.Host
 
         static View RowView(View v, int n)
         {
-            foreach (var f in HostRows) { var r = f(v, n); if (r != null) return r; }
+            if (v is Android.Support.V7.Widget.RecyclerView rv) return rv.HostRow(n).ItemView;
             if (v is AdapterView a)
             {
                 if (n < 0 || n >= a.Rows.Count) throw new ArgumentOutOfRangeException(nameof(n), "no row " + n + " (" + a.Rows.Count + " rows)");
@@ -350,13 +343,9 @@ namespace Android.Host
             throw new InvalidOperationException(Describe(v) + " has no rows");
         }
 
-        /// <summary>Toolbars and navigation views with their own menus register here.</summary>
-        internal static readonly List<Func<int, bool>> HostMenus = new List<Func<int, bool>>();
-
         static void Menu(string id)
         {
             var n = id == "home" ? Android.Resource.Id.Home : IdOf(id);
-            if (HostMenus.Any(f => f(n))) return;
             var top = ActivityManager.Top ?? throw new InvalidOperationException("no activity");
             // Menus of toolbars that are not the action bar, and of navigation views, answer first.
             var supportBar = (top as Android.Support.V7.App.AppCompatActivity)?.HostToolbar;

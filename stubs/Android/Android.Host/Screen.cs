@@ -100,8 +100,7 @@ namespace Android.Host
             return sb.ToString();
         }
 
-        /// <summary>Views that describe more of themselves (lists, pagers, tabs, web views) register here.</summary>
-        internal static readonly List<Func<View, IEnumerable<string>>> Describers = new List<Func<View, IEnumerable<string>>>();
+        /// <summary>What some views say of themselves beyond their text (toolbars, pagers, tabs, web views, drawers).</summary>
         static IEnumerable<string> HostExtras(View v)
         {
             switch (v)
@@ -120,7 +119,6 @@ namespace Android.Host
                     break;
                 case Android.Support.V7.Widget.CardView _: break;
             }
-            foreach (var f in Describers) foreach (var x in f(v) ?? Enumerable.Empty<string>()) yield return x;
         }
 
         static bool Worth(View v) => Screen.Id(v.Id) != null || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;

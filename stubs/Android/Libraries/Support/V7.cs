@@ -542,19 +542,7 @@ namespace Android.Support.V7.Widget
             foreach (var h in old) { h.HostPosition = NoPosition; _adapter.OnViewRecycled(h); }
         }
 
-        static RecyclerView()
-        {
-            Android.Host.Host.HostRows.Add((v, n) => v is RecyclerView r ? r.HostRow(n).ItemView : null);
-            Android.Host.Host.HostRowTaps.Add((v, n) =>
-            {
-                if (!(v is RecyclerView r)) return false;
-                var h = r.HostRow(n);
-                if (!h.ItemView.PerformClick()) throw new InvalidOperationException("row " + n + " does nothing on a tap");
-                return true;
-            });
-        }
-
-        ViewHolder HostRow(int n)
+        internal ViewHolder HostRow(int n)
         {
             if (n < 0 || n >= HostHolders.Count) throw new ArgumentOutOfRangeException(nameof(n), "no row " + n + " (" + HostHolders.Count + " rows)");
             return HostHolders[n];
