@@ -68,6 +68,8 @@ namespace Android.Host
         /// <summary>Runs one driver command and returns the screen printed after it.</summary>
         public static string Command(string line)
         {
+            // The caller's thread is the UI thread (a test runner may call from another thread than Start's).
+            if (!UiThread.IsUiThread) UiThread.Attach();
             var error = Do(line);
             var screen = Settle();
             return error == null ? screen : "error: " + error + System.Environment.NewLine + screen;
