@@ -277,6 +277,13 @@ namespace Android.Host
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
             if (!Screen.Shown(v)) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (!v.HasClickHandler && MapIn(v) is Android.Gms.Maps.MapView map)
+            {
+                // A tap on a map is a tap at its centre (the camera's target).
+                var t = map.HostMap.CameraPosition.Target;
+                map.HostMap.HostClick(t.Latitude, t.Longitude);
+                return;
+            }
             if (!v.PerformClick())
             {
                 // A tap on a view without its own listener goes to the row it sits in (Android's list item click).
@@ -290,10 +297,20 @@ namespace Android.Host
             }
         }
 
+        static Android.Gms.Maps.MapView MapIn(View v) => Walk(v).OfType<Android.Gms.Maps.MapView>().FirstOrDefault(m => m.HostMap != null);
+
         static void Type(View v, string text)
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
             if (v is Android.Support.V7.Widget.SearchView sv) { sv.SetQuery(text, false); return; }
+            // A map takes "LAT LON" (or "LAT,LON"): a tap on the map at that point.
+            if (MapIn(v) is Android.Gms.Maps.MapView map)
+            {
+                var p = text.Split(new[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length != 2) throw new ArgumentException("a map takes LAT LON");
+                map.HostMap.HostClick(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture));
+                return;
+            }
             if (!(v is TextView t)) throw new InvalidOperationException(Describe(v) + " takes no text");
             t.RequestFocus();
             t.Text = text;

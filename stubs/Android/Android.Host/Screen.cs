@@ -117,11 +117,16 @@ namespace Android.Host
                 case Android.Support.Design.Widget.NavigationView nv:
                     if (nv.Menu is HostMenu m) yield return "menu: " + string.Join(", ", m.All().Where(i => i.IsVisible).Select(i => (Id(i.ItemId) ?? "-") + " \"" + Esc(i.Title) + "\""));
                     break;
-                case Android.Support.V7.Widget.CardView _: break;
+                case Android.Gms.Maps.MapView mv when mv.HostMap != null:
+                    var cam = mv.HostMap.CameraPosition;
+                    yield return "camera=" + cam.Target.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cam.Target.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + " zoom " + cam.Zoom;
+                    foreach (var mk in mv.HostMap.Markers)
+                        yield return "marker=" + mk.Position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + mk.Position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + (mk.Title != null ? " \"" + Esc(mk.Title) + "\"" : "");
+                    break;
             }
         }
 
-        static bool Worth(View v) => Screen.Id(v.Id) != null || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;
+        static bool Worth(View v) => Screen.Id(v.Id) != null || v is Android.Gms.Maps.MapView || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;
 
         internal static void PrintView(StringBuilder sb, View v, int depth, bool root = false)
         {
