@@ -90,7 +90,7 @@ namespace Android.Host
                     case "longtap":
                         {
                             var v = Find(Arg(1));
-                            Run(() => { if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled"); v.PerformLongClick(); });
+                            Run(() => LongTap(v));
                             break;
                         }
                     case "type":
@@ -298,6 +298,16 @@ namespace Android.Host
         }
 
         static Android.Gms.Maps.MapView MapIn(View v) => Walk(v).OfType<Android.Gms.Maps.MapView>().FirstOrDefault(m => m.HostMap != null);
+
+        static void LongTap(View v)
+        {
+            if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
+            if (!Screen.Shown(v)) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (v.PerformLongClick()) return;
+            // As a tap: a long press on a view without its own listener goes to the row it sits in.
+            for (var p = v.Parent as View; p != null; p = p.Parent as View)
+                if (p.Parent is AdapterView av && av.Rows.Contains(p)) { av.HostLongTapRow(av.Rows.IndexOf(p)); return; }
+        }
 
         static void Type(View v, string text)
         {
