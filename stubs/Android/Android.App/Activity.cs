@@ -89,7 +89,12 @@ namespace Android.App
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         protected virtual void OnUserLeaveHint() { }
-        public virtual void OnBackPressed() => Finish();
+        public virtual void OnBackPressed()
+        {
+            // As Android: the fragment back stack is popped first; with none left the activity finishes.
+            if (HostFragments != null && HostFragments.BackStack.Count > 0) HostFragments.PopBackStack();
+            else Finish();
+        }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => FragmentCore.DispatchOptionsItemSelected(item);
