@@ -1,5 +1,23 @@
 // Stand-in for the Android host: the host's public API. The driver (Driver.cs) and in-process tests use it
 // the same way: Host.Start(appAssembly), then Host.Command("tap btnLogin") returns the printed screen.
+//
+// Commands (ID is a Resource.Id name, "android:NAME" or a number; views in dialogs are found first):
+//   screen                      print the screen again
+//   tap ID                      click; a view without a listener passes the tap to its list row;
+//                               on a map: a map click at its centre
+//   longtap ID                  long click (or the row's ItemLongClick)
+//   type ID TEXT                set the text (TextChanged runs; an AutoComplete filters); a search view's
+//                               query; on a map "LAT LON" is a map click there
+//   check ID                    toggle a check box, switch or radio button
+//   select ID N                 spinner item, tab (TabLayout, TabHost), pager page, radio group button
+//   row ID N                    tap row N of a list, grid, recycler view, spinner, or an AutoComplete drop-down
+//   rowtap ID N CHILDID         tap a view inside row N
+//   menu ITEMID | menu home     options menu, toolbar or navigation item; home is the up/drawer button
+//   dialog positive|negative|neutral|item N    answer the top dialog
+//   back                        cancel the top dialog, else the activity's OnBackPressed
+//   wait SECONDS                run the UI loop for that long (posted and delayed work, async continuations)
+//   gps LAT LON                 a location fix for the listeners and fused clients
+//   start CLASS [key=value ...] start a registered activity with text extras (read as any type)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
