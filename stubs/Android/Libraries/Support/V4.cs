@@ -60,7 +60,18 @@ namespace Android.Support.V4.App
                 container.AddView(page);
                 core.AddFragment(f, page.Id, tag);
             }
+            if (f != _primary) f.SetUserVisibleHint(false);
             return f;
+        }
+        Fragment _primary;
+        /// <summary>As Android: the page made current gets the user-visible hint, the one left loses it.</summary>
+        public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
+        {
+            var f = (Fragment)@object;
+            if (f == _primary) return;
+            _primary?.SetUserVisibleHint(false);
+            f?.SetUserVisibleHint(true);
+            _primary = f;
         }
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
