@@ -89,7 +89,12 @@ namespace Android.App
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         protected virtual void OnUserLeaveHint() { }
-        public virtual void OnBackPressed() => Finish();
+        public virtual void OnBackPressed()
+        {
+            // As Android: the fragment back stack is popped first; with none left the activity finishes.
+            if (HostFragments != null && HostFragments.BackStack.Count > 0) HostFragments.PopBackStack();
+            else Finish();
+        }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => FragmentCore.DispatchOptionsItemSelected(item);
@@ -126,10 +131,29 @@ namespace Android.App
             HostFragments?.DispatchResume();
             OnPostResume();
             if (HostMenuStale) HostBuildMenu();
+            // The embedded activity of the current tab follows its parent (LocalActivityManager).
+            if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Paused) HostChildActivity.HostResume();
+            else if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Stopped) { HostChildActivity.HostStart(true); HostChildActivity.HostResume(); }
         }
-        internal void HostPause() { HostState = HostLifecycle.Paused; HostFragments?.DispatchPause(); OnPause(); }
-        internal void HostStop() { HostState = HostLifecycle.Stopped; HostFragments?.DispatchStop(); OnStop(); }
-        internal void HostDestroy() { HostState = HostLifecycle.Destroyed; HostFragments?.DispatchDestroy(); OnDestroy(); }
+        internal void HostPause()
+        {
+            if (HostState != HostLifecycle.Resumed) return;
+            if (HostChildActivity?.HostState == HostLifecycle.Resumed) HostChildActivity.HostPause();
+            HostState = HostLifecycle.Paused; HostFragments?.DispatchPause(); OnPause();
+        }
+        internal void HostStop()
+        {
+            if (HostState == HostLifecycle.Stopped || HostState == HostLifecycle.Destroyed) return;
+            if (HostChildActivity != null && HostChildActivity.HostState == HostLifecycle.Paused) HostChildActivity.HostStop();
+            HostState = HostLifecycle.Stopped; HostFragments?.DispatchStop(); OnStop();
+        }
+        internal void HostDestroy()
+        {
+            if (HostState == HostLifecycle.Destroyed) return;
+            if (this is ActivityGroup g)
+                foreach (var c in g.LocalActivityManager.Children.Values) { c.HostPause(); c.HostStop(); c.HostDestroy(); }
+            HostState = HostLifecycle.Destroyed; HostFragments?.DispatchDestroy(); OnDestroy();
+        }
         internal void HostNewIntent(Intent i) => OnNewIntent(i);
         internal void HostActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
@@ -163,7 +187,7 @@ namespace Android.App
         }
         public virtual void SetContentView(View view, ViewGroup.LayoutParams p) { view.LayoutParameters = p; SetContentView(view); }
         public virtual void AddContentView(View view, ViewGroup.LayoutParams p) { view.LayoutParameters = p; HostDecor.AddView(view); }
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        public T FindViewById<T>(int id) where T : View => Android.Host.ViewCast.To<T>(FindViewById(id), id);
         public virtual View FindViewById(int id) => HostDecor.FindViewById(id);
 
         public void RunOnUiThread(Action action) => UiThread.Run(action);

@@ -1,5 +1,23 @@
 // Stand-in for the Android host: the host's public API. The driver (Driver.cs) and in-process tests use it
 // the same way: Host.Start(appAssembly), then Host.Command("tap btnLogin") returns the printed screen.
+//
+// Commands (ID is a Resource.Id name, "android:NAME" or a number; views in dialogs are found first):
+//   screen                      print the screen again
+//   tap ID                      click; a view without a listener passes the tap to its list row;
+//                               on a map: a map click at its centre
+//   longtap ID                  long click (or the row's ItemLongClick)
+//   type ID TEXT                set the text (TextChanged runs; an AutoComplete filters); a search view's
+//                               query; on a map "LAT LON" is a map click there
+//   check ID                    toggle a check box, switch or radio button
+//   select ID N                 spinner item, tab (TabLayout, TabHost), pager page, radio group button
+//   row ID N                    tap row N of a list, grid, recycler view, spinner, or an AutoComplete drop-down
+//   rowtap ID N CHILDID         tap a view inside row N
+//   menu ITEMID | menu home     options menu, toolbar or navigation item; home is the up/drawer button
+//   dialog positive|negative|neutral|item N    answer the top dialog
+//   back                        cancel the top dialog, else the activity's OnBackPressed
+//   wait SECONDS                run the UI loop for that long (posted and delayed work, async continuations)
+//   gps LAT LON                 a location fix for the listeners and fused clients
+//   start CLASS [key=value ...] start a registered activity with text extras (read as any type)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,7 +40,9 @@ namespace Android.Host
         internal static void Exit(int status)
         {
             ExitCode = status;
-            throw new HostExitException(status);
+            if (UiThread.IsUiThread) throw new HostExitException(status);
+            // Another thread of the process stops here; the driver ends the process.
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
 
         /// <summary>Loads the app's resources, makes the calling thread the UI thread and starts the
@@ -45,16 +65,17 @@ namespace Android.Host
         public static void Stop()
         {
             ActivityManager.Reset();
+            UiThread.Clear();
             Screen.Dialogs.Clear();
             Screen.TakeEvents();
             SharedPreferences.Forget();
         }
 
-        static void Run(Action a) => UiThread.Execute(() =>
+        static void Run(Action a)
         {
             try { a(); }
             catch (HostExitException) { }
-        });
+        }
 
         static string Settle()
         {
@@ -65,6 +86,8 @@ namespace Android.Host
         /// <summary>Runs one driver command and returns the screen printed after it.</summary>
         public static string Command(string line)
         {
+            // The caller's thread is the UI thread (a test runner may call from another thread than Start's).
+            if (!UiThread.IsUiThread) UiThread.Attach();
             var error = Do(line);
             var screen = Settle();
             return error == null ? screen : "error: " + error + System.Environment.NewLine + screen;
@@ -85,7 +108,7 @@ namespace Android.Host
                     case "longtap":
                         {
                             var v = Find(Arg(1));
-                            Run(() => { if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled"); v.PerformLongClick(); });
+                            Run(() => LongTap(v));
                             break;
                         }
                     case "type":
@@ -170,7 +193,13 @@ namespace Android.Host
             catch (HostExitException) { }
             catch (Exception e) when (!(e is OutOfMemoryException))
             {
-                return e.Message;
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                // The driver's own refusals (no such view, disabled ...) say what; the app's exceptions say where too.
+                var own = (e is ArgumentException || e is InvalidOperationException || e is FormatException) && e.TargetSite?.DeclaringType?.Assembly == typeof(Host).Assembly;
+                if (own) return e.Message;
+                Android.Util.Log.Write("AndroidRuntime", "FATAL EXCEPTION on the UI thread: " + e);
+                var at = new System.Diagnostics.StackTrace(e, false).GetFrames()?.FirstOrDefault(f => f.GetMethod()?.DeclaringType?.Assembly != typeof(Host).Assembly)?.GetMethod();
+                return e.GetType().FullName + ": " + e.Message + (at != null ? " (at " + at.DeclaringType?.FullName + "." + at.Name + ")" : "");
             }
             lock (UiThread.Errors) return null;
         }
@@ -210,7 +239,7 @@ namespace Android.Host
             return parts;
         }
 
-        static string Describe(View v) => Screen.Describe(v);
+        static string Describe(View v) => Screen.Id(v.Id) ?? v.GetType().Name;
 
         /// <summary>An id name of the app's Resource.Id (or "android:name") or a number.</summary>
         public static int IdOf(string id)
@@ -250,7 +279,7 @@ namespace Android.Host
 
         static View FindShown(View v, int id)
         {
-            if (v.Visibility != ViewStates.Visible) return null;
+            if (v.Visibility != ViewStates.Visible || Screen.ClosedDrawer(v)) return null;
             if (v.Id == id) return v;
             if (v is ViewGroup g) foreach (var c in g.Children.ToList()) { var r = FindShown(c, id); if (r != null) return r; }
             return null;
@@ -265,7 +294,14 @@ namespace Android.Host
         static void Tap(View v)
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
-            if (!v.IsShown) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (!Screen.Shown(v)) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (!v.HasClickHandler && MapIn(v) is Android.Gms.Maps.MapView map)
+            {
+                // A tap on a map is a tap at its centre (the camera's target).
+                var t = map.HostMap.CameraPosition.Target;
+                map.HostMap.HostClick(t.Latitude, t.Longitude);
+                return;
+            }
             if (!v.PerformClick())
             {
                 // A tap on a view without its own listener goes to the row it sits in (Android's list item click).
@@ -279,28 +315,46 @@ namespace Android.Host
             }
         }
 
+        static Android.Gms.Maps.MapView MapIn(View v) => Walk(v).OfType<Android.Gms.Maps.MapView>().FirstOrDefault(m => m.HostMap != null);
+
+        static void LongTap(View v)
+        {
+            if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
+            if (!Screen.Shown(v)) throw new InvalidOperationException(Describe(v) + " is not shown");
+            if (v.PerformLongClick()) return;
+            // As a tap: a long press on a view without its own listener goes to the row it sits in.
+            for (var p = v.Parent as View; p != null; p = p.Parent as View)
+                if (p.Parent is AdapterView av && av.Rows.Contains(p)) { av.HostLongTapRow(av.Rows.IndexOf(p)); return; }
+        }
+
         static void Type(View v, string text)
         {
             if (!v.Enabled) throw new InvalidOperationException(Describe(v) + " is disabled");
-            if (HostTypers.FirstOrDefault(f => f(v, text)) != null) return;
+            if (v is Android.Support.V7.Widget.SearchView sv) { sv.SetQuery(text, false); return; }
+            // A map takes "LAT LON" (or "LAT,LON"): a tap on the map at that point.
+            if (MapIn(v) is Android.Gms.Maps.MapView map)
+            {
+                var p = text.Split(new[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length != 2) throw new ArgumentException("a map takes LAT LON");
+                map.HostMap.HostClick(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture));
+                return;
+            }
             if (!(v is TextView t)) throw new InvalidOperationException(Describe(v) + " takes no text");
             t.RequestFocus();
             t.Text = text;
         }
 
-        /// <summary>Views that take typing their own way (SearchView) register here.</summary>
-        internal static readonly List<Func<View, string, bool>> HostTypers = new List<Func<View, string, bool>>();
-        /// <summary>Views that select their own way (pagers, tab layouts) register here.</summary>
-        internal static readonly List<Func<View, int, bool>> HostSelectors = new List<Func<View, int, bool>>();
-        /// <summary>Views with rows of their own (RecyclerView) register here: row view of N, or null.</summary>
-        internal static readonly List<Func<View, int, View>> HostRows = new List<Func<View, int, View>>();
-        internal static readonly List<Func<View, int, bool>> HostRowTaps = new List<Func<View, int, bool>>();
-
         static void Select(View v, int n)
         {
-            if (HostSelectors.Any(f => f(v, n))) return;
             switch (v)
             {
+                case Android.Support.Design.Widget.TabLayout tl:
+                    (tl.GetTabAt(n) ?? throw new ArgumentOutOfRangeException(nameof(n), "no tab " + n)).Select();
+                    break;
+                case Android.Support.V4.View.ViewPager vp:
+                    if (vp.Adapter == null || n < 0 || n >= vp.Adapter.Count) throw new ArgumentOutOfRangeException(nameof(n), "no page " + n);
+                    vp.CurrentItem = n;
+                    break;
                 case AdapterView a: if (n < 0 || n >= a.Count) throw new ArgumentOutOfRangeException(nameof(n), "no item " + n); a.SetSelection(n); break;
                 case TabHost th: th.CurrentTab = n; break;
                 case RadioGroup rg:
@@ -314,9 +368,11 @@ namespace Android.Host
 
         static void Row(View v, int n)
         {
-            if (HostRowTaps.Any(f => f(v, n))) return;
             switch (v)
             {
+                case Android.Support.V7.Widget.RecyclerView rv:
+                    if (!rv.HostRow(n).ItemView.PerformClick()) throw new InvalidOperationException("row " + n + " does nothing on a tap");
+                    break;
                 case AutoCompleteTextView ac: ac.HostPick(n); break;
                 case AdapterView a: a.HostTapRow(n); break;
                 default: throw new InvalidOperationException(Describe(v) + " has no rows");
@@ -325,7 +381,7 @@ namespace Android.Host
 
         static View RowView(View v, int n)
         {
-            foreach (var f in HostRows) { var r = f(v, n); if (r != null) return r; }
+            if (v is Android.Support.V7.Widget.RecyclerView rv) return rv.HostRow(n).ItemView;
             if (v is AdapterView a)
             {
                 if (n < 0 || n >= a.Rows.Count) throw new ArgumentOutOfRangeException(nameof(n), "no row " + n + " (" + a.Rows.Count + " rows)");
@@ -334,13 +390,9 @@ namespace Android.Host
             throw new InvalidOperationException(Describe(v) + " has no rows");
         }
 
-        /// <summary>Toolbars and navigation views with their own menus register here.</summary>
-        internal static readonly List<Func<int, bool>> HostMenus = new List<Func<int, bool>>();
-
         static void Menu(string id)
         {
             var n = id == "home" ? Android.Resource.Id.Home : IdOf(id);
-            if (HostMenus.Any(f => f(n))) return;
             var top = ActivityManager.Top ?? throw new InvalidOperationException("no activity");
             // Menus of toolbars that are not the action bar, and of navigation views, answer first.
             var supportBar = (top as Android.Support.V7.App.AppCompatActivity)?.HostToolbar;

@@ -29,7 +29,10 @@ namespace Android.Host
         {
             AppAssembly = app;
             PackageName = app.GetName().Name.ToLowerInvariant();
-            ResourcesDir = Path.Combine(Path.GetDirectoryName(app.Location) ?? ".", "Resources");
+            // The assembly's own folder (its CodeBase: a test runner may run a shadow copy elsewhere).
+            string location = app.Location;
+            try { if (app.CodeBase != null) location = new Uri(app.CodeBase).LocalPath; } catch (Exception) { }
+            ResourcesDir = Path.Combine(Path.GetDirectoryName(location) ?? ".", "Resources");
             Type res = null;
             try { res = app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null); }
             catch (ReflectionTypeLoadException e) { res = e.Types.FirstOrDefault(t => t != null && t.Name == "Resource" && t.GetNestedType("Layout") != null); }
@@ -194,7 +197,10 @@ namespace Android.Host
                 if (Xml.TryGetValue(key, out var x)) return x;
                 var name = Name(kind, id);
                 if (name == null) throw new Android.Content.Res.Resources.NotFoundException(kind + " resource ID #0x" + id.ToString("x"));
-                var path = Path.Combine(ResourcesDir, kind.ToLowerInvariant(), name + ".xml");
+                var dir = Path.Combine(ResourcesDir, kind.ToLowerInvariant());
+                var path = Path.Combine(dir, name + ".xml");
+                if (!File.Exists(path) && Directory.Exists(dir))
+                    path = Directory.GetFiles(dir, "*.xml").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)) ?? path;
                 if (!File.Exists(path)) throw new Android.Content.Res.Resources.NotFoundException("File res/" + kind.ToLowerInvariant() + "/" + name + ".xml from resource ID #0x" + id.ToString("x"));
                 return Xml[key] = XDocument.Load(path).Root;
             }

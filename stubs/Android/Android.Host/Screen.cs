@@ -26,7 +26,12 @@ namespace Android.Host
             lock (Events) { var l = Events.ToList(); Events.Clear(); return l; }
         }
 
-        public static string Id(int id) => id == -1 || id == 0 ? null : HostResources.Name("Id", id) ?? id.ToString();
+        public static string Id(int id)
+        {
+            if (id == -1 || id == 0) return null;
+            var n = HostResources.Name("Id", id);
+            return n == null ? id.ToString() : n.StartsWith("host_") ? null : n;
+        }
 
         /// <summary>Prints the screen as the driver shows it.</summary>
         public static string Print()
@@ -95,8 +100,7 @@ namespace Android.Host
             return sb.ToString();
         }
 
-        /// <summary>Views that describe more of themselves (lists, pagers, tabs, web views) register here.</summary>
-        internal static readonly List<Func<View, IEnumerable<string>>> Describers = new List<Func<View, IEnumerable<string>>>();
+        /// <summary>What some views say of themselves beyond their text (toolbars, pagers, tabs, web views, drawers).</summary>
         static IEnumerable<string> HostExtras(View v)
         {
             switch (v)
@@ -113,12 +117,16 @@ namespace Android.Host
                 case Android.Support.Design.Widget.NavigationView nv:
                     if (nv.Menu is HostMenu m) yield return "menu: " + string.Join(", ", m.All().Where(i => i.IsVisible).Select(i => (Id(i.ItemId) ?? "-") + " \"" + Esc(i.Title) + "\""));
                     break;
-                case Android.Support.V7.Widget.CardView _: break;
+                case Android.Gms.Maps.MapView mv when mv.HostMap != null:
+                    var cam = mv.HostMap.CameraPosition;
+                    yield return "camera=" + cam.Target.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cam.Target.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + " zoom " + cam.Zoom;
+                    foreach (var mk in mv.HostMap.Markers)
+                        yield return "marker=" + mk.Position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + mk.Position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + (mk.Title != null ? " \"" + Esc(mk.Title) + "\"" : "");
+                    break;
             }
-            foreach (var f in Describers) foreach (var x in f(v) ?? Enumerable.Empty<string>()) yield return x;
         }
 
-        static bool Worth(View v) => Screen.Id(v.Id) != null || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;
+        static bool Worth(View v) => Screen.Id(v.Id) != null || v is Android.Gms.Maps.MapView || v is TextView || v is ImageView && ((ImageView)v).HostSource != null || v is AdapterView || HostExtras(v).Any() || v.GetType().Assembly != typeof(View).Assembly;
 
         internal static void PrintView(StringBuilder sb, View v, int depth, bool root = false)
         {
@@ -126,6 +134,7 @@ namespace Android.Host
             if (shown) sb.Append(new string(' ', depth * 2)).AppendLine(Describe(v));
             if (v.Visibility == ViewStates.Gone) return;
             var inner = shown ? depth + 1 : depth;
+            if (ClosedDrawer(v)) return;
             if (v is AdapterView av)
             {
                 if (v is Spinner sp)
@@ -138,6 +147,17 @@ namespace Android.Host
                 {
                     sb.Append(new string(' ', inner * 2)).Append("row ").Append(i).Append(':').AppendLine();
                     PrintView(sb, av.Rows[i], inner + 1);
+                }
+                return;
+            }
+            if (v is Android.Support.V4.View.ViewPager vp)
+            {
+                var pages = vp.Children.ToList();
+                for (int i = 0; i < pages.Count; i++)
+                {
+                    if (i != vp.CurrentItem) { sb.Append(new string(' ', inner * 2)).Append("page ").Append(i).AppendLine(" (off screen)"); continue; }
+                    sb.Append(new string(' ', inner * 2)).Append("* page ").Append(i).Append(':').AppendLine();
+                    PrintView(sb, pages[i], inner + 1);
                 }
                 return;
             }
@@ -157,6 +177,19 @@ namespace Android.Host
             }
             if (v is ViewGroup g)
                 foreach (var c in g.Children.ToList()) PrintView(sb, c, inner);
+        }
+
+        /// <summary>A drawer of a DrawerLayout that is closed: off the screen, as on Android.</summary>
+        internal static bool ClosedDrawer(View v) =>
+            v.Parent is Android.Support.V4.Widget.DrawerLayout d && d.IndexOfChild(v) > 0 && !d.HostIsOpen(v)
+            || v.Parent is Android.Support.V4.View.ViewPager p && p.IndexOfChild(v) != p.CurrentItem;
+
+        /// <summary>Shown to the user: visible up to the root and not in a closed drawer.</summary>
+        internal static bool Shown(View v)
+        {
+            for (var x = v; x != null; x = x.Parent as View)
+                if (x.Visibility != ViewStates.Visible || ClosedDrawer(x)) return false;
+            return true;
         }
 
         /// <summary>The texts of a row's views, joined.</summary>

@@ -62,6 +62,9 @@ namespace Android.Host
             }
         }
 
+        /// <summary>Forgets all queued work (Host.Stop).</summary>
+        internal static void Clear() { lock (Gate) { Items.Clear(); _work = 0; } lock (Errors) Errors.Clear(); }
+
         internal static void RemoveOwner(object owner) { lock (Gate) Items.RemoveAll(i => i.Owner == owner); }
         internal static void RemoveAction(Action action) { lock (Gate) Items.RemoveAll(i => i.Action == action); }
 
@@ -80,13 +83,17 @@ namespace Android.Host
         /// <summary>Runs every queued item that is due, including those the items post.</summary>
         public static void Drain()
         {
+            // Work that keeps posting itself for now would never let the loop rest; the drain stops after a
+            // bounded number of items and the rest runs on the next turn.
             Item item;
-            while ((item = Next(Now)) != null) Execute(item.Action);
+            int n = 0;
+            while (n++ < 100000 && (item = Next(Now)) != null) Execute(item.Action);
         }
 
         internal static void Execute(Action action)
         {
             try { action(); }
+            catch (HostExitException) { throw; }
             catch (Exception e)
             {
                 lock (Errors) Errors.Add(e.GetType().FullName + ": " + e.Message);
@@ -102,7 +109,7 @@ namespace Android.Host
             {
                 Drain();
                 var now = Now;
-                if (now >= end) break;
+                if (now >= end || Host.ExitCode != null) break;
                 long wake = end;
                 lock (Gate) foreach (var i in Items) if (i.Due < wake) wake = i.Due;
                 var ms = Math.Max(0, wake - now);

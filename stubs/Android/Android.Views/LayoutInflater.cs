@@ -67,6 +67,12 @@ namespace Android.Views
                 if (root != null && attachToRoot) { root.AddView(xml); return root; }
                 return xml;
             }
+            var plain = BuiltInLayouts.ByName(_context, HostResources.Name("Layout", resource));
+            if (plain != null)
+            {
+                if (root != null && attachToRoot) { root.AddView(plain); return root; }
+                return plain;
+            }
             var element = HostResources.LoadXml("Layout", resource);
             var name = HostResources.Name("Layout", resource);
             if (element.Name.LocalName == "merge")
@@ -91,6 +97,7 @@ namespace Android.Views
                 var a = new LayoutAttributes(e);
                 var id = a.Get("id");
                 if (id != null) included.Id = HostResources.RefValue(id);
+                if (parent != null && a.Get("layout_width") != null) included.LayoutParameters = parent.HostLayoutParams(a);
                 var vis = a.Get("visibility");
                 if (vis == "gone") included.Visibility = ViewStates.Gone; else if (vis == "invisible") included.Visibility = ViewStates.Invisible;
                 return included;
@@ -100,6 +107,8 @@ namespace Android.Views
             if (tag == "view") tag = attrs.Get("class") ?? "View";
             var view = Create(tag, attrs);
             view.ApplyLayoutAttributes(attrs);
+            // As Android: a view gets layout params of its parent's kind from its layout_* attributes.
+            if (parent != null) view.LayoutParameters = parent.HostLayoutParams(attrs);
             if (view is ViewGroup g) AddChildren(e, g);
             else if (e.Elements().Any(x => x.Name.LocalName != "requestFocus" && x.Name.LocalName != "tag"))
                 throw new InflateException("Binary XML file: " + tag + " is not a ViewGroup but has children");
@@ -171,6 +180,22 @@ namespace Android.Views
     /// <summary>The platform's own list item layouts (android.R.layout.*).</summary>
     static class BuiltInLayouts
     {
+        /// <summary>The support library's simple item layouts, when the app's Resources/layout has no file for them.</summary>
+        internal static View ByName(Context c, string name)
+        {
+            if (name == null || System.IO.File.Exists(System.IO.Path.Combine(HostResources.ResourcesDir, "layout", name + ".xml"))) return null;
+            switch (name)
+            {
+                case "support_simple_spinner_item":
+                case "support_simple_spinner_dropdown_item":
+                case "simple_spinner_item":
+                case "simple_spinner_dropdown_item":
+                case "simple_list_item_1":
+                    return new Android.Widget.TextView(c) { Id = Android.Resource.Id.Text1 };
+                default: return null;
+            }
+        }
+
         internal static View Create(Context c, int id)
         {
             switch (id)

@@ -265,7 +265,7 @@ namespace Android.Views
         public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { UiThread.Post(action.Run, delayMillis, this); return true; }
         public bool RemoveCallbacks(Action action) { UiThread.RemoveAction(action); return true; }
 
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
+        public T FindViewById<T>(int id) where T : View => Android.Host.ViewCast.To<T>(FindViewById(id), id);
         public View FindViewById(int id) => id == -1 ? null : FindViewTraversal(id);
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
         public T FindViewWithTag<T>(Java.Lang.Object tag) where T : View => FindViewWithTag(tag) as T;
@@ -289,8 +289,6 @@ namespace Android.Views
             if (bg != null && bg.StartsWith("@")) BackgroundResource = HostResources.RefValue(bg);
             var entries = a.Get("entries");
             if (entries != null) HostEntriesName = HostResources.Ref(entries).name;
-            var w = a.Get("layout_width"); var h = a.Get("layout_height");
-            if (w != null || h != null) LayoutParameters = new ViewGroup.LayoutParams(LayoutAttributes.Size(w), LayoutAttributes.Size(h));
         }
 
         public override string ToString() => GetType().FullName + "{" + (HostResources.Name("Id", Id) ?? Id.ToString()) + "}";
