@@ -50,7 +50,7 @@ namespace IXRIVAN
                     results = ClsProducts.GetAllByFilter(query, filters, groupId);
                 results = adapter.Sort(results).ToList();
                 returnObj.Count = results.Count;
-                returnObj.Values = new ProductList { Items = results };
+                returnObj.Values = results.ToJavaObject();
             }
             catch (System.Exception ex) { Loger.StartLog(ex); }
             return returnObj;
@@ -60,18 +60,10 @@ namespace IXRIVAN
         {
             try
             {
-                adapter.Items = (results.Values as ProductList)?.Items ?? new List<ClsProducts>();
+                adapter.Items = results.Values?.ToNetObject<List<ClsProducts>>() ?? new List<ClsProducts>();
                 adapter.NotifyDataSetChanged();
             }
             catch (System.Exception ex) { Loger.StartLog(ex); }
-        }
-
-        /// <summary>
-        /// نتیجه جستجو در FilterResults فقط شیء جاوا می پذیرد
-        /// </summary>
-        class ProductList : Java.Lang.Object
-        {
-            public List<ClsProducts> Items;
         }
     }
 }

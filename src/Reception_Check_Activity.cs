@@ -170,7 +170,7 @@ namespace IXRIVAN
 		
 		public string BankName
 		{
-			get{	 return Text.FixString(_reception_check_bank_name_val.Text).Trim()	;}
+			get{	 return (_reception_check_bank_name_val.Text).FixString().Trim()	;}
 			set {_reception_check_bank_name_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 						
@@ -190,13 +190,13 @@ namespace IXRIVAN
 		
 		public string HesabNO
 		{
-			get{	 return Text.FixString(_reception_check_hesab_no_val.Text).Trim();}
+			get{	 return (_reception_check_hesab_no_val.Text).FixString().Trim();}
 			set {_reception_check_hesab_no_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		
 		public string Number
 		{
-			get{	 return Text.FixString(_reception_check_serial_val.Text).Trim();}
+			get{	 return (_reception_check_serial_val.Text).FixString().Trim();}
 			set {_reception_check_serial_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		

@@ -116,13 +116,13 @@ namespace IXRIVAN
 		
 		public string Description
 		{
-			get{ return Text.FixString(_reception_Havale_description_val.Text).Trim();}
+			get{ return (_reception_Havale_description_val.Text).FixString().Trim();}
 			set {_reception_Havale_description_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		
 		public string Number
 		{
-			get{	 return Text.FixString(_reception_havale_number_val.Text).Trim();}
+			get{	 return (_reception_havale_number_val.Text).FixString().Trim();}
 			set {_reception_havale_number_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		#endregion

@@ -135,7 +135,7 @@ namespace IXRIVAN
 		
 		public string Description
 		{
-			get{ return Text.FixString(_reception_naghd_description_val.Text).Trim();}
+			get{ return (_reception_naghd_description_val.Text).FixString().Trim();}
 			set {_reception_naghd_description_val.SetText(value.ToString(),TextView.BufferType.Normal);}
 		}
 		
