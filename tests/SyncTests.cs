@@ -45,6 +45,27 @@ namespace IXRIVAN.Tests
             Assert.True(WaitFor(() => Directory.Exists(pictures) && Directory.GetFiles(pictures).Length >= 2), "pictures not downloaded");
             Assert.True(Info.Settings.CustomersLastSync > new DateTime(2001, 1, 1));
         }
+
+        [Fact]
+        public void Unsent_gps_points_scripts_and_errors_reach_the_server_and_get_their_server_ids()
+        {
+            LoginInfo.GetInfo().Wait();
+            new ClsGps { Location = "35.125;51.25", UserAccId = 1 }.Save();
+            new ClsScript { Script = "UPDATE [Customers] SET [TEL1]=N'1' WHERE [ID]='1'", Description = "upload test script" }.Save();
+            new ErrorLog("upload test error", "", "upload test", "Test", "SyncTests").Save();
+
+            Cache.SendGps2Server();
+            Cache.SendScripts2Server();
+            Cache.SendErrors2Server();
+
+            Assert.True(WaitFor(() => ClsGps.GetAll_NotSent2Server().Count == 0), "GPS point keeps no server id");
+            Assert.True(WaitFor(() => ClsScript.GetAllNonSent2Server().Count == 0), "script keeps no server id");
+            Assert.True(WaitFor(() => ErrorLog.GetAll().Count == 0), "error log not sent");
+            var data = _server.Data;
+            Assert.Contains("35.125;51.25", data);
+            Assert.Contains("upload test script", data);
+            Assert.Contains("upload test error", data);
+        }
     }
 
     [CollectionDefinition("server")]

@@ -816,6 +816,10 @@ namespace IXRIVAN.DAL
 					}
 
 					CustomerStateChanged?.Invoke(null, new StateChangedEventArgs(DataLoadState.NotUpdating));
+					if (cusList == null)
+					{
+						return;
+					}
 				}
 
 
@@ -1411,6 +1415,9 @@ namespace IXRIVAN.DAL
 				current = 9;
 				if (list == null || list.Length == 0)
 				{
+					// Products saved again since lose their stored amount, so it is set again from
+					// the local stock rows.
+					ClsPrdAnbarRelation.Update_Products_Amount();
 					return true;
 				}
 
