@@ -54,17 +54,14 @@ namespace IXRIVAN.Tests
             new ClsScript { Script = "UPDATE [Customers] SET [TEL1]=N'1' WHERE [ID]='1'", Description = "upload test script" }.Save();
             new ErrorLog("upload test error", "", "upload test", "Test", "SyncTests").Save();
 
-            Cache.SendGps2Server();
-            Cache.SendScripts2Server();
-            Cache.SendErrors2Server();
-
-            Assert.True(WaitFor(() => ClsGps.GetAll_NotSent2Server().Count == 0), "GPS point keeps no server id");
-            Assert.True(WaitFor(() => ClsScript.GetAllNonSent2Server().Count == 0), "script keeps no server id");
-            Assert.True(WaitFor(() => ErrorLog.GetAll().Count == 0), "error log not sent");
+            // A send already running has read its rows before these were saved, so each is asked again.
+            Assert.True(WaitFor(() => { Cache.SendGps2Server(); return ClsGps.GetAll_NotSent2Server().Count == 0; }), "GPS point keeps no server id");
+            Assert.True(WaitFor(() => { Cache.SendScripts2Server(); return ClsScript.GetAllNonSent2Server().Count == 0; }), "script keeps no server id");
+            Assert.True(WaitFor(() => { Cache.SendErrors2Server(); return _server.Data.Contains("upload test error"); }), "error log not sent");
+            Assert.DoesNotContain(ErrorLog.GetAll(), e => e.Except == "upload test error");
             var data = _server.Data;
             Assert.Contains("35.125;51.25", data);
             Assert.Contains("upload test script", data);
-            Assert.Contains("upload test error", data);
         }
     }
 

@@ -1685,9 +1685,7 @@ namespace IXRIVAN.DAL
 		}
 
 		/// <summary>
-		/// Start works only on a task that has never been started. Once _tPrdVahed has run, Start
-		/// throws; the catch logs it and puts a fresh unstarted task in place, which the next call
-		/// then starts.
+		/// Starts a new unit reload unless one is running or waiting.
 		/// </summary>
 		public static string Reload_Product_Vahed()
 		{
@@ -1695,7 +1693,7 @@ namespace IXRIVAN.DAL
 			{
 				try
 				{
-					_tPrdVahed.Start();
+					_tPrdVahed = Task.Run(Reload_Product_Vahed_Private);
 				}
 				catch (Exception ex)
 				{
