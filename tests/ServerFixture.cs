@@ -37,6 +37,35 @@ namespace IXRIVAN.Tests
 
         public string Data => File.ReadAllText(Path.Combine(WorkDir, "data.xml"));
 
+        bool _synced;
+
+        /// <summary>
+        /// Signs user 101 in and runs one full sync, waiting until its tables are filled.
+        /// </summary>
+        public void SignInAndSync()
+        {
+            LoginInfo.SetUserAccID(1);
+            if (_synced)
+                return;
+            DAL.Cache.LoadAllData().Wait();
+            foreach (var table in new[] { "User_", "CusDetail", "webProducts", "Web_HesabTree", "Web_SanadDetail_Temporary", "WebProducts_anbar_relation2" })
+            {
+                var end = DateTime.Now.AddSeconds(60);
+                while (Count(table) == 0 && DateTime.Now < end)
+                    System.Threading.Thread.Sleep(250);
+            }
+            _synced = true;
+        }
+
+        static int Count(string table)
+        {
+            var c = Database.GetRecordCursor("SELECT COUNT(*) FROM " + table);
+            c.MoveToFirst();
+            var n = c.GetInt(0);
+            c.Close();
+            return n;
+        }
+
         public void Dispose()
         {
             try { _server.Kill(); } catch (InvalidOperationException) { }
