@@ -160,7 +160,7 @@ namespace Android.App
         internal void HostBuildMenu()
         {
             HostMenuStale = false;
-            var menu = new HostMenu(this);
+            var menu = HostNewOptionsMenu();
             if (OnCreateOptionsMenu(menu))
             {
                 FragmentCore.DispatchCreateOptionsMenu(menu, MenuInflater);
@@ -169,6 +169,9 @@ namespace Android.App
             }
             else HostOptionsMenu = null;
         }
+
+        /// <summary>The menu OnCreateOptionsMenu fills; a support action bar's toolbar gives its own menu, as on Android.</summary>
+        internal virtual HostMenu HostNewOptionsMenu() => new HostMenu(this);
 
         public void InvalidateOptionsMenu() { HostMenuStale = true; UiThread.Post(() => { if (HostMenuStale && HostState == HostLifecycle.Resumed) HostBuildMenu(); }); }
         public virtual void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();

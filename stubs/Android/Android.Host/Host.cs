@@ -268,6 +268,8 @@ namespace Android.Host
                 var v = FindShown(r, n) ?? r.FindViewById(n);
                 if (v != null) return v;
             }
+            // An options menu item's action view (a search view in the toolbar) answers to the item's id.
+            if (ActivityManager.Top?.HostOptionsMenu?.FindItem(n)?.ActionView is View action) return action;
             throw new ArgumentException("no view " + id + " on the screen");
         }
 

@@ -30,6 +30,13 @@ namespace Android.Support.V7.App
             _bar = new ActionBar(this, toolbar);
             if (toolbar != null) toolbar.HostActivity = this;
         }
+        internal override HostMenu HostNewOptionsMenu()
+        {
+            if (HostToolbar == null) return base.HostNewOptionsMenu();
+            var menu = (HostMenu)HostToolbar.Menu;
+            menu.Clear();
+            return menu;
+        }
         public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
         public AppCompatDelegate Delegate => new AppCompatDelegate();
     }
