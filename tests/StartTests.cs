@@ -28,7 +28,8 @@ namespace IXRIVAN.Tests
         [Fact]
         public void User_login_refuses_a_wrong_code_and_a_later_start_skips_it()
         {
-            ClsSetting.DeleteUserAccId();
+            // The id is kept in memory as well as in Setting; a test that signed in before leaves it there.
+            LoginInfo.SetUserAccID(0);
             App.Start();
             var screen = App.Do("wait 7");
             Assert.Contains("IXRIVAN.User_login_Activity", screen);
