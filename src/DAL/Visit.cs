@@ -296,14 +296,15 @@ namespace IXRIVAN.DAL
 
         /// <summary>
         /// Builds the Persian-text label for the queued script, with both dates given in the
-        /// Persian calendar and unpadded, for example 1397-12-14.
+        /// Persian calendar and unpadded, for example 1397-12-14; a tour not yet finished has an
+        /// empty end date (the Persian calendar refuses DateTime.MinValue).
         /// </summary>
         private string DescriptionMaker()
         {
             var state = IXRIVAN.Enum.FriendlyEnum.ToFriendly(Status);
             var cal = new System.Globalization.PersianCalendar();
             var strtInSh = cal.GetYear(StartDate) + "-" + cal.GetMonth(StartDate) + "-" + cal.GetDayOfMonth(StartDate) + " " + StartDate.ToLongTimeString();
-            var enInSh = cal.GetYear(EndDate) + "-" + cal.GetMonth(EndDate) + "-" + cal.GetDayOfMonth(EndDate) + " " + EndDate.ToLongTimeString();
+            var enInSh = EndDate < cal.MinSupportedDateTime ? "" : cal.GetYear(EndDate) + "-" + cal.GetMonth(EndDate) + "-" + cal.GetDayOfMonth(EndDate) + " " + EndDate.ToLongTimeString();
             return $"تغییر تور ویزیت [وضعیت: {state} تاریخ شروع: {strtInSh} تاریخ پایان: {enInSh}]";
         }
 
