@@ -88,9 +88,11 @@ namespace IXRIVAN
         {
             get
             {
-                // The cached value never changes after the first read, even if the login changes.
-                if (_Dastrasi_AllDepots == null)
+                // The value is cached for the user who read it; a read under another login (or
+                // before any login, user 0) is read again.
+                if (_Dastrasi_AllDepots == null || _Dastrasi_AllDepotsUser != LoginInfo.GetUserAccId())
                 {
+                    _Dastrasi_AllDepotsUser = LoginInfo.GetUserAccId();
 
                     var s_VisitorId = new IXRIVAN.DAL.ClsSetting("UA" + LoginInfo.GetUserAccId());
                     bool VisitorId = true;
@@ -118,13 +120,15 @@ namespace IXRIVAN
             }
         }
         private static bool? _Dastrasi_AllDepots;
+        private static int _Dastrasi_AllDepotsUser;
 
         public static bool Dastrasi_KalaBekhosos
         {
             get
             {
-                // The first read caches the result; later reads skip the setting.
-                if (_Dastrasi_KalaBekhosos != null && _Dastrasi_KalaBekhosos!= null)
+                // The first read caches the result for that user; later reads by the same user
+                // skip the setting.
+                if (_Dastrasi_KalaBekhosos != null && _Dastrasi_KalaBekhososUser == LoginInfo.GetUserAccId())
                 {
                     return _Dastrasi_KalaBekhosos.Value;
 
@@ -134,7 +138,8 @@ namespace IXRIVAN
                 else
                 {
 
-                    var s_Value = new IXRIVAN.DAL.ClsSetting("A_2017_U" + LoginInfo.GetUserAccId());
+                    _Dastrasi_KalaBekhososUser = LoginInfo.GetUserAccId();
+                    var s_Value = new IXRIVAN.DAL.ClsSetting("A_2017_U" + _Dastrasi_KalaBekhososUser);
                     bool Value = true;
 
                     // A missing or unparsable setting defaults to true, meaning products and
@@ -156,6 +161,7 @@ namespace IXRIVAN
             }
         }
         private static bool? _Dastrasi_KalaBekhosos;
+        private static int _Dastrasi_KalaBekhososUser;
 
 
         public static bool JustStocked
