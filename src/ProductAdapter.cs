@@ -175,6 +175,21 @@ namespace IXRIVAN
             }
         }
 
+        /// <summary>
+        /// Keeps the order the products were given in, as Product_Adapter does.
+        /// </summary>
+        public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
+        {
+            return items;
+        }
+
+        /// <summary>
+        /// Rows show PriceInList, so the price level changes nothing here.
+        /// </summary>
+        public void ChangePriceLevel(Enum.ProductPriceLevel level)
+        {
+        }
+
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {

@@ -24,8 +24,6 @@ using System.Linq;
 using Android.Support.Design.Widget;
 using Android.Support.V7.App;
 using Android.Graphics;
-using System.Net.Http;
-using Android.Widget.Inventory;
 using Android.Support.V4.Widget;
 using IXRIVAN.ViewAux;
 using Com.Bumptech.Glide;
