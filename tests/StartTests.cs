@@ -28,6 +28,8 @@ namespace IXRIVAN.Tests
         [Fact]
         public void User_login_refuses_a_wrong_code_and_a_later_start_skips_it()
         {
+            // A test that signed in before keeps the user id in LoginInfo as well as in the settings.
+            LoginInfo.SetUserAccID(0);
             ClsSetting.DeleteUserAccId();
             App.Start();
             var screen = App.Do("wait 7");
