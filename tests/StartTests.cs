@@ -28,8 +28,9 @@ namespace IXRIVAN.Tests
         [Fact]
         public void User_login_refuses_a_wrong_code_and_a_later_start_skips_it()
         {
-            // The id is kept in memory as well as in Setting; a test that signed in before leaves it there.
+            // A test that signed in before keeps the user id in LoginInfo as well as in the settings.
             LoginInfo.SetUserAccID(0);
+            ClsSetting.DeleteUserAccId();
             App.Start();
             var screen = App.Do("wait 7");
             Assert.Contains("IXRIVAN.User_login_Activity", screen);
