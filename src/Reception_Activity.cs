@@ -248,6 +248,8 @@ namespace IXRIVAN
             // negative and be rejected by the check below.
             _CLS.IdUser = (short)LoginInfo.GetUserAccId();
             _CLS.Description = Description;
+            // A receipt saved here is final (ClsReception starts temporary), so the send below has it to send.
+            _CLS.IsTemp = false;
             if (_CLS.Sum <= 0m)
             {
                 Toast.MakeText(this, "سند دریافت با مبلغ صفر یا منفی قابل ثبت نمیباشد!", ToastLength.Long).Show();
