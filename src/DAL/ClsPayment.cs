@@ -326,7 +326,7 @@ namespace IXRIVAN.DAL
                 cv.Put("Sum", Sum.ToString());
                 cv.Put("GUID", Guid.ToString());
                 cv.Put("ServerID", ServerId);
-                cv.Put("IsMovaghat", IsTemporary.ToString());
+                cv.Put("IsMovaghat", IsTemporary.ToString().ToLower()); // lowercase, as GetAll_NotSent2Server compares it
                 cv.Put("DeliveryID", DeliveryId);
                 // ID 0 means not yet stored; the autoincrement key returned by Insert is kept so
                 // later saves update the same row.

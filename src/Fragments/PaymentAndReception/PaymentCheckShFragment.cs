@@ -231,6 +231,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                         Price = Price,
                         Number = Serial,
                         Description = Description,
+                        IDbank = Bank,
                     };
                 }
                 else
@@ -239,6 +240,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                     pay.Price = Price;
                     pay.Number = Serial;
                     pay.Description = Description;
+                    pay.IDbank = Bank;
                 }
                 OnSave(new CheckEventArgs(pay, isEditing, adapterPositionToEdit));
                 ClearForm();
