@@ -16,6 +16,14 @@ namespace IXRIVAN {
 		PishFactor = 400
 	}
 	/// <summary>
+	/// Written from its one caller (ReceptionListActivity): a receipt not tied to an invoice is saved
+	/// with ClsReception's default Type 1.
+	/// </summary>
+	public enum ReceptionTypes
+	{
+		OtherReception = 1
+	}
+	/// <summary>
 	/// All is 0, so an unset or default HesabTypes value means every account kind rather than none
 	/// of them.
 	/// </summary>

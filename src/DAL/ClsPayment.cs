@@ -190,7 +190,7 @@ namespace IXRIVAN.DAL
                 Guid.TryParse(cr.GetString(10), out Guid guid);
                 Guid = guid;
                 ServerId = cr.GetInt(11);
-                // IsMovaghat holds "True"/"False" from bool.ToString(); any other text throws here
+                // IsMovaghat holds "true"/"false" (Save writes it lowercase); any other text throws here
                 // and the remaining fields stay unset.
                 IsTemporary = bool.Parse(cr.GetString(12));
                 DeliveryId = cr.GetInt(13);
