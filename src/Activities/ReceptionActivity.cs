@@ -54,7 +54,8 @@ namespace IXRIVAN.Activities
             }
             else
             {
-                payment = new ClsPayment(Parameters.ParametersManagment.Parameter2int(Intent.GetStringExtra("PaymentID"), 0));
+                // PaymentListAdapter puts PaymentID as an int, ReceptionListAdapter ReceptionID as a string.
+                payment = new ClsPayment(Intent.GetIntExtra("PaymentID", 0));
                 if (payment.ID <= 0) payment.Type = (short)Intent.GetIntExtra("paymentType", 1);
                 if (customerId > 0) payment.IdCustomer = customerId;
             }
