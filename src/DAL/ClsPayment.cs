@@ -190,7 +190,7 @@ namespace IXRIVAN.DAL
                 Guid.TryParse(cr.GetString(10), out Guid guid);
                 Guid = guid;
                 ServerId = cr.GetInt(11);
-                // IsMovaghat holds "True"/"False" from bool.ToString(); any other text throws here
+                // IsMovaghat holds "true"/"false" (Save writes it lowercase); any other text throws here
                 // and the remaining fields stay unset.
                 IsTemporary = bool.Parse(cr.GetString(12));
                 DeliveryId = cr.GetInt(13);
@@ -326,7 +326,7 @@ namespace IXRIVAN.DAL
                 cv.Put("Sum", Sum.ToString());
                 cv.Put("GUID", Guid.ToString());
                 cv.Put("ServerID", ServerId);
-                cv.Put("IsMovaghat", IsTemporary.ToString());
+                cv.Put("IsMovaghat", IsTemporary.ToString().ToLower()); // lowercase, as GetAll_NotSent2Server compares it
                 cv.Put("DeliveryID", DeliveryId);
                 // ID 0 means not yet stored; the autoincrement key returned by Insert is kept so
                 // later saves update the same row.
