@@ -9,6 +9,7 @@ using Android.Support.V7.App;
 using Android.Widget;
 using Firebase.Crash;
 using IXRIVAN.Adapters;
+using IXRIVAN.Classes;
 using IXRIVAN.DAL;
 using IXRIVAN.Fragments;
 using IXRIVAN.Fragments.Factor;
@@ -168,7 +169,7 @@ namespace IXRIVAN.Activities
 
         /// <summary>
         /// Saves the receipt first (its id and guid go into the invoice), then the invoice; a
-        /// final save sends both to the server and closes with the invoice id.
+        /// final save sends both to the server, prints them and closes with the invoice id.
         /// </summary>
         private void SaveFactor(bool isTemp)
         {
@@ -186,6 +187,7 @@ namespace IXRIVAN.Activities
                     return;
                 }
                 factor.UserAccid = LoginInfo.GetUserAccId();
+                factor.Id2 = factor.Id2; // the number shown is kept; an unset Id2 reads the next free one on each read
                 if (factor.IsTemp)
                     factor.IsTemp = isTemp;
 
@@ -218,6 +220,9 @@ namespace IXRIVAN.Activities
                     Cache.SendPishFactor2Server();
                     if (receptionSaved && !reception.IsTemp)
                         Cache.SendReception2Server();
+                    new Printer(factor.GetPrintStyle(received)).Print();
+                    if (receptionSaved)
+                        new Printer(reception.GetPrintStyle()).Print();
                     var data = new Intent();
                     data.PutExtra("DialogResult", factor.Id);
                     SetResult(Result.Ok, data);
