@@ -208,7 +208,7 @@ namespace IXRIVAN.Activities
                 if (!factor.IsTemp)
                 {
                     factor.BeforeAccount = new ClsHesabTree(HesabTypes.Customers, factor.HId).Account;
-                    factor.AfterAccount = factor.BeforeAccount + factor.Sum - received;
+                    factor.AfterAccount = factor.BeforeAccount - factor.Sum + received;
                 }
                 if (!factor.Save())
                 {
