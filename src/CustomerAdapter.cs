@@ -37,7 +37,7 @@ namespace IXRIVAN
 				this.context = context;
 				// Sorted by the saved preference before both fields are set, so the first display
 				// already follows it.
-				items = Sort(items).ToList();
+				items = Sort(context, items).ToList();
 				this.items = items;
 				// At this point originalItems and items are the same list. A search assigns a new
 				// list to items, so originalItems keeps the constructor's list.
@@ -242,7 +242,7 @@ namespace IXRIVAN
 		/// The preference defaults to 1. A value matching no case leaves the input order unchanged.
 		/// The result is lazy, so callers materialise it with ToList.
 		/// </summary>
-		private IEnumerable<Sh.ClsCustomerSummary> Sort(IEnumerable<Sh.ClsCustomerSummary> items)
+		internal static IEnumerable<Sh.ClsCustomerSummary> Sort(Context context, IEnumerable<Sh.ClsCustomerSummary> items)
 		{
 			var sort= context.GetSharedPreferences("ixrivan.ixrivan",FileCreationMode.Private).GetInt("customerSort", 1);
 			switch ((CustomerSort)sort)
@@ -364,7 +364,7 @@ namespace IXRIVAN
 						if (values == null)
 							adapter.items = new List<Sh.ClsCustomerSummary>();
 						else
-							adapter.items =adapter.Sort(values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<Sh.ClsCustomerSummary>()).OrderBy(x => x.LastName).ThenBy(x => x.Name)).ToList();
+							adapter.items =Sort(adapter.context, values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<Sh.ClsCustomerSummary>()).OrderBy(x => x.LastName).ThenBy(x => x.Name)).ToList();
 						adapter.context.RunOnUiThread(() => {
 							adapter.NotifyDataSetChanged();
 						});

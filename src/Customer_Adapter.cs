@@ -17,8 +17,9 @@ using IXRIVAN.ViewAux;
 namespace IXRIVAN
 {
     /// <summary>
-    /// Customer list sorted by LastName, then Name. The activity's two total views show the sums of
-    /// negative and of positive balances.
+    /// Customer list in the sort order chosen in Settings ("customerSort"; by LastName, then Name,
+    /// when none is chosen). The activity's two total views show the sums of negative and of
+    /// positive balances.
     /// </summary>
     class Customer_Adapter : RecyclerView.Adapter, IFilterable
     {
@@ -35,8 +36,8 @@ namespace IXRIVAN
                 if (items == null)
                     items = new List<IXRIVAN.DAL.ClsCustomerSummary>();
                 this.context = context;
-                // OrderBy builds a new list, so the caller's list keeps its own order.
-                items = items.OrderBy(x => x.LastName).ThenBy(x => x.Name).ToList();
+                // Sorting builds a new list, so the caller's list keeps its own order.
+                items = CustomerAdapter.Sort(context, items).ToList();
                 originalItems = this.items = items;
                 this.recycler = recycler;
                 // These colours are set once here; later refreshes change only the text.
@@ -308,11 +309,11 @@ namespace IXRIVAN
                         if (values == null)
                             adapter.items = new List<IXRIVAN.DAL.ClsCustomerSummary>();
                         else
-                            adapter.items = values.ToArray<Java.Lang.Object>()
+                            adapter.items = CustomerAdapter.Sort(adapter.context, values.ToArray<Java.Lang.Object>()
                                                   .Select(r => r.ToNetObject<IXRIVAN.DAL.ClsCustomerSummary>())
                                                   .ToList()
                                                   .OrderBy(x => x.LastName)
-                                                  .ThenBy(x => x.Name).ToList();
+                                                  .ThenBy(x => x.Name)).ToList();
                     }
                     adapter.context.RunOnUiThread(() => { adapter.NotifyDataSetChanged(); });
                     // Totals are recomputed over the filtered customers only.

@@ -174,8 +174,8 @@ namespace IXRIVAN.Fragments.Settings
         private void InitializeSortRadios(Android.Content.ISharedPreferences prefs)
         {
             // An unknown stored number matches no case below, which leaves every radio unchecked;
-            // with nothing stored, NameDesc is the default.
-            CustomerSort sort = (CustomerSort)prefs.GetInt("customerSort", (int)IXRIVAN.CustomerSort.NameDesc);
+            // with nothing stored, NameAsc is the default, the order the customer list uses then.
+            CustomerSort sort = (CustomerSort)prefs.GetInt("customerSort", (int)IXRIVAN.CustomerSort.NameAsc);
             switch (sort)
             {
                 case IXRIVAN.CustomerSort.NameAsc:

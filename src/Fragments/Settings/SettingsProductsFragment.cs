@@ -126,9 +126,9 @@ namespace IXRIVAN.Fragments.Settings
 
         private void InitializeSortRadios(ISharedPreferences prefs)
         {
-            // With no stored value the default is NameDesc. A stored number that matches no case
-            // leaves every radio unchecked.
-            var sort = (ProductSort)prefs.GetInt("productSort", (int)ProductSort.NameDesc);
+            // With no stored value the default is NameAsc, the order the product lists use then. A
+            // stored number that matches no case leaves every radio unchecked.
+            var sort = (ProductSort)prefs.GetInt("productSort", (int)ProductSort.NameAsc);
             switch (sort)
             {
                 case ProductSort.NameAsc:
