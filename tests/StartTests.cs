@@ -28,6 +28,7 @@ namespace IXRIVAN.Tests
         [Fact]
         public void User_login_refuses_a_wrong_code_and_a_later_start_skips_it()
         {
+            LoginInfo.SetUserAccID(0); // clears the id a screen test's SignInAndSync left cached
             ClsSetting.DeleteUserAccId();
             App.Start();
             var screen = App.Do("wait 7");
