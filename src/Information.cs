@@ -28,8 +28,8 @@ namespace IXRIVAN
                     return _VisitorID.Value;
                 }
 
-                // Reads the per-user setting "U" plus the account ID; a non-numeric value caches
-                // 0, and the cache is never cleared for a later user.
+                // Reads the per-user setting "U" plus the account ID; only a numeric value is cached
+                // (before login and sync the setting is missing), and the cache is never cleared for a later user.
                 var s_VisitorId=new IXRIVAN.DAL.ClsSetting("U"+LoginInfo.GetUserAccId());
                 int VisitorId;
                 
@@ -41,8 +41,7 @@ namespace IXRIVAN
                 }
                 else
                 {
-                    _VisitorID = 0;
-                    return _VisitorID.Value;
+                    return 0;
                 }
                 
             }

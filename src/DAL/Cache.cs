@@ -854,6 +854,7 @@ namespace IXRIVAN.DAL
 						Tel2 = wcus.Tel2,
 						VisitorId = wcus.VisitorId,
 						Zip = wcus.Zip,
+						Location = wcus.Location,
 						DepID = wcus.DepID,
 						IsSpecial = wcus.Name.Contains("#") || wcus.Name.Contains("#")
 					};

@@ -226,9 +226,8 @@ namespace IXRIVAN.DAL
                 values.Put("DepId", DepID);
                 values.Put("Location", Location);
                 values.Put("TafsilLevel", TafsilLevel);
-                // Stored through the bool overload. LoadData reads it back with bool.Parse on the
-                // column's text, so both sides must agree on the stored form.
-                values.Put("IsSpecial", IsSpecial);
+                // Stored as bool.ToString() text, as BulkSave does; LoadData reads it back with bool.Parse.
+                values.Put("IsSpecial", IsSpecial.ToString());
                 Database.InsertOrReplace(TableName, values);
                 return true;
             }
