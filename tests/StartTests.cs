@@ -28,7 +28,7 @@ namespace IXRIVAN.Tests
         [Fact]
         public void User_login_refuses_a_wrong_code_and_a_later_start_skips_it()
         {
-            ClsSetting.DeleteUserAccId();
+            LoginInfo.SetUserAccID(0); // also clears the id cached by a test that signed in first
             App.Start();
             var screen = App.Do("wait 7");
             Assert.Contains("IXRIVAN.User_login_Activity", screen);
