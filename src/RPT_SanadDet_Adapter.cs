@@ -16,22 +16,22 @@ using Android.Graphics.Drawables.Shapes;
 
 namespace IXRIVAN
 {
-    class RPT_SanadDet_Adapter : BaseAdapter<CLSGardeshHesab>, IFilterable
+    class RPT_SanadDet_Adapter : BaseAdapter<ClsGardeshHesab>, IFilterable
     {
-        public List<CLSGardeshHesab> items;
+        public List<ClsGardeshHesab> items;
         GardeshFilter filter;
         List<bool> IsTafsili;
         private Activity context;
-        private List<CLSGardeshHesab> originalItems;
+        private List<ClsGardeshHesab> originalItems;
         private Sort sort;
 
-        public RPT_SanadDet_Adapter(Activity context, List<CLSGardeshHesab> items, Sort sort)
+        public RPT_SanadDet_Adapter(Activity context, List<ClsGardeshHesab> items, Sort sort)
             : base()
         {
             try
             {
                 if (items == null)
-                    items = new List<CLSGardeshHesab>();
+                    items = new List<ClsGardeshHesab>();
 
                 this.context = context;
 
@@ -76,7 +76,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].ASID;
+                return items[position].AsId;
             }
             catch (Exception ex)
             {
@@ -84,7 +84,7 @@ namespace IXRIVAN
                 return 0;
             }
         }
-        public override CLSGardeshHesab this[int position]
+        public override ClsGardeshHesab this[int position]
         {
             get
             {
@@ -97,7 +97,7 @@ namespace IXRIVAN
                     Loger.StartLog(ex);
                     // An out-of-range position logs the error and returns a blank entry instead of
                     // throwing.
-                    return new CLSGardeshHesab();
+                    return new ClsGardeshHesab();
                 }
             }
         }
@@ -133,7 +133,7 @@ namespace IXRIVAN
                 catch (Exception ex)
                 {
                     Loger.StartLog(ex);
-                    return new GardeshFilter(new List<CLSGardeshHesab>(), this, sort);
+                    return new GardeshFilter(new List<ClsGardeshHesab>(), this, sort);
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace IXRIVAN
             {
                 SanadDetViewHolder view;
 
-                CLSGardeshHesab item = items[position];
+                ClsGardeshHesab item = items[position];
                 View v = convertView;
                 if (v == null)
                 {
@@ -179,7 +179,7 @@ namespace IXRIVAN
                 }
 
                 // fill local data
-                view.Date.Text = item.DateSH;
+                view.Date.Text = item.DateSh;
                 // The net amount is Credit minus Debit, so a debit shows as negative: Debit 500,
                 // Credit 200 prints -300.
                 view.Price.Text = (item.Credit - item.Debit).ToString("N0");
@@ -242,7 +242,7 @@ namespace IXRIVAN
                 {
                     // generate aghlam
                     int aghlamCount = GetAghlamCount(view.Index);
-                    CLSGardeshHesab gardesh = items[position];
+                    ClsGardeshHesab gardesh = items[position];
 
                     for (int i = 0; i < aghlamCount; i++)
                     {
@@ -287,7 +287,7 @@ namespace IXRIVAN
             try
             {
                 SanadDetViewHolder view = (sender as View).Tag as SanadDetViewHolder;
-                CLSGardeshHesab gardesh = items[view.Index];
+                ClsGardeshHesab gardesh = items[view.Index];
 
                 if (!IsTafsili[view.Index])
                 {
@@ -486,7 +486,7 @@ namespace IXRIVAN
             try
             {
                 int aghlamCount = 1;
-                List<CLSSanadDetTemp> list = items[index].TafsiliItems;
+                List<ClsSanadDetTemp> list = items[index].TafsiliItems;
                 if (HasAvarez(index))
                 {
                     list = RemoveAvarez(list);
@@ -512,7 +512,7 @@ namespace IXRIVAN
                     // position is 1-based because row 0 is the header, so position 1 reads
                     // list[0].
                     fvh.Name.Text = list[position - 1].FactorDescription;
-                    fvh.Count.Text = list[position - 1].QT.ToString();
+                    fvh.Count.Text = list[position - 1].Qt.ToString();
                     fvh.UnitPrice.Text = list[position - 1].Price.ToString("N0");
                     fvh.Sum.Text = (list[position - 1].Credit + list[position - 1].Debit).ToString("N0");
                 
@@ -522,33 +522,33 @@ namespace IXRIVAN
                 Loger.StartLog(ex);
             }
         }
-        private List<CLSSanadDetTemp> RemoveAvarez(List<CLSSanadDetTemp> list)
+        private List<ClsSanadDetTemp> RemoveAvarez(List<ClsSanadDetTemp> list)
         {
-            return list.Where(x => x.ASType != SanadType.BargashtBuyAvarez
-                                && x.ASType != SanadType.BargashtSellAvarez
-                                && x.ASType != SanadType.BuyAvarez
-                                && x.ASType != SanadType.SellAvarez).ToList();
+            return list.Where(x => x.AsType != SanadType.BargashtBuyAvarez
+                                && x.AsType != SanadType.BargashtSellAvarez
+                                && x.AsType != SanadType.BuyAvarez
+                                && x.AsType != SanadType.SellAvarez).ToList();
         }
-        private List<CLSSanadDetTemp> RemoveTax(List<CLSSanadDetTemp> list)
+        private List<ClsSanadDetTemp> RemoveTax(List<ClsSanadDetTemp> list)
         {
-            return list.Where(x => x.ASType != SanadType.BargashtBuyTax
-                                && x.ASType != SanadType.BargashtSellTax
-                                && x.ASType != SanadType.BuyTax
-                                && x.ASType != SanadType.SellTax).ToList();
+            return list.Where(x => x.AsType != SanadType.BargashtBuyTax
+                                && x.AsType != SanadType.BargashtSellTax
+                                && x.AsType != SanadType.BuyTax
+                                && x.AsType != SanadType.SellTax).ToList();
         }
-        private List<CLSSanadDetTemp> RemoveKeraye(List<CLSSanadDetTemp> list)
+        private List<ClsSanadDetTemp> RemoveKeraye(List<ClsSanadDetTemp> list)
         {
-            return list.Where(x => x.ASType != SanadType.BargashtBuyKeraye
-                                && x.ASType != SanadType.BargashtSellKeraye
-                                && x.ASType != SanadType.BuyKeraye
-                                && x.ASType != SanadType.SellKeraye).ToList();
+            return list.Where(x => x.AsType != SanadType.BargashtBuyKeraye
+                                && x.AsType != SanadType.BargashtSellKeraye
+                                && x.AsType != SanadType.BuyKeraye
+                                && x.AsType != SanadType.SellKeraye).ToList();
         }
-        private List<CLSSanadDetTemp> RemoveDiscount(List<CLSSanadDetTemp> list)
+        private List<ClsSanadDetTemp> RemoveDiscount(List<ClsSanadDetTemp> list)
         {
-            return list.Where(x => x.ASType != SanadType.BargashtBuyDiscount
-                                && x.ASType != SanadType.BargashtSellDiscount
-                                && x.ASType != SanadType.BuyDiscount
-                                && x.ASType != SanadType.SellDiscount).ToList();
+            return list.Where(x => x.AsType != SanadType.BargashtBuyDiscount
+                                && x.AsType != SanadType.BargashtSellDiscount
+                                && x.AsType != SanadType.BuyDiscount
+                                && x.AsType != SanadType.SellDiscount).ToList();
         }
         private View GetViewOther(int position, int index)
         {
@@ -606,7 +606,7 @@ namespace IXRIVAN
         {
             try
             {
-                List<CLSSanadDetTemp> list = items[index].TafsiliItems;
+                List<ClsSanadDetTemp> list = items[index].TafsiliItems;
                 list = RemoveAvarez(list);
                 list = RemoveDiscount(list);
                 list = RemoveKeraye(list);
@@ -736,80 +736,80 @@ namespace IXRIVAN
 
             return false;
         }
-        private CLSSanadDetTemp GetAvarez(int index)
+        private ClsSanadDetTemp GetAvarez(int index)
         {
             // A footer kind counts as present only when exactly one matching item exists. With
             // zero or two or more, Has* returns false and GetItemAghlamType never gives that
             // kind's row number.
             if (items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellAvarez
-                    || x.ASType == SanadType.BuyAvarez
-                    || x.ASType == SanadType.BargashtBuyAvarez
-                    || x.ASType == SanadType.BargashtSellAvarez)).Count() == 1)
+                    x => (x.AsType == SanadType.SellAvarez
+                    || x.AsType == SanadType.BuyAvarez
+                    || x.AsType == SanadType.BargashtBuyAvarez
+                    || x.AsType == SanadType.BargashtSellAvarez)).Count() == 1)
             {
 
                 return items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellAvarez
-                    || x.ASType == SanadType.BuyAvarez
-                    || x.ASType == SanadType.BargashtBuyAvarez
-                    || x.ASType == SanadType.BargashtSellAvarez)).ToList()[0];
+                    x => (x.AsType == SanadType.SellAvarez
+                    || x.AsType == SanadType.BuyAvarez
+                    || x.AsType == SanadType.BargashtBuyAvarez
+                    || x.AsType == SanadType.BargashtSellAvarez)).ToList()[0];
             }
 
             return null;
         }
-        private CLSSanadDetTemp GetKeraye(int index)
+        private ClsSanadDetTemp GetKeraye(int index)
         {
             if (items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellKeraye
-                    || x.ASType == SanadType.BuyKeraye
-                    || x.ASType == SanadType.BargashtBuyKeraye
-                    || x.ASType == SanadType.BargashtSellKeraye)).Count() == 1)
+                    x => (x.AsType == SanadType.SellKeraye
+                    || x.AsType == SanadType.BuyKeraye
+                    || x.AsType == SanadType.BargashtBuyKeraye
+                    || x.AsType == SanadType.BargashtSellKeraye)).Count() == 1)
             {
 
                 return items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellKeraye
-                    || x.ASType == SanadType.BuyKeraye
-                    || x.ASType == SanadType.BargashtBuyKeraye
-                    || x.ASType == SanadType.BargashtSellKeraye)).ToList()[0];
+                    x => (x.AsType == SanadType.SellKeraye
+                    || x.AsType == SanadType.BuyKeraye
+                    || x.AsType == SanadType.BargashtBuyKeraye
+                    || x.AsType == SanadType.BargashtSellKeraye)).ToList()[0];
             }
 
             return null;
         }
-        private CLSSanadDetTemp GetTax(int index)
+        private ClsSanadDetTemp GetTax(int index)
         {
             // Tax is matched by the Maliyat members for sell and buy but by the Tax members for
             // returns, while RemoveTax filters only the Tax members. The row numbering relies on
             // these two sets of types.
             if (items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellMaliyat
-                    || x.ASType == SanadType.BuyMaliyat
-                    || x.ASType == SanadType.BargashtBuyTax
-                    || x.ASType == SanadType.BargashtSellTax)).Count() == 1)
+                    x => (x.AsType == SanadType.SellMaliyat
+                    || x.AsType == SanadType.BuyMaliyat
+                    || x.AsType == SanadType.BargashtBuyTax
+                    || x.AsType == SanadType.BargashtSellTax)).Count() == 1)
             {
 
                 return items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellMaliyat
-                    || x.ASType == SanadType.BuyMaliyat
-                    || x.ASType == SanadType.BargashtBuyTax
-                    || x.ASType == SanadType.BargashtSellTax)).ToList()[0];
+                    x => (x.AsType == SanadType.SellMaliyat
+                    || x.AsType == SanadType.BuyMaliyat
+                    || x.AsType == SanadType.BargashtBuyTax
+                    || x.AsType == SanadType.BargashtSellTax)).ToList()[0];
             }
 
             return null;
         }
-        private CLSSanadDetTemp GetDiscount(int index)
+        private ClsSanadDetTemp GetDiscount(int index)
         {
             if (items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellDiscount
-                    || x.ASType == SanadType.BuyDiscount
-                    || x.ASType == SanadType.BargashtSellDiscount
-                    || x.ASType == SanadType.BargashtBuyDiscount)).Count() == 1)
+                    x => (x.AsType == SanadType.SellDiscount
+                    || x.AsType == SanadType.BuyDiscount
+                    || x.AsType == SanadType.BargashtSellDiscount
+                    || x.AsType == SanadType.BargashtBuyDiscount)).Count() == 1)
             {
 
                 return items[index].TafsiliItems.Where(
-                    x => (x.ASType == SanadType.SellDiscount
-                    || x.ASType == SanadType.BuyDiscount
-                    || x.ASType == SanadType.BargashtSellDiscount
-                    || x.ASType == SanadType.BargashtBuyDiscount)).ToList()[0];
+                    x => (x.AsType == SanadType.SellDiscount
+                    || x.AsType == SanadType.BuyDiscount
+                    || x.AsType == SanadType.BargashtSellDiscount
+                    || x.AsType == SanadType.BargashtBuyDiscount)).ToList()[0];
             }
 
             return null;
@@ -832,7 +832,7 @@ namespace IXRIVAN
                 creditSum = 0;
 
                 int recordsCount = 0;
-                foreach (CLSGardeshHesab item in items)
+                foreach (ClsGardeshHesab item in items)
                 {
                     recordsCount += (1);
                     // Debits are summed negated and the sign is then dropped by Math.Abs for
@@ -894,11 +894,11 @@ namespace IXRIVAN
         /// </summary>
         class GardeshFilter : Filter
         {
-            private List<CLSGardeshHesab> list;
+            private List<ClsGardeshHesab> list;
             private RPT_SanadDet_Adapter adapter;
             private Sort sort;
 
-            public GardeshFilter(IEnumerable<CLSGardeshHesab> list, RPT_SanadDet_Adapter adapter, Sort sort)
+            public GardeshFilter(IEnumerable<ClsGardeshHesab> list, RPT_SanadDet_Adapter adapter, Sort sort)
                 : base()
             {
                 // ToList always returns a list, so the null check here never fires. A null list
@@ -951,11 +951,11 @@ namespace IXRIVAN
                     using (var values = results.Values)
                         if (values == null)
                         {
-                            adapter.items = new List<CLSGardeshHesab>();
+                            adapter.items = new List<ClsGardeshHesab>();
                         }
                         else
                         {
-                            var temp = values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<CLSGardeshHesab>());
+                            var temp = values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<ClsGardeshHesab>());
                             // Results are sorted again because the filter thread hands them back
                             // without the adapter's sort applied. With any other Sort value, items
                             // is left unchanged.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using IXRIVAN.Communication;
 using IXRIVAN.Misc;
 
@@ -21,7 +22,8 @@ namespace IXRIVAN.Classes
 
         public static string SetParameter_String(string name, string value, string text)
         {
-            return text?.Replace("<" + name + ">", value ?? "");
+            // Placeholder names match in any case: the ledger templates are upper-cased before they are filled.
+            return text == null ? null : Regex.Replace(text, Regex.Escape("<" + name + ">"), m => value ?? "", RegexOptions.IgnoreCase);
         }
 
         public static string SetParameter_Decimal(string name, decimal value, string text)

@@ -326,7 +326,10 @@ namespace Android.Host
             if (v.PerformLongClick()) return;
             // As a tap: a long press on a view without its own listener goes to the row it sits in.
             for (var p = v.Parent as View; p != null; p = p.Parent as View)
+            {
                 if (p.Parent is AdapterView av && av.Rows.Contains(p)) { av.HostLongTapRow(av.Rows.IndexOf(p)); return; }
+                if (p.PerformLongClick()) return;
+            }
         }
 
         static void Type(View v, string text)

@@ -1,0 +1,50 @@
+using System.IO;
+using Android.Host;
+using Android.Support.V7.App;
+using Android.Widget;
+using IXRIVAN.DAL;
+using IXRIVAN.Fragments;
+using Xunit;
+
+namespace IXRIVAN.Tests
+{
+    [Collection("server")]
+    public class GardeshTests
+    {
+        public GardeshTests(ServerFixture server)
+        {
+            server.SignInAndSync();
+        }
+
+        [Fact]
+        public void Gardesh_fragment_lists_the_ledger_with_totals_and_a_long_tap_prints_an_entry()
+        {
+            // Nothing in the app shows GardeshFragment or RPT_SanadDet_Adapter; they are hosted here on
+            // the ledger layout, whose totals they fill.
+            App.Start("IXRIVAN.Activities.CalendarActivity");
+            var activity = (AppCompatActivity)ActivityManager.Top;
+            activity.SetContentView(Resource.Layout.rpt_sanad_det);
+            activity.SupportFragmentManager.BeginTransaction()
+                .Add(Android.Resource.Id.Content, GardeshFragment.NewInstance(ClsGardeshHesab.GetAll(1, 1), 1, HesabTypes.Customers)).Commit();
+            var screen = App.Do("wait 1");
+            Assert.Contains("totalDebitTv TextView \"1,750,000\"", screen);
+            Assert.Contains("totalCreditTv TextView \"500,000\"", screen);
+            Assert.Contains("rptSanadHeaderCount TextView \"2\"", screen);
+            Assert.Contains("type TextView \"دریافت (502)\"", screen);
+
+            // A tap opens the invoice's lines; a long tap asks, then prints the entry with the ledger template.
+            Assert.Contains("sfiFactorAghlamTxtName TextView \"Orange juice 1L\"", App.Do("row gardeshRecycler 0"));
+            File.WriteAllText(Path.Combine(DataFolder.Path, "bluetooth.txt"), "00:11:22:33:44:77 Printer\n");
+            Assert.Contains("1402/12/01 فروش (501) چاپ شود؟", App.Do("longtap date"));
+            App.Do("dialog positive");
+            var printed = File.ReadAllText(Path.Combine(DataFolder.Path, "bluetooth-00-11-22-33-44-77.out"));
+            Assert.Contains("STATEMENT Hamid Karimi  1402/12/01 - 1402/12/01", printed);
+            Assert.Contains("  Orange juice 1L 20*45,000", printed);
+
+            activity.FindViewById<ListView>(Resource.Id.rpt_sanad_det_list).Adapter = new RPT_SanadDet_Adapter(activity, ClsGardeshHesab.GetAll(1, 1), IXRIVAN.Enum.Sort.Date);
+            screen = App.Do("wait 1");
+            Assert.Contains("RPT_SanadDet_Summery_Debit_TextView_Price TextView \"1,750,000\"", screen);
+            Assert.Contains("RPT_SanadDet_Summery_Count_TextView_Sum TextView \"2\"", screen);
+        }
+    }
+}
