@@ -18,10 +18,10 @@ namespace IXRIVAN
     /// </summary>
     class Factor_List_Adapter : RecyclerView.Adapter
     {
-        public List<CLSPishFactor> items = new List<CLSPishFactor>();
+        public List<ClsPishFactor> items = new List<ClsPishFactor>();
          RecyclerView recycler;
         Factor_List_Activity context;
-        public Factor_List_Adapter(RecyclerView recycler, Factor_List_Activity context, List<CLSPishFactor> items, string SearchString) : base()
+        public Factor_List_Adapter(RecyclerView recycler, Factor_List_Activity context, List<ClsPishFactor> items, string SearchString) : base()
         {
             try
             {
@@ -39,8 +39,8 @@ namespace IXRIVAN
                 }
                 else
                 {
-                    this.items = new List<CLSPishFactor>();
-                    foreach (CLSPishFactor clsFactor in items)
+                    this.items = new List<ClsPishFactor>();
+                    foreach (ClsPishFactor clsFactor in items)
                     {
                         if (clsFactor.Description.Contains(SearchString))
                         {
@@ -60,7 +60,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].ID;
+                return items[position].Id;
             }
             catch (Exception error)
             {
@@ -118,7 +118,7 @@ namespace IXRIVAN
             try
             {
                 var tempItem = items[position];
-                vh.ID2.Text = tempItem.ID2.ToString();
+                vh.ID2.Text = tempItem.Id2.ToString();
                 vh.Sum.Text = tempItem.Sum.ToString("N0");
                 // An empty description hides the field, and Visible is set again for recycled
                 // holders.
@@ -131,25 +131,25 @@ namespace IXRIVAN
                 {
                     vh.Description.Visibility = ViewStates.Gone;
                 }
-                vh.Date.Text = tempItem.DateSH;
+                vh.Date.Text = tempItem.DateSh;
                 vh.FullName.Text = tempItem.HesabName;
 
                 // Status is checked in order: temporary is gray, delivered is green, sent to the
                 // server is the app colour, at or past the retry limit is red, and anything else
                 // is blue.
-                if (tempItem.ISTemp)
+                if (tempItem.IsTemp)
                 {
                     vh.ServerSend.SetBackgroundColor(Color.LightGray);
                 }
-                else if (tempItem.DeliveryID > 0)
+                else if (tempItem.DeliveryId > 0)
                 {
                     vh.ServerSend.SetBackgroundColor(Color.DarkGreen);
                 }
-                else if (tempItem.ServerID > 0)
+                else if (tempItem.ServerId > 0)
                 {
                     vh.ServerSend.SetBackgroundColor(new Color(ContextCompat.GetColor(context, Resource.Color.refAndroidColor)));
                 }
-                else if (tempItem.ServerID <= -CLSPishFactor.MaxTryCount)
+                else if (tempItem.ServerId <= -ClsPishFactor.MaxTryCount)
                 {
                     vh.ServerSend.SetBackgroundColor(Color.DarkRed);
                 }
@@ -160,7 +160,7 @@ namespace IXRIVAN
 
                 vh.ServerSend.SetTextColor(Color.White);
 
-                vh.ServerSend.Text = tempItem.ServerST;
+                vh.ServerSend.Text = tempItem.ServerSt;
 
                 // Detach before attach, so a recycled holder fires the click only once.
                 vh.Parent.Click -= Parent_Click;

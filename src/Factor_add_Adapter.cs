@@ -17,12 +17,12 @@ namespace IXRIVAN
     /// List adapter for the invoice lines, each row with a delete button. It holds the same list it
     /// was given, so removals here change the caller's list too.
     /// </summary>
-    class Factor_add_Adapter : BaseAdapter<CLSPishfactorDetails>
+    class Factor_add_Adapter : BaseAdapter<ClsPishfactorDetails>
     {
-        List<CLSPishfactorDetails> items;
+        List<ClsPishfactorDetails> items;
          Factor_Items_Activity context;
         ListView parent;
-        public Factor_add_Adapter(Factor_Items_Activity context, List<CLSPishfactorDetails> items, ListView parent)
+        public Factor_add_Adapter(Factor_Items_Activity context, List<ClsPishfactorDetails> items, ListView parent)
             : base()
         {
             try
@@ -43,7 +43,7 @@ namespace IXRIVAN
         {
             try
             {
-                return items[position].ID;
+                return items[position].Id;
             }
             catch (System.Exception ex)
             {
@@ -52,7 +52,7 @@ namespace IXRIVAN
             }
         }
          
-        public override CLSPishfactorDetails this[int position]
+        public override ClsPishfactorDetails this[int position]
         {
             get
             {
@@ -63,7 +63,7 @@ namespace IXRIVAN
                 catch (System.Exception ex)
                 {
                     DAL.Loger.StartLog(ex);
-                    return new CLSPishfactorDetails();
+                    return new ClsPishfactorDetails();
                 }
             }
         }
@@ -90,7 +90,7 @@ namespace IXRIVAN
             {
                 // Any failure below, including an out-of-range position, is logged and the row
                 // returns null.
-                CLSPishfactorDetails item = items[position];
+                ClsPishfactorDetails item = items[position];
                 View view = convertView;
                 
                 FactorAddViewHolder holder;
@@ -105,7 +105,7 @@ namespace IXRIVAN
 
                 // Builds a product from its ID for every row that is bound, so binding cost grows
                 // with the product lookup.
-                CLSProducts product = new CLSProducts(item.ProductID);
+                ClsProducts product = new ClsProducts(item.ProductId);
                 // Line text reads quantity*price-discount=sum; the decimal point in the quantity
                 // is shown as "/", e.g. 2.5, 12000, 500, 29500 gives "2/5*12,000-500=29,500". The
                 // discount part appears only when it is above zero.
@@ -117,8 +117,8 @@ namespace IXRIVAN
 
 
 
-                holder.Name.Text = product.name;
-                holder.Code.Text =  product.ID_PRODUCTS;
+                holder.Name.Text = product.Name;
+                holder.Code.Text =  product.IdProducts;
                 holder.UnitPrice.Text = qtyPriceDisc;
                 holder.Description.Text = item.Description;
                 holder.Delete.SetColorFilter(Color.Red);
@@ -142,7 +142,7 @@ namespace IXRIVAN
             int position = parent.GetPositionForView((View)sender);
             // Factor is rebuilt from the stored copy on each read, so the line is removed from a
             // local copy and written back below; removing without the write-back would be lost.
-            CLSPishFactor temp = context.Factor;
+            ClsPishFactor temp = context.Factor;
             // Both the stored invoice and the shown list must drop the same index to stay aligned;
             // this assumes they hold the lines in the same order.
             temp.Items.RemoveAt(position);

@@ -25,21 +25,21 @@ namespace IXRIVAN
     class HorizontalListProductListAdapter : RecyclerView.Adapter, IFilterable, ITotalSum, IProductAdapter
     {
         private Activity context;
-        public List<CLSProducts> Items { get; set; }
+        public List<ClsProducts> Items { get; set; }
         int _Position = 0;
         static bool _Modified = false;
         static object ob = new object();
         public event EventHandler SumChanged;
         private RecyclerView recycler;
         ProductFilter filter;
-        IEnumerable<CLSProducts> originalList;
+        IEnumerable<ClsProducts> originalList;
         
         private bool isEditing;
         object lockk = new object();
         public delegate void ClickEventHandler(int PRDID, ImageView IMG);
         public event ClickEventHandler click;
         public HorizontalListProductListAdapter(Activity context,
-         List<CLSProducts> items, Android.Support.V7.Widget.RecyclerView recycler)
+         List<ClsProducts> items, Android.Support.V7.Widget.RecyclerView recycler)
         {
             try
             {
@@ -57,13 +57,13 @@ namespace IXRIVAN
 
             var vh = holder as ProductsFactorViewHolder;
             var item = Items[position];
-            var vahed = IXRIVAN.DAL.Cache.MultiVahed.Where(x => x.PRDID == item.ID).FirstOrDefault();
-            vh.Decrease.SetTag(vh.Decrease.Id, item.ID.ToString());
-            vh.Increase.SetTag(vh.Increase.Id, item.ID.ToString());
-            vh.Value.SetTag(vh.Value.Id, item.ID.ToString());
-            vh.Decrease2.SetTag(vh.Decrease2.Id, item.ID.ToString());
-            vh.Increase2.SetTag(vh.Increase2.Id, item.ID.ToString());
-            vh.Value2.SetTag(vh.Value2.Id, item.ID.ToString());
+            var vahed = new ClsprdVahedMulti(item.Id);
+            vh.Decrease.SetTag(vh.Decrease.Id, item.Id.ToString());
+            vh.Increase.SetTag(vh.Increase.Id, item.Id.ToString());
+            vh.Value.SetTag(vh.Value.Id, item.Id.ToString());
+            vh.Decrease2.SetTag(vh.Decrease2.Id, item.Id.ToString());
+            vh.Increase2.SetTag(vh.Increase2.Id, item.Id.ToString());
+            vh.Value2.SetTag(vh.Value2.Id, item.Id.ToString());
             // Recycled holders are rebound many times; removing each handler before adding it
             // keeps exactly one subscription per view, so one tap never changes the quantity
             // twice.
@@ -85,7 +85,7 @@ namespace IXRIVAN
             vh.PriceContainer.Click -= PriceContainer_Click;
             vh.PriceContainer.Click += PriceContainer_Click;
             vh.EditIcon.SetColorFilter(Android.Graphics.Color.DarkOrange);
-            vh.Name.Text = item.name;
+            vh.Name.Text = item.Name;
             vh.Inventory.Text = item.Amount.ToString().Replace(".", "/");
             if (Info.Screen.Width < 700)
             {
@@ -100,11 +100,10 @@ namespace IXRIVAN
 
                 vh.Price.Text = item.PriceInList;
             }
-            // vahed comes from FirstOrDefault, so a product with no MultiVahed entry makes this
-            // line throw; every bound product is expected to have one. A V2ID above zero means the
+            // A product with no multi-unit row gets an empty one (V2Id 0). A V2ID above zero means the
             // product has a secondary unit, so its controls are shown and the inventory label
             // drops the number it would otherwise repeat.
-            if (vahed.V2ID > 0)
+            if (vahed.V2Id > 0)
             {
                 vh.Increase2.Visibility = ViewStates.Visible;
                 vh.Decrease2.Visibility = ViewStates.Visible;
@@ -125,14 +124,14 @@ namespace IXRIVAN
                 // return early instead of treating the programmatic fill as user input and
                 // re-saving the draft. A product absent from the draft shows 0 in both boxes,
                 // because FirstOrDefault yields the default quantity.
-                vh.Value.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity).FirstOrDefault().ToString().Replace(Text.DecimalPoint, "/");
+                vh.Value.Text = Factor.Items.Where(e => e.ProductId == item.Id).Select(e => e.Quantity).FirstOrDefault().ToString().Replace(Text.DecimalPoint, "/");
                 // The secondary box shows the main quantity divided by V2QT with two decimals,
                 // e.g. 12 main units with V2QT = 6 shows 2.00, with the decimal separator shown as
                 // "/".
-                vh.Value2.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity / vahed.V2QT).FirstOrDefault().ToString("N2").Replace(Text.DecimalPoint, "/");
+                vh.Value2.Text = Factor.Items.Where(e => e.ProductId == item.Id).Select(e => e.Quantity / vahed.V2Qt).FirstOrDefault().ToString("N2").Replace(Text.DecimalPoint, "/");
                 isEditing = false;
             }
-            vh.Image.SetTag(vh.Image.Id, item.ID.ToString());
+            vh.Image.SetTag(vh.Image.Id, item.Id.ToString());
             if (!string.IsNullOrEmpty(item.WebImage))
                 Picasso.With(context).Load(item.WebImage).Into(vh.Image);
             else
@@ -145,22 +144,22 @@ namespace IXRIVAN
             // from that root, so a layout change in RCV_ProdInventory must keep this depth.
             View v = (View)((View)sender).Parent.Parent;
             int position = recycler.GetChildAdapterPosition(v);
-            var fa = Factor.Items.Where(x => x.ProductID == Items[position].ID);
-            CLSPishfactorDetails i;
+            var fa = Factor.Items.Where(x => x.ProductId == Items[position].Id);
+            ClsPishfactorDetails i;
             // A product not yet in the draft gets a fresh detail with only its ID, so the dialog
             // can still open for it.
             if(fa.Count() == 0)
             {
-                 i = new CLSPishfactorDetails()
+                 i = new ClsPishfactorDetails()
                 {
-                    ProductID = Items[position].ID
+                    ProductId = Items[position].Id
                 };
             }
             else
             {
                 i = fa.First();
             }
-            FactorItemDialogFragment frg4 = FactorItemDialogFragment.NewInstance(i);
+            var frg4 = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(i, Factor.HId);
             
             frg4.Show(((FragmentActivity)(AppCompatActivity)(context)).SupportFragmentManager, "detailPicker");
             
@@ -183,18 +182,18 @@ namespace IXRIVAN
             View v = (View)((View)sender).Parent.Parent;
             var vh = recycler.GetChildViewHolder(v) as ProductsFactorViewHolder;
             int pos = recycler.GetChildAdapterPosition(v);
-            var vahed = new CLSPRDVahedMulti(Items[pos].ID);
+            var vahed = new ClsprdVahedMulti(Items[pos].Id);
             double.TryParse(vh.Value2.Text, out var t2);
             lock (lockk)
             {
                 isEditing = true;
-                vh.Value.Text = (t2 * vahed.V2QT).ToString();
+                vh.Value.Text = (t2 * vahed.V2Qt).ToString();
                 isEditing = false;
             }
             // The draft is read, changed, saved and only then written back through Factor, so the
             // host activity receives the saved state before SumChanged fires.
             var cls = Factor;
-            cls = SetQT(Items[pos].ID, (float)(t2 * vahed.V2QT), cls);
+            cls = SetQT(Items[pos].Id, (float)(t2 * vahed.V2Qt), cls);
             await cls.AutoSaveOnThread();
             Factor = cls;
             OnInventoryChanged(new EventArgs());
@@ -236,24 +235,24 @@ namespace IXRIVAN
                 int ID = 0;
                 int.TryParse(vp.GetTag(vp.Id).ToString(), out ID);
 
-                var vahed = new CLSPRDVahedMulti(ID);
+                var vahed = new ClsprdVahedMulti(ID);
                 if (vp.Text.Contains("+"))
                 {
-                    cls = AddQT(ID, (float)vahed.V2QT, cls, false, pos);
+                    cls = AddQT(ID, (float)vahed.V2Qt, cls, false, pos);
                 }
                 else
                 {
-                    cls = AddQT(ID, (float)(-vahed.V2QT), cls, false, pos);
+                    cls = AddQT(ID, (float)(-vahed.V2Qt), cls, false, pos);
                 }
                 // temp is a deferred query over cls.Items and runs again inside the posted lambda,
                 // so it reflects the draft as it is when the UI thread runs it.
-                var temp = cls.Items.Where(x => x.ProductID == ID);
+                var temp = cls.Items.Where(x => x.ProductId == ID);
                 if (temp.Count() > 0)
                 {
                     // Posting defers the text update to the UI thread after the current event; the
                     // V2QT check keeps the mirrored box untouched for products without a secondary
                     // unit.
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.Value.Post(() =>
                         {
                             lock (lockk)
@@ -266,7 +265,7 @@ namespace IXRIVAN
                 }
                 else
                 {
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.Value.Post(() =>
                         {
                             lock (lockk)
@@ -304,7 +303,7 @@ namespace IXRIVAN
                 int ID = 0;
                 int.TryParse(vp.GetTag(vp.Id).ToString(), out ID);
 
-                var vahed = new CLSPRDVahedMulti(ID);
+                var vahed = new ClsprdVahedMulti(ID);
                 if (vp.Text.Contains("+"))
                 {
                     cls = AddQT(ID, 1, cls, false, pos);
@@ -313,23 +312,23 @@ namespace IXRIVAN
                 {
                     cls = AddQT(ID, -1, cls, false, pos);
                 }
-                var temp = cls.Items.Where(x => x.ProductID == ID);
+                var temp = cls.Items.Where(x => x.ProductId == ID);
                 if (temp.Count() > 0)
                 {
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.Value2.Post(() =>
                         {
                             lock (lockk)
                             {
                                 isEditing = true;
-                                vh.Value2.Text = (temp.ToList()[0].Quantity / vahed.V2QT).ToString("N2").Replace(Text.DecimalPoint, "/");
+                                vh.Value2.Text = (temp.ToList()[0].Quantity / vahed.V2Qt).ToString("N2").Replace(Text.DecimalPoint, "/");
                                 isEditing = false;
                             }
                         });
                 }
                 else
                 {
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.Value2.Post(() =>
                         {
                             lock (lockk)
@@ -356,7 +355,7 @@ namespace IXRIVAN
         /// removes the product rather than storing a negative amount. Returns the same draft
         /// instance it was given.
         /// </summary>
-        private CLSPishFactor AddQT(int ID, float Count, CLSPishFactor cls, bool fromEditText, int position)
+        private ClsPishFactor AddQT(int ID, float Count, ClsPishFactor cls, bool fromEditText, int position)
         {
             try
             {
@@ -364,7 +363,7 @@ namespace IXRIVAN
                 bool find = false;
                 for (int i = 0; i < cls.Items.Count; i++)
                 {
-                    if (cls.Items[i].ProductID == ID)
+                    if (cls.Items[i].ProductId == ID)
                     {
                         find = true;
                         cls.Items[i].Quantity += Count;
@@ -381,7 +380,7 @@ namespace IXRIVAN
                 cls.Items = cls.Items.Where(e => e.Quantity > 0).ToList();
                 for (int i = 0; i < Items.Count; i++)
                 {
-                    if (Items[i].ID == ID)
+                    if (Items[i].Id == ID)
                     {
                         _Position = i;
                         break;
@@ -403,20 +402,20 @@ namespace IXRIVAN
         /// new one priced at sell1 for the user's depot; zero removes matching lines; a negative
         /// value changes nothing.
         /// </summary>
-        private CLSPishFactor SetQT(int ID, float QT, CLSPishFactor cls)
+        private ClsPishFactor SetQT(int ID, float QT, ClsPishFactor cls)
         {
             try
             {
                 bool find = false;
                 for (int i = 0; i < cls.Items.Count; i++)
                 {
-                    if (cls.Items[i].ProductID == ID && QT > 0)
+                    if (cls.Items[i].ProductId == ID && QT > 0)
                     {
                         cls.Items[i].Quantity = QT;
                         find = true;
                         break;
                     }
-                    else if (cls.Items[i].ProductID == ID && QT == 0)
+                    else if (cls.Items[i].ProductId == ID && QT == 0)
                     {
                         // RemoveAt without stepping back skips the element that shifts into slot
                         // i, so two adjacent lines for one product are not both removed in one
@@ -426,10 +425,10 @@ namespace IXRIVAN
                 }
                 if (!find && QT > 0)
                 {
-                    var p = new CLSProducts(ID);
+                    var p = new ClsProducts(ID);
                     // Math.Abs keeps the depot ID non-negative before the cast to short, and the
                     // draft's discount is copied onto the new line.
-                    var q = new CLSPishfactorDetails(0, ID, QT, p.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID), "", cls.Discount, 0);
+                    var q = new ClsPishfactorDetails(0, ID, QT, p.Sell1, (short)Math.Abs(new ClsUser(LoginInfo.GetUserAccId()).DepotId), "", cls.Discount, 0, 0, 0, "");
                     cls.Items.Add(q);
                 }
             }
@@ -443,7 +442,7 @@ namespace IXRIVAN
         {
             try
             {
-                return Items[position].ID;
+                return Items[position].Id;
             }
             catch (Exception e)
             {
@@ -463,7 +462,7 @@ namespace IXRIVAN
             View v = (View)((View)sender).Parent.Parent;
             var vh = recycler.GetChildViewHolder(v) as ProductsFactorViewHolder;
             int pos = recycler.GetChildAdapterPosition(v);
-            var vahed = new CLSPRDVahedMulti(Items[pos].ID);
+            var vahed = new ClsprdVahedMulti(Items[pos].Id);
             EditText vt = (EditText)sender;
             int ID = 0;
             int.TryParse(vt.GetTag(vt.Id).ToString(),out ID);
@@ -473,11 +472,11 @@ namespace IXRIVAN
             lock (lockk)
             {
                 isEditing = true;
-                vh.Value2.Text = (t / vahed.V2QT).ToString("N2");
+                vh.Value2.Text = (t / vahed.V2Qt).ToString("N2");
                 isEditing = false;
             }
             var cls = Factor;
-            if (cls.Items.Where(x => x.ProductID == ID).Count() == 0)
+            if (cls.Items.Where(x => x.ProductId == ID).Count() == 0)
             {
                 cls = AddQT(ID, t, cls, true, pos);
             }
@@ -493,7 +492,7 @@ namespace IXRIVAN
         /// The draft lives on the host activity, which must implement IFactor; every handler here
         /// reads and replaces it through this property.
         /// </summary>
-        public CLSPishFactor Factor { get => ((IFactor)context).Factor; set => ((IFactor)context).Factor = value; }
+        public ClsPishFactor Factor { get => ((IFactor)context).Factor; set => ((IFactor)context).Factor = value; }
         public override int ItemCount
         {
             get { return Items.Count; }
@@ -519,6 +518,10 @@ namespace IXRIVAN
         /// <summary>
         /// Explicit implementation so callers holding IProductAdapter can request a full rebind.
         /// </summary>
+        // This list keeps the order it is given and shows the first sell price only.
+        public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items) => items;
+        public void ChangePriceLevel(Enum.ProductPriceLevel level) { }
+
         void IProductAdapter.NotifyDataSetChanged()
         {
             base.NotifyDataSetChanged();

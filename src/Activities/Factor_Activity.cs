@@ -39,30 +39,30 @@ namespace IXRIVAN.Activities
                 // FactorType extra.
                 int ID = Intent.GetIntExtra("PishFactor_ID", 0);
                 x = 4;
-                CLSPishFactor f = new CLSPishFactor(ID);
+                ClsPishFactor f = new ClsPishFactor(ID);
                 x = 5;
-                if (f.ID <= 0)
+                if (f.Id <= 0)
                 {
-                    f.FactorType = (ENFactorType)(int)ParametersManagment.Parameter2float(Intent.GetStringExtra("FactorType"));
+                    f.FactorType = (FactorTypes)(int)ParametersManagment.Parameter2float(Intent.GetStringExtra("FactorType"));
                 }
                 x = 6;
                 // AutoSaveOnThread is not awaited here, so the tabs are built while the save may
                 // still be running.
-                if (f.ISTemp)
+                if (f.IsTemp)
                     f.AutoSaveOnThread();
 
 
                 // The invoice is stored in this intent before the tabs are made because the child
                 // tabs read it through their parent.
                 Factor = f;
-                if (f.ReceptionID > 0)
-                    Reception = new CLSReception(f.ReceptionID);
+                if (f.ReceptionId > 0)
+                    Reception = new ClsReception(f.ReceptionId);
 
                 // Only sales and purchase returns get the visit tab, and they set StartFromFactor
                 // before creating it. Any type not listed gets no tabs.
                 switch (f.FactorType)
                 {
-                    case ENFactorType.Sell:
+                    case FactorTypes.Sell:
                         x = 7;
                         Intent.PutExtra("StartFromFactor", "true");
                         x = 8;
@@ -76,7 +76,7 @@ namespace IXRIVAN.Activities
                         x = 12;
                         break;
 
-                    case ENFactorType.Buy:
+                    case FactorTypes.Buy:
                         x = 13;
                         CreateTab(typeof(Factor_Products_Activity), "PRDList", "", Resource.Drawable.Product);
                         x = 14;
@@ -86,7 +86,7 @@ namespace IXRIVAN.Activities
                         x = 16;
                         break;
 
-                    case ENFactorType.BackBuy:
+                    case FactorTypes.BackBuy:
                         x = 17;
                         Intent.PutExtra("StartFromFactor", "true");
                         x = 18;
@@ -100,7 +100,7 @@ namespace IXRIVAN.Activities
                         x = 22;
                         break;
 
-                    case ENFactorType.BackSell:
+                    case FactorTypes.BackSell:
                         x = 23;
                         CreateTab(typeof(Factor_Products_Activity), "PRDList", "", Resource.Drawable.Product);
                         x = 24;
@@ -110,7 +110,7 @@ namespace IXRIVAN.Activities
                         x = 26;
                         break;
 
-                    case ENFactorType.PishFactor:
+                    case FactorTypes.PishFactor:
                         x = 27;
                         CreateTab(typeof(Factor_Products_Activity), "PRDList", "", Resource.Drawable.Product);
                         x = 28;
@@ -169,25 +169,25 @@ namespace IXRIVAN.Activities
         /// Stored as XML in this intent; a missing or unreadable value is logged and a new empty
         /// invoice is returned.
         /// </summary>
-        public CLSPishFactor Factor
+        public ClsPishFactor Factor
         {
             get
             {
                 try
                 {
-                    return CLSPishFactor.FromXML(Intent.GetStringExtra("PishFactorCLS"));
+                    return ClsPishFactor.FromXml(Intent.GetStringExtra("PishFactorCLS"));
                 }
                 catch (System.Exception ex)
                 {
                     DAL.Loger.StartLog(ex);
-                    return new CLSPishFactor();
+                    return new ClsPishFactor();
                 }
             }
             set
             {
                 try
                 {
-                    Intent.PutExtra("PishFactorCLS", value.ToXML());
+                    Intent.PutExtra("PishFactorCLS", value.ToXml());
                 }
                 catch (System.Exception ex)
                 {
@@ -195,26 +195,26 @@ namespace IXRIVAN.Activities
                 }
             }
         }
-        public CLSReception Reception
+        public ClsReception Reception
         {
             get
             {
 
                 try
                 {
-                    return CLSReception.FromXML(Intent.GetStringExtra("ReceptionCLS"));
+                    return ClsReception.FromXml(Intent.GetStringExtra("ReceptionCLS"));
                 }
                 catch (System.Exception ex)
                 {
                     DAL.Loger.StartLog(ex);
-                    return new CLSReception();
+                    return new ClsReception();
                 }
             }
             set
             {
                 try
                 {
-                    Intent.PutExtra("ReceptionCLS", value.ToXML());
+                    Intent.PutExtra("ReceptionCLS", value.ToXml());
                 }
                 catch (System.Exception ex)
                 {

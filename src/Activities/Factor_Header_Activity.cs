@@ -75,7 +75,7 @@ namespace IXRIVAN.Activities
 
                 // Positions above zero map to price level Position - 1. Position 0 leaves the
                 // prices as they are.
-                CLSPishFactor Cls = Factor;
+                ClsPishFactor Cls = Factor;
                 if (this.priceLevel.SelectedItemPosition != 0)
                 {
                     Cls.ChangePriceLevel(this.priceLevel.SelectedItemPosition - 1);
@@ -105,14 +105,14 @@ namespace IXRIVAN.Activities
 
                 if (HID > 0)
                 {
-                    CLSPishFactor CLS = Factor;
-                    CLS.HID = HID;
+                    ClsPishFactor CLS = Factor;
+                    CLS.HId = HID;
                     this.Factor = CLS;
                 }
 
                 // An invoice without a customer opens the customer picker in select mode. The
                 // result comes back to OnActivityResult with request code 1.
-                if (Factor.HID <= 0)
+                if (Factor.HId <= 0)
                 {
                     Intent I = new Intent(this, typeof(Customer_List_Activity));
                     I.PutExtra("SelectMode", "true");
@@ -169,7 +169,7 @@ namespace IXRIVAN.Activities
 
             // Only an invoice with ISTemp true can be saved. A final invoice gets a reprint button
             // instead, and the draft button is hidden.
-            if (Factor.ISTemp == true)
+            if (Factor.IsTemp == true)
             {
                 _btn_factor_save.Click += btn_factor_save_Click;
                 _btn_factor_save_temp.Click += btn_factor_save_temp_Click;
@@ -202,7 +202,7 @@ namespace IXRIVAN.Activities
             Factor.Discount = Discount;
             _factor_discount_percent_value.SetText(Discount_Percent.ToString(), TextView.BufferType.Normal);
 
-            _factor_number_value.SetText(Factor.ID2.ToString(), TextView.BufferType.Normal);
+            _factor_number_value.SetText(Factor.Id2.ToString(), TextView.BufferType.Normal);
 
             ArrayAdapter levelAdapter = ArrayAdapter.CreateFromResource(this, Resource.Array.sanf_param, Resource.Layout.support_simple_spinner_item);
             levelAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
@@ -222,7 +222,7 @@ namespace IXRIVAN.Activities
         {
             if (e.Position != 0)
             {
-                CLSPishFactor CLS = Factor;
+                ClsPishFactor CLS = Factor;
                 CLS.ChangePriceLevel(e.Position -1);
                 Factor = CLS;
 
@@ -240,7 +240,7 @@ namespace IXRIVAN.Activities
         {
             Intent i = new Intent(this, typeof(RPT_Sanad_Det_Activity));
 
-            i.PutExtra("CustomerID", Factor.HID.ToString());
+            i.PutExtra("CustomerID", Factor.HId.ToString());
             i.PutExtra("HesabType", 1.ToString());
 
             StartActivity(i);
@@ -252,11 +252,11 @@ namespace IXRIVAN.Activities
         /// </summary>
         void UpdateBeforeAfter()
         {
-            CLSReception reception = new CLSReception(Factor.ReceptionID);
+            ClsReception reception = new ClsReception(Factor.ReceptionId);
 
             this.beforeAccount.Text = Factor.Cus.Account.ToString("N0");
 
-            if (Factor.ReceptionID > 0)
+            if (Factor.ReceptionId > 0)
             {
                 this.afterAccount.Text = (Factor.Cus.Account - Factor.Sum + reception.Sum).ToString("N0");
             }
@@ -294,10 +294,10 @@ namespace IXRIVAN.Activities
                 value = Math.Round(value, 3);
                 Discount_Percent = value;
 
-                CLSPishFactor CLS = Factor;
+                ClsPishFactor CLS = Factor;
                 CLS.Discount = Discount;
 
-                if (CLS.ISTemp == true) { await CLS.AutoSaveOnThread(); }
+                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
                 Factor = CLS;
 
                 await RefreshForm();
@@ -359,13 +359,13 @@ namespace IXRIVAN.Activities
             try
             {
 
-                CLSPishFactor CLS = Factor;
+                ClsPishFactor CLS = Factor;
                 this._factor_date_value.SetText(new PersianCalendar(CLS.Date).ToString(), TextView.BufferType.Normal);
                 this._factor_time_value1.SetText(CLS.Date.Hour.ToString() + ":" + CLS.Date.Minute.ToString(), TextView.BufferType.Normal);
 
-                CLSCustomerDetail Cust = CLSCustomerDetail.GetCust(CLS.HID);
+                ClsCustomerDetail Cust = ClsCustomerDetail.GetCust(CLS.HId);
 
-                this._factor_taraf_hesab_value.SetText(Cust.NAME + " " + Cust.Family, TextView.BufferType.Normal);
+                this._factor_taraf_hesab_value.SetText(Cust.Name + " " + Cust.Family, TextView.BufferType.Normal);
                 this._factor_description_value.SetText(CLS.Description, TextView.BufferType.Normal);
                 // This runs after the box has been set from CLS.Description. It copies back the
                 // trimmed text run through Text.FixString.
@@ -394,7 +394,7 @@ namespace IXRIVAN.Activities
                 UpdateBeforeAfter();
 
 
-                if (CLS.ISTemp == true) { await CLS.AutoSaveOnThread(); }
+                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
                 Factor = CLS;
             }
             catch (Exception ex)
@@ -476,10 +476,10 @@ namespace IXRIVAN.Activities
         {
             try
             {
-                CLSPishFactor CLS = Factor;
-                CLSReception reception = new CLSReception(CLS.ReceptionID);
+                ClsPishFactor CLS = Factor;
+                ClsReception reception = new ClsReception(CLS.ReceptionId);
 
-                IXRIVAN.Classes.Printer printer = new Printer(CLS.PrintStyle(reception.Sum));
+                IXRIVAN.Classes.Printer printer = new Printer(CLS.GetPrintStyle(reception.Sum));
                 printer.Print();
             }
             catch (Exception ex) { Loger.StartLog(ex); }
@@ -493,14 +493,14 @@ namespace IXRIVAN.Activities
             try
             {
 
-                CLSPishFactor CLS = Factor;
+                ClsPishFactor CLS = Factor;
                 // With no customer and CloseAfter true, the save is refused and the picker is
                 // reopened.
-                if ((CLS.HID <= 0) && (CloseAfter))
+                if ((CLS.HId <= 0) && (CloseAfter))
                 {
                     Toast.MakeText(sender, "طرف حساب فاکتور انتخاب نشده است!", ToastLength.Long).Show();
 
-                    if (CLS.HID <= 0)
+                    if (CLS.HId <= 0)
                     {
                         Intent I = new Intent(sender, typeof(Customer_List_Activity));
                         I.PutExtra("SelectMode", "true");
@@ -519,34 +519,34 @@ namespace IXRIVAN.Activities
                     return false;
                 }
 
-                CLSReception rec = Reception;
+                ClsReception rec = Reception;
 
-                CLS.UserACCID = LoginInfo.GetUserAccId();
+                CLS.UserAccid = LoginInfo.GetUserAccId();
 
                 CLS.Description = Description;
                 CLS.Discount = Discount;
-                CLS.ID2 = ID2;
+                CLS.Id2 = ID2;
 
                 // ISTemp only moves from true to false here. A final invoice or payment never
                 // becomes a draft again.
-                if (CLS.ISTemp == true)
+                if (CLS.IsTemp == true)
                 {
-                    CLS.ISTemp = ISTemp;
+                    CLS.IsTemp = ISTemp;
                 }
 
                 // The payment record is tied to this invoice's customer and date. Its description
                 // carries the invoice number ID2.
-                rec.IDCustomer = CLS.HID;
+                rec.IdCustomer = CLS.HId;
                 rec.Date = CLS.Date;
-                rec.Description = "فروش (" + CLS.ID2.ToString() + ")";
-                rec.IDUser = (short)LoginInfo.GetUserAccId();
+                rec.Description = "فروش (" + CLS.Id2.ToString() + ")";
+                rec.IdUser = (short)LoginInfo.GetUserAccId();
 
-                if (rec.ISTemp == true)
+                if (rec.IsTemp == true)
                 {
-                    rec.ISTemp = ISTemp;
+                    rec.IsTemp = ISTemp;
                 }
 
-                if (rec.ISTemp == true)
+                if (rec.IsTemp == true)
                 {
                     if (CloseAfter == true)
                     {
@@ -567,13 +567,13 @@ namespace IXRIVAN.Activities
 
                 // The payment must be saved first, because its GUID and ID are copied into the
                 // invoice before the invoice is saved.
-                CLS.ReceptionGUID = rec.GUID;
-                CLS.ReceptionID = rec.ID;
+                CLS.ReceptionGuid = rec.Guid;
+                CLS.ReceptionId = rec.Id;
 
 
                 if (CloseAfter == true)
                 {
-                    if (CLS.ISTemp == true)
+                    if (CLS.IsTemp == true)
                     {
                         CLS.Save();
                     }
@@ -589,7 +589,7 @@ namespace IXRIVAN.Activities
                 }
                 else
                 {
-                    if (CLS.ISTemp == true)
+                    if (CLS.IsTemp == true)
                     {
                         await CLS.AutoSaveOnThread();
                     }
@@ -600,16 +600,16 @@ namespace IXRIVAN.Activities
 
                 if (CloseAfter == true)
                 {
-                    if (CLS.ISTemp == false)
+                    if (CLS.IsTemp == false)
                     {
-                        Printer printer = new Printer(CLS.PrintStyle(rec.Sum));
+                        Printer printer = new Printer(CLS.GetPrintStyle(rec.Sum));
                         printer.Print();
 
                         // The payment slip is printed only when the invoice has a linked payment
                         // record.
-                        if (CLS.ReceptionID > 0)
+                        if (CLS.ReceptionId > 0)
                         {
-                            Printer printer1 = new Printer(rec.PrintStyle());
+                            Printer printer1 = new Printer(rec.GetPrintStyle());
                             printer1.Print();
                         }
                     }
@@ -632,40 +632,40 @@ namespace IXRIVAN.Activities
         /// Each get deserializes a fresh copy from the intent extra. Changes are lost unless they
         /// are assigned back through set.
         /// </summary>
-        public CLSPishFactor Factor
+        public ClsPishFactor Factor
         {
             get
             {
                 try
                 {
-                    return CLSPishFactor.FromXML(this.Parent.Intent.GetStringExtra("PishFactorCLS"));
+                    return ClsPishFactor.FromXml(this.Parent.Intent.GetStringExtra("PishFactorCLS"));
                 }
-                catch (Exception ex) { Loger.StartLog(ex); return new CLSPishFactor(); }
+                catch (Exception ex) { Loger.StartLog(ex); return new ClsPishFactor(); }
             }
             set
             {
                 try
                 {
-                    this.Parent.Intent.PutExtra("PishFactorCLS", value.ToXML());
+                    this.Parent.Intent.PutExtra("PishFactorCLS", value.ToXml());
                 }
                 catch (Exception ex) { Loger.StartLog(ex); }
             }
         }
-        public CLSReception Reception
+        public ClsReception Reception
         {
             get
             {
                 try
                 {
-                    return CLSReception.FromXML(this.Parent.Intent.GetStringExtra("ReceptionCLS"));
+                    return ClsReception.FromXml(this.Parent.Intent.GetStringExtra("ReceptionCLS"));
                 }
-                catch (Exception ex) { Loger.StartLog(ex); return new CLSReception(); }
+                catch (Exception ex) { Loger.StartLog(ex); return new ClsReception(); }
             }
             set
             {
                 try
                 {
-                    this.Parent.Intent.PutExtra("ReceptionCLS", value.ToXML());
+                    this.Parent.Intent.PutExtra("ReceptionCLS", value.ToXml());
                 }
                 catch (Exception ex) { Loger.StartLog(ex); }
             }
@@ -683,10 +683,10 @@ namespace IXRIVAN.Activities
                     int HID = 0;
                     int.TryParse(data.GetStringExtra("SelectedID"), out HID);
 
-                    CLSPishFactor CLS = Factor;
-                    CLS.HID = HID;
+                    ClsPishFactor CLS = Factor;
+                    CLS.HId = HID;
 
-                    if (CLS.ISTemp == true) { await CLS.AutoSaveOnThread(); }
+                    if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
                     Factor = CLS;
 
                     await RefreshForm();
@@ -717,7 +717,7 @@ namespace IXRIVAN.Activities
                         double V2QT = data.GetStringExtra("PishFactor_QT2").Parameter2float();
                         short VID = (short)data.GetStringExtra("PishFactor_VID").Parameter2int();
 
-                        CLSPishfactorDetails items = new CLSPishfactorDetails(0, PRDID, qt, Price, DptID, description, discount, VID, V2QT, 0, "") ;
+                        ClsPishfactorDetails items = new ClsPishfactorDetails(0, PRDID, qt, Price, DptID, description, discount, VID, V2QT, 0, "") ;
 
                         await RefreshForm();
                     }
@@ -765,9 +765,9 @@ namespace IXRIVAN.Activities
                         this._factor_discount_value.SetText(value.ToString(), TextView.BufferType.Normal);
                     }
 
-                    CLSPishFactor cls = Factor;
+                    ClsPishFactor cls = Factor;
                     cls.Discount = Discount;
-                    if (cls.ISTemp == true) { cls.AutoSaveOnThread(); }
+                    if (cls.IsTemp == true) { cls.AutoSaveOnThread(); }
                     Factor = cls;
 
                     RefreshForm();
@@ -850,22 +850,22 @@ namespace IXRIVAN.Activities
             {
                 switch (Factor.FactorType)
                 {
-                    case ENFactorType.Sell:
+                    case FactorTypes.Sell:
                         this.Window.SetTitle( "فاکتور فروش");
                         break;
-                    case ENFactorType.Buy:
+                    case FactorTypes.Buy:
                         this.Window.SetTitle( "فاکتور خرید");
                         break;
-                    case ENFactorType.BackBuy:
+                    case FactorTypes.BackBuy:
                         this.Window.SetTitle( "فاکتور مرجوعی خرید");
                         break;
-                    case ENFactorType.BackSell:
+                    case FactorTypes.BackSell:
                         this.Window.SetTitle("فاکتور مرجوعی فروش");
                         break;
-                    case ENFactorType.Zayeat:
+                    case FactorTypes.Zayeat:
                         this.Window.SetTitle("ضایعات");
                         break;
-                    case ENFactorType.PishFactor:
+                    case FactorTypes.PishFactor:
                         this.Window.SetTitle("پیش فاکتور فروش");
                         break;
                     default:
@@ -882,7 +882,7 @@ namespace IXRIVAN.Activities
         /// </summary>
         public void SetDescriptionText(string value)
         {
-            CLSPishFactor cls = this.Factor;
+            ClsPishFactor cls = this.Factor;
             if (!string.IsNullOrEmpty(cls.Description))
             {
                 cls.Description = cls.Description + "\n" + value;

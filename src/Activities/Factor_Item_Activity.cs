@@ -36,7 +36,7 @@ namespace IXRIVAN.Activities
 
         }
         #region "Fields"
-        private CLSPRDVahedMulti _MultiVahed = new CLSPRDVahedMulti();
+        private ClsprdVahedMulti _MultiVahed = new ClsprdVahedMulti();
         private Button btn_save_factor_det;
         private EditText _factordet_prd_code_value;
         private EditText _factordet_discount_Percent_value;
@@ -130,44 +130,44 @@ namespace IXRIVAN.Activities
             {
                 // Nothing happens until a product is chosen, since a product with ID 0 has no sell
                 // levels to cycle.
-                var prds = new CLSProducts(_PRDID);
+                var prds = new ClsProducts(_PRDID);
                 if (prds == null) { return; };
-                if (prds.ID == 0) { return; };
+                if (prds.Id == 0) { return; };
                 // Each tap moves the price to the next sell level, from 1 through 8, and any price
                 // not found among levels 1 to 7 (including level 8 or a manual price) returns to
                 // level 1. When two levels share a price, the cycle never gets past the first of
                 // them.
-                if (prds.sell1 == UnitPrice)
+                if (prds.Sell1 == UnitPrice)
                 {
-                    UnitPrice = prds.sell2;
+                    UnitPrice = prds.Sell2;
                 }
-                else if (prds.sell2 == UnitPrice)
+                else if (prds.Sell2 == UnitPrice)
                 {
-                    UnitPrice = prds.sell3;
+                    UnitPrice = prds.Sell3;
                 }
-                else if (prds.sell3 == UnitPrice)
+                else if (prds.Sell3 == UnitPrice)
                 {
-                    UnitPrice = prds.sell4;
+                    UnitPrice = prds.Sell4;
                 }
-                else if (prds.sell4 == UnitPrice)
+                else if (prds.Sell4 == UnitPrice)
                 {
-                    UnitPrice = prds.sell5;
+                    UnitPrice = prds.Sell5;
                 }
-                else if (prds.sell5 == UnitPrice)
+                else if (prds.Sell5 == UnitPrice)
                 {
-                    UnitPrice = prds.sell6;
+                    UnitPrice = prds.Sell6;
                 }
-                else if (prds.sell6 == UnitPrice)
+                else if (prds.Sell6 == UnitPrice)
                 {
-                    UnitPrice = prds.sell7;
+                    UnitPrice = prds.Sell7;
                 }
-                else if (prds.sell7 == UnitPrice)
+                else if (prds.Sell7 == UnitPrice)
                 {
-                    UnitPrice = prds.sell8;
+                    UnitPrice = prds.Sell8;
                 }
                 else
                 {
-                    UnitPrice = prds.sell1;
+                    UnitPrice = prds.Sell1;
                 }
 
             }
@@ -200,21 +200,21 @@ namespace IXRIVAN.Activities
                     // product through PRDID; the price is always reset to the first sell level
                     // here, so any price from the caller must be applied after this.
                     _PRDID = value;
-                    var prds = new CLSProducts(PRDID);
-                    _factordet_prd_name_value.SetText(prds.name, TextView.BufferType.Normal);
-                    _factordet_price_value.SetText(prds.sell1.ToString(), TextView.BufferType.Normal);
+                    var prds = new ClsProducts(PRDID);
+                    _factordet_prd_name_value.SetText(prds.Name, TextView.BufferType.Normal);
+                    _factordet_price_value.SetText(prds.Sell1.ToString(), TextView.BufferType.Normal);
                     // The code field's handler is detached while its text is written, otherwise
                     // setting the code would look the product up again and re-enter this setter.
                     _factordet_prd_code_value.TextChanged -= textChanged;
-                    _factordet_prd_code_value.SetText(prds.ID_PRODUCTS, TextView.BufferType.Normal);
+                    _factordet_prd_code_value.SetText(prds.IdProducts, TextView.BufferType.Normal);
                     _factordet_prd_code_value.SetSelection(_factordet_prd_code_value.Length());
                     _factordet_prd_code_value.TextChanged += textChanged;
-                    _MultiVahed = new CLSPRDVahedMulti(PRDID);
+                    _MultiVahed = new ClsprdVahedMulti(PRDID);
 
                     // A second unit is offered only when it exists and converts by a factor other
                     // than 0 or 1; otherwise the second quantity box is hidden and its value stays
                     // whatever was last typed.
-                    if (_MultiVahed.V2ID > 0 && _MultiVahed.V2QT > 0 && _MultiVahed.V2QT != 1)
+                    if (_MultiVahed.V2Id > 0 && _MultiVahed.V2Qt > 0 && _MultiVahed.V2Qt != 1)
                     {
                         _factordet_v2name_lbl.SetText(_MultiVahed.V2Name, TextView.BufferType.Normal);
                         _factordet_v1name_lbl.SetText(_MultiVahed.V1Name, TextView.BufferType.Normal);
@@ -253,7 +253,7 @@ namespace IXRIVAN.Activities
                 {
                     // With no depot passed in, the logged-in user's depot is used; Abs keeps the
                     // id positive when the stored value is negative.
-                    _DPTID = Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID);
+                    _DPTID = Abs(new ClsUser(LoginInfo.GetUserAccId()).DepotId);
                 }
 
                 _factordet_qt1_value.RequestFocus();
@@ -282,7 +282,7 @@ namespace IXRIVAN.Activities
                 {
                     // For example 3 in the second unit with V2QT of 12 gives a main quantity of
                     // 36.
-                    Quantity = Quantity2 * _MultiVahed.V2QT;
+                    Quantity = Quantity2 * _MultiVahed.V2Qt;
                 }
                 RefreshSum();
             }
@@ -298,9 +298,9 @@ namespace IXRIVAN.Activities
             {
                 // The V2QT > 0 check avoids a division by zero for products without a second unit;
                 // 36 with V2QT of 12 gives 3.
-                if (_factordet_qt1_value.IsFocused && _MultiVahed.V2QT > 0)
+                if (_factordet_qt1_value.IsFocused && _MultiVahed.V2Qt > 0)
                 {
-                    Quantity2 = Quantity / _MultiVahed.V2QT;
+                    Quantity2 = Quantity / _MultiVahed.V2Qt;
                 }
                 RefreshSum();
             }
@@ -320,42 +320,42 @@ namespace IXRIVAN.Activities
                 // less 100 shows 2,402. The text is written before the product check so the total
                 // updates even with no product chosen.
                 _factordet_sum_value.Text = (Round(Quantity * (double)UnitPrice) - (double)Discount).ToString("N0");
-                var prds = new CLSProducts(PRDID);
+                var prds = new ClsProducts(PRDID);
                 if (prds == null) { return; };
-                if (prds.ID <= 0) { return; };
+                if (prds.Id <= 0) { return; };
                 // The label names whichever sell level matches the current price, checked from
                 // level 1 down, so when two levels hold the same price the lower one is shown.
-                if (prds.sell1 == UnitPrice)
+                if (prds.Sell1 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell1Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell1Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell2 == UnitPrice)
+                else if (prds.Sell2 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell2Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell2Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell3 == UnitPrice)
+                else if (prds.Sell3 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell3Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell3Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell4 == UnitPrice)
+                else if (prds.Sell4 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell4Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell4Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell5 == UnitPrice)
+                else if (prds.Sell5 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell5Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell5Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell6 == UnitPrice)
+                else if (prds.Sell6 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell6Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell6Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell7 == UnitPrice)
+                else if (prds.Sell7 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell7Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell7Title, TextView.BufferType.Normal);
                 }
-                else if (prds.sell8 == UnitPrice)
+                else if (prds.Sell8 == UnitPrice)
                 {
-                    _factordet_price_lbl_8.SetText(CLSProducts.Sell8Title, TextView.BufferType.Normal);
+                    _factordet_price_lbl_8.SetText(ClsProducts.Sell8Title, TextView.BufferType.Normal);
                 }
                 else
                 {
@@ -637,7 +637,7 @@ namespace IXRIVAN.Activities
                 intent.PutExtra("PishFactorDets_Discount", Discount.ToString());
                 // The second unit's id is sent even when that unit is hidden, in which case it may
                 // be 0.
-                intent.PutExtra("PishFactor_VID", _MultiVahed.V2ID.ToString());
+                intent.PutExtra("PishFactor_VID", _MultiVahed.V2Id.ToString());
                 intent.PutExtra("PishFactor_QT2", Quantity2.ToString());
                 // The result is built before validation but returned only when the line passes,
                 // and the screen stays open otherwise.
@@ -658,7 +658,7 @@ namespace IXRIVAN.Activities
         {
             try
             {
-                Intent i = new Intent(this, typeof(IXRIVAN.Activities.Product_List_Activity));
+                Intent i = new Intent(this, typeof(IXRIVAN.Product_List_Activity));
 
 
                 // The list is opened in selection mode and reports the picked id back through
@@ -762,10 +762,10 @@ namespace IXRIVAN.Activities
             // place.
             if (_factordet_prd_code_value.IsFocused && _factordet_prd_code_value.Text.Trim() != "")
             {
-                var dt = new CLSProducts(Text.FixString(_factordet_prd_code_value.Text).Trim());
-                if (dt.ID > 0 && dt.name != null && dt.name.Trim() != "")
+                var dt = new ClsProducts(Text.FixString(_factordet_prd_code_value.Text).Trim());
+                if (dt.Id > 0 && dt.Name != null && dt.Name.Trim() != "")
                 {
-                    PRDID = dt.ID;
+                    PRDID = dt.Id;
                 }
             }
         }

@@ -60,9 +60,9 @@ namespace IXRIVAN.Activities
                     ID = this.Parent.Intent.GetIntExtra("PishFactor_ID", 0);
                 }
 
-                if (Factor.ID != ID)
+                if (Factor.Id != ID)
                 {
-                    Factor = new CLSPishFactor(ID);
+                    Factor = new ClsPishFactor(ID);
                 }
 
                 Aghlam_ListView = (ListView)FindViewById(Resource.Id.factor_items_aghlam_listview);
@@ -71,7 +71,7 @@ namespace IXRIVAN.Activities
 
                 // Lines can be added only to a draft. For a final invoice the add button is
                 // hidden.
-                if (Factor.ISTemp == true)
+                if (Factor.IsTemp == true)
                 {
                     Button btn_add_prd2factor = this.FindViewById<Button>(Resource.Id.factor_items_btn_add_prd2_factor);
                     btn_add_prd2factor.Click += btn_add_prd2factor_Click;
@@ -134,20 +134,20 @@ namespace IXRIVAN.Activities
                         double V2QT = data.GetStringExtra("PishFactor_QT2").Parameter2float();
                         short VID = (short)data.GetStringExtra("PishFactor_VID").Parameter2int();
 
-                        CLSPishfactorDetails items = new CLSPishfactorDetails(0, PRDID, qt, Price, DptID, description, discount, VID, V2QT, 0, "");
+                        ClsPishfactorDetails items = new ClsPishfactorDetails(0, PRDID, qt, Price, DptID, description, discount, VID, V2QT, 0, "");
 
                         if (requestCode == 2)
                         {
-                            CLSPishFactor cls = Factor;
+                            ClsPishFactor cls = Factor;
                             cls.Items.Add(items);
-                            if (cls.ISTemp == true) { cls.AutoSaveOnThread(); }
+                            if (cls.IsTemp == true) { cls.AutoSaveOnThread(); }
                             Factor = cls;
                         }
                         else
                         {
-                            CLSPishFactor cls = Factor;
+                            ClsPishFactor cls = Factor;
                             cls.Items[_Index] = items;
-                            if (cls.ISTemp == true) { cls.AutoSaveOnThread(); }
+                            if (cls.IsTemp == true) { cls.AutoSaveOnThread(); }
                             Factor = cls;
                         }
                         List_PishFactor_Details();
@@ -161,21 +161,21 @@ namespace IXRIVAN.Activities
         /// Each get deserializes a fresh copy, so edited items must be assigned back through set to
         /// persist.
         /// </summary>
-        public CLSPishFactor Factor
+        public ClsPishFactor Factor
         {
             get
             {
                 try
                 {
-                    return CLSPishFactor.FromXML(this.Parent.Intent.GetStringExtra("PishFactorCLS"));
+                    return ClsPishFactor.FromXml(this.Parent.Intent.GetStringExtra("PishFactorCLS"));
                 }
-                catch (Exception ex) { Loger.StartLog(ex); return new CLSPishFactor(); }
+                catch (Exception ex) { Loger.StartLog(ex); return new ClsPishFactor(); }
             }
             set
             {
                 try
                 {
-                    this.Parent.Intent.PutExtra("PishFactorCLS", value.ToXML());
+                    this.Parent.Intent.PutExtra("PishFactorCLS", value.ToXml());
                 }
                 catch (Exception ex) { Loger.StartLog(ex); }
             }
@@ -204,17 +204,17 @@ namespace IXRIVAN.Activities
 
                 // Reads the line from the stored invoice. Its fields are passed to the editor as
                 // strings, under the same keys OnActivityResult reads back.
-                CLSPishfactorDetails p = Factor.Items[e.Position];
+                ClsPishfactorDetails p = Factor.Items[e.Position];
 
                 Intent factor_item_Page = new Intent(this, typeof(Factor_Item_Activity));
                 factor_item_Page.PutExtra("PishFactorDets_Description", p.Description);
-                factor_item_Page.PutExtra("PishFactorDets_DPTID", p.DepotID.ToString());
-                factor_item_Page.PutExtra("PishFactorDets_PRDID", p.ProductID.ToString());
+                factor_item_Page.PutExtra("PishFactorDets_DPTID", p.DepotId.ToString());
+                factor_item_Page.PutExtra("PishFactorDets_PRDID", p.ProductId.ToString());
                 factor_item_Page.PutExtra("PishFactorDets_UnitPrice", p.Price.ToString());
                 factor_item_Page.PutExtra("PishFactorDets_QT", p.Quantity.ToString());
                 factor_item_Page.PutExtra("PishFactorDets_Discount", p.Discount.ToString());
-                factor_item_Page.PutExtra("PishFactor_VID", p.VID.ToString());
-                factor_item_Page.PutExtra("PishFactor_QT2", p.V2QT.ToString());
+                factor_item_Page.PutExtra("PishFactor_VID", p.Vid.ToString());
+                factor_item_Page.PutExtra("PishFactor_QT2", p.V2Qt.ToString());
 
                 _Index = e.Position;
                 this.StartActivityForResult(factor_item_Page, 3);

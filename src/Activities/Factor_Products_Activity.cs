@@ -39,9 +39,9 @@ namespace IXRIVAN.Activities
             }
             else
             {
-                CLSPrdGroup SelectedGroup = ((ProductsGroupAdapter)_ProductsGroup.Adapter)[e.Position];
-                List<CLSPrdGroup> childGroups = Cache.Product_Groups.Where(x => x.IsChildOf(SelectedGroup.ID)).ToList();
-                List<CLSProducts> tempProducts = Cache.Products.Where(x => x.ID_GROUP == SelectedGroup.ID).ToList();
+                ClsPrdGroup SelectedGroup = ((ProductsGroupAdapter)_ProductsGroup.Adapter)[e.Position];
+                List<ClsPrdGroup> childGroups = Cache.ProductGroups.Where(x => x.IsChildOf(SelectedGroup.Id)).ToList();
+                List<ClsProducts> tempProducts = Cache.Products.Where(x => x.IdGroup == SelectedGroup.Id).ToList();
                 tempProducts.AddRange(Cache.Products.Where(x => x.IsInGroup(childGroups)));
 
                 effectiveProducts = tempProducts;
@@ -187,8 +187,8 @@ namespace IXRIVAN.Activities
         }
         void SetupProductsGroupListView()
         {
-            List<CLSPrdGroup> retVal = new List<CLSPrdGroup>();
-            List<CLSPrdGroup> ProductsGrps = CLSPrdGroup.GetAll();
+            List<ClsPrdGroup> retVal = new List<ClsPrdGroup>();
+            List<ClsPrdGroup> ProductsGrps = ClsPrdGroup.GetAll();
             _ProductsGroup.ChoiceMode = ChoiceMode.Single;
             _ProductsGroup.ItemClick += OnGroupDrawerClick;
             RunOnUiThread(() => { _ProductsGroup.Adapter = new ProductsGroupAdapter(this); });
@@ -248,25 +248,25 @@ namespace IXRIVAN.Activities
         /// The invoice lives as XML in the parent tab host's intent, so all tabs read and write the
         /// same copy; each get parses a new object.
         /// </summary>
-        public CLSPishFactor Factor
+        public ClsPishFactor Factor
         {
             get
             {
                 try
                 {
-                    return CLSPishFactor.FromXML(Parent.Intent.GetStringExtra("PishFactorCLS"));
+                    return ClsPishFactor.FromXml(Parent.Intent.GetStringExtra("PishFactorCLS"));
                 }
                 catch (System.Exception ex)
                 {
                     DAL.Loger.StartLog(ex);
-                    return new CLSPishFactor();
+                    return new ClsPishFactor();
                 }
             }
             set
             {
                 try
                 {
-                    Parent.Intent.PutExtra("PishFactorCLS", value.ToXML());
+                    Parent.Intent.PutExtra("PishFactorCLS", value.ToXml());
                 }
                 catch (System.Exception ex)
                 {
@@ -280,10 +280,10 @@ namespace IXRIVAN.Activities
         {
             try
             {
-                CLSPishFactor cls = Factor;
+                ClsPishFactor cls = Factor;
                 // Only temporary invoices are auto-saved; the result is written back so other tabs
                 // see any changes made by the save.
-                if (cls.ISTemp)
+                if (cls.IsTemp)
                     await cls.AutoSaveOnThread();
                 Factor = cls;
             }
@@ -299,28 +299,27 @@ namespace IXRIVAN.Activities
         {
             // Before the options menu exists viewMode is null, so the saved setting picks the
             // mode; after that the button's mode picks it.
-            CLSSetting temp = new CLSSetting("DefaultViewMode".ToLower());
+            ClsSetting temp = new ClsSetting("DefaultViewMode".ToLower());
             if (viewMode == null)
                 SetAdapterFirstTime(temp);
             else
                 SetAdapterRecuring(temp);
             
         }
-        private void SetAdapterFirstTime(CLSSetting temp)
+        private void SetAdapterFirstTime(ClsSetting temp)
         {
             try
             {
-                // An empty setting defaults to LargeGrid and app settings are reloaded so the
-                // lookup below finds it.
+                // An empty setting defaults to LargeGrid and is saved so the lookup below finds
+                // it.
                 if (string.IsNullOrEmpty(temp.Value))
                 {
                     temp.Value = "LargeGrid";
                     temp.Save();
-                    Cache.RefreshAppSettings();
                 }
-                // First throws when no matching setting is cached, and the catch then applies the
+                // First throws when no matching setting is stored, and the catch then applies the
                 // fallback layout.
-                temp = Cache.Settings.Where(x => x.Name == "DefaultViewMode".ToLower()).First();
+                temp = ClsSetting.GetAll().Where(x => x.Name == "DefaultViewMode".ToLower()).First();
                 switch (temp.Value)
                 {
                     case "LargeGrid":
@@ -350,7 +349,6 @@ namespace IXRIVAN.Activities
                         effectiveViewMode = ViewMode.List;
                         break;
                 }
-                Cache.RefreshAppSettingsAsync();
             }
             catch(System.Exception ex)
             {
@@ -362,11 +360,10 @@ namespace IXRIVAN.Activities
                 temp.Value = "LargeGrid";
                 temp.Save();
                 effectiveViewMode = ViewMode.GridLarge;
-                Cache.RefreshAppSettingsAsync();
                 Loger.StartLog(ex);
             }
         }
-        private void SetAdapterRecuring(CLSSetting temp)
+        private void SetAdapterRecuring(ClsSetting temp)
         {
             switch (viewMode.Mode)
             {
@@ -392,9 +389,8 @@ namespace IXRIVAN.Activities
                     temp.Save();
                     break;
             }
-            Cache.RefreshAppSettingsAsync();
         }
         
-        List<CLSProducts> effectiveProducts;
+        List<ClsProducts> effectiveProducts;
     }
 }

@@ -29,12 +29,12 @@ namespace IXRIVAN.Adapters
     {
         private ProductFilter filter;
         private Android.App.Activity context;
-        private IEnumerable<CLSProducts> originalList;
+        private IEnumerable<ClsProducts> originalList;
         private RecyclerView recycler;
         private bool isEditing;
 
         public event ClickEventHandler Click;
-        public List<CLSProducts> Items { get; set; }
+        public List<ClsProducts> Items { get; set; }
 
 
         public override int ItemCount
@@ -57,7 +57,7 @@ namespace IXRIVAN.Adapters
             }
         }
 
-        public MediumGridProductListAdapter(IEnumerable<CLSProducts> products, Activity context, RecyclerView recycler)
+        public MediumGridProductListAdapter(IEnumerable<ClsProducts> products, Activity context, RecyclerView recycler)
         {
             try
             {
@@ -82,16 +82,16 @@ namespace IXRIVAN.Adapters
             var viewHolder = holder as MediumGridProductViewHolder;
 
             var item = Items[position];
-            var vahed = Cache.MultiVahed.Where(x => x.PRDID == item.ID).FirstOrDefault();
+            var vahed = new ClsprdVahedMulti(item.Id);
 
             // Each control stores the product id as a string, keyed by its own view id. The click
             // and text handlers read the id back from here instead of from the position.
-            viewHolder.Minus.SetTag(viewHolder.Minus.Id, item.ID.ToString());
-            viewHolder.Plus.SetTag(viewHolder.Plus.Id, item.ID.ToString());
-            viewHolder.OrderCount.SetTag(viewHolder.OrderCount.Id, item.ID.ToString());
-            viewHolder.Minus2.SetTag(viewHolder.Minus2.Id, item.ID.ToString());
-            viewHolder.Plus2.SetTag(viewHolder.Plus2.Id, item.ID.ToString());
-            viewHolder.OrderCount2.SetTag(viewHolder.OrderCount2.Id, item.ID.ToString());
+            viewHolder.Minus.SetTag(viewHolder.Minus.Id, item.Id.ToString());
+            viewHolder.Plus.SetTag(viewHolder.Plus.Id, item.Id.ToString());
+            viewHolder.OrderCount.SetTag(viewHolder.OrderCount.Id, item.Id.ToString());
+            viewHolder.Minus2.SetTag(viewHolder.Minus2.Id, item.Id.ToString());
+            viewHolder.Plus2.SetTag(viewHolder.Plus2.Id, item.Id.ToString());
+            viewHolder.OrderCount2.SetTag(viewHolder.OrderCount2.Id, item.Id.ToString());
 
 
             // Same remove-then-add pattern as below, so a rebound row never stacks click handlers.
@@ -100,8 +100,8 @@ namespace IXRIVAN.Adapters
 
             viewHolder.EditIcon.SetColorFilter(Android.Graphics.Color.DarkOrange);
 
-            viewHolder.Name.Text = item.name;
-            viewHolder.Price.Text = item.sell1.ToString("N0");
+            viewHolder.Name.Text = item.Name;
+            viewHolder.Price.Text = item.Sell1.ToString("N0");
 
             if (!string.IsNullOrEmpty(item.WebImage))
                 Picasso.With(context).Load(item.WebImage).Into(viewHolder.ProductImage);
@@ -139,7 +139,7 @@ namespace IXRIVAN.Adapters
             // The second-unit controls are shown only when the product has a second unit. In that
             // case the description is hidden to make room. Invisible rather than Gone keeps the
             // card layout the same size.
-            if (vahed.V2ID > 0)
+            if (vahed.V2Id > 0)
             {
                 viewHolder.Minus2.Visibility = ViewStates.Visible;
                 viewHolder.Plus2.Visibility = ViewStates.Visible;
@@ -155,7 +155,7 @@ namespace IXRIVAN.Adapters
                 viewHolder.Description.Visibility = ViewStates.Visible;
             }
 
-            viewHolder.Description.Text = item.description;
+            viewHolder.Description.Text = item.Description;
             lock (lockk)
             {
                 // isEditing is raised while the code itself writes the quantity fields. The
@@ -164,10 +164,10 @@ namespace IXRIVAN.Adapters
                 isEditing = true;
                 // Returns 0 when the product has no order line yet. The decimal separator is shown
                 // as "/", and the handlers turn it back before parsing.
-                viewHolder.OrderCount.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity).FirstOrDefault().ToString().Replace(Text.DecimalPoint, "/");
+                viewHolder.OrderCount.Text = Factor.Items.Where(e => e.ProductId == item.Id).Select(e => e.Quantity).FirstOrDefault().ToString().Replace(Text.DecimalPoint, "/");
                 // Shows the quantity in the second unit. For example, with V2QT = 12, a quantity
                 // of 30 shows as 2.50 before the separator is swapped.
-                viewHolder.OrderCount2.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity / vahed.V2QT).FirstOrDefault().ToString("N2").Replace(Text.DecimalPoint, "/");
+                viewHolder.OrderCount2.Text = Factor.Items.Where(e => e.ProductId == item.Id).Select(e => e.Quantity / vahed.V2Qt).FirstOrDefault().ToString("N2").Replace(Text.DecimalPoint, "/");
                 isEditing = false;
             }
         }
@@ -180,21 +180,21 @@ namespace IXRIVAN.Adapters
             var recyclerItem = parent.Parent as View;
             var position = recycler.GetChildAdapterPosition(recyclerItem);
 
-            var who = Factor.Items.Where(x => x.ProductID == Items[position].ID);
-            CLSPishfactorDetails item;
+            var who = Factor.Items.Where(x => x.ProductId == Items[position].Id);
+            ClsPishfactorDetails item;
 
             //if doesn't exist create a new instance else load the existing one
             if (who.Count() == 0)
             {
-                item = new CLSPishfactorDetails();
-                item.ProductID = Items[position].ID;
+                item = new ClsPishfactorDetails();
+                item.ProductId = Items[position].Id;
             }
             else
             {
                 item = who.First();
             }
 
-            var factorItemDialogFragment = FactorItemDialogFragment.NewInstance(item);
+            var factorItemDialogFragment = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(item, Factor.HId);
             factorItemDialogFragment.Show(((AppCompatActivity)context).SupportFragmentManager, "detailPicker");
         }
 
@@ -216,7 +216,7 @@ namespace IXRIVAN.Adapters
             var vh = recycler.GetChildViewHolder(recyclerItem) as MediumGridProductViewHolder;
             var position = recycler.GetChildAdapterPosition(recyclerItem);
 
-            var vahed = Cache.MultiVahed.Where(x => x.PRDID == Items[position].ID).FirstOrDefault();
+            var vahed = new ClsprdVahedMulti(Items[position].Id);
 
             double temp;
             double.TryParse(vh.OrderCount2.Text, out temp);
@@ -226,7 +226,7 @@ namespace IXRIVAN.Adapters
             {
                 isEditing = true;
                 // Converts the second-unit entry to main units. For example, 2.5 × 12 = 30.
-                vh.OrderCount.Text = (temp * vahed.V2QT).ToString();
+                vh.OrderCount.Text = (temp * vahed.V2Qt).ToString();
                 isEditing = false;
             }
 
@@ -234,7 +234,7 @@ namespace IXRIVAN.Adapters
             var TempFactor = Factor;
             // SetQT replaces the quantity instead of adding to it, so the row shows exactly what
             // was typed.
-            TempFactor = SetQT(Items[position].ID, (float)(temp * vahed.V2QT), TempFactor);
+            TempFactor = SetQT(Items[position].Id, (float)(temp * vahed.V2Qt), TempFactor);
             await TempFactor.AutoSaveOnThread();
             Factor = TempFactor;
 
@@ -252,7 +252,7 @@ namespace IXRIVAN.Adapters
             var recyclerItem = parent.Parent as View;
             var vh = recycler.GetChildViewHolder(recyclerItem) as MediumGridProductViewHolder;
             var position = recycler.GetChildAdapterPosition(recyclerItem);
-            var vahed = Cache.MultiVahed.Where(x => x.PRDID == Items[position].ID).FirstOrDefault();
+            var vahed = new ClsprdVahedMulti(Items[position].Id);
 
 
             var viewItem = (EditText)sender;
@@ -269,14 +269,14 @@ namespace IXRIVAN.Adapters
             {
                 isEditing = true;
                 // Mirrors the main quantity into the second unit. For example, 30 / 12 = 2.50.
-                vh.OrderCount2.Text = (QT / vahed.V2QT).ToString("N2");
+                vh.OrderCount2.Text = (QT / vahed.V2Qt).ToString("N2");
                 isEditing = false;
             }
 
             var TempFactor = Factor;
             // A product with no order line yet goes through AddQT. AddQT also drops lines whose
             // quantity is 0 or less.
-            if (TempFactor.Items.Where(x => x.ProductID == ID).Count() == 0)
+            if (TempFactor.Items.Where(x => x.ProductId == ID).Count() == 0)
                 TempFactor = AddQT(ID, QT, TempFactor, true, position);
             else
                 TempFactor = SetQT(ID, QT, TempFactor);
@@ -344,7 +344,7 @@ namespace IXRIVAN.Adapters
                 var viewItem = (PersianTextView)sender;
                 var ID = 0;
                 int.TryParse(viewItem.GetTag(viewItem.Id).ToString(), out ID);
-                var vahed = Cache.MultiVahed.Where(x => x.PRDID == ID).FirstOrDefault();
+                var vahed = new ClsprdVahedMulti(ID);
 
                 // The caption of the tapped control decides the direction: "+" adds one main unit,
                 // and anything else subtracts one.
@@ -354,22 +354,22 @@ namespace IXRIVAN.Adapters
                     TempFactor = AddQT(ID, -1f, TempFactor, false, position);
 
 
-                var temp = TempFactor.Items.Where(x => x.ProductID == ID);
+                var temp = TempFactor.Items.Where(x => x.ProductId == ID);
                 if (temp.Count() > 0)
                 {
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.OrderCount2.Post(() =>
                         {
                             lock (lockk)
                             {
                                 isEditing = true;
-                                vh.OrderCount2.Text = (temp.ToList()[0].Quantity / vahed.V2QT).ToString("N2").Replace(Text.DecimalPoint, "/");
+                                vh.OrderCount2.Text = (temp.ToList()[0].Quantity / vahed.V2Qt).ToString("N2").Replace(Text.DecimalPoint, "/");
                                 isEditing = false;
                             }
                         });
                 }
                 else
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                     vh.OrderCount.Post(() =>
                     {
                         lock (lockk)
@@ -410,19 +410,19 @@ namespace IXRIVAN.Adapters
                 var viewItem = (PersianTextView)sender;
                 var ID = 0;
                 int.TryParse(viewItem.GetTag(viewItem.Id).ToString(), out ID);
-                var vahed = Cache.MultiVahed.Where(x => x.PRDID == ID).FirstOrDefault();
+                var vahed = new ClsprdVahedMulti(ID);
 
                 // Steps by one second unit. For example, with V2QT = 12, a tap adds or removes 12
                 // main units.
                 if (viewItem.Text.Contains("+"))
-                    TempFactor = AddQT(ID, (float)vahed.V2QT, TempFactor, false, position);
+                    TempFactor = AddQT(ID, (float)vahed.V2Qt, TempFactor, false, position);
                 else
-                    TempFactor = AddQT(ID, -(float)vahed.V2QT, TempFactor, false, position);
+                    TempFactor = AddQT(ID, -(float)vahed.V2Qt, TempFactor, false, position);
 
-                var temp = TempFactor.Items.Where(x => x.ProductID == ID);
+                var temp = TempFactor.Items.Where(x => x.ProductId == ID);
                 if (temp.Count() > 0)
                 {
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                         vh.OrderCount.Post(() =>
                         {
                             lock (lockk)
@@ -435,7 +435,7 @@ namespace IXRIVAN.Adapters
 
                 }
                 else
-                    if (vahed.V2QT != 0)
+                    if (vahed.V2Qt != 0)
                     vh.OrderCount.Post(() =>
                     {
                         lock (lockk)
@@ -463,7 +463,7 @@ namespace IXRIVAN.Adapters
         /// quantity 0 or less is removed. For example, a quantity of 1 minus 1 leaves 0, and the
         /// line is dropped.
         /// </summary>
-        private CLSPishFactor AddQT(int ID, float Count, CLSPishFactor cls, bool fromEditText, int position)
+        private ClsPishFactor AddQT(int ID, float Count, ClsPishFactor cls, bool fromEditText, int position)
         {
             try
             {
@@ -473,7 +473,7 @@ namespace IXRIVAN.Adapters
                 bool done = false;
                 for (int i = 0; i < cls.Items.Count; i++)
                 {
-                    if (cls.Items[i].ProductID == ID)
+                    if (cls.Items[i].ProductId == ID)
                     {
                         done = true;
 
@@ -511,7 +511,7 @@ namespace IXRIVAN.Adapters
         /// Sets the first line of this product to QT when QT &gt; 0. When QT is exactly 0, matching
         /// lines are removed. A negative QT leaves existing lines untouched and adds nothing.
         /// </summary>
-        private CLSPishFactor SetQT(int ID, float QT, CLSPishFactor cls)
+        private ClsPishFactor SetQT(int ID, float QT, ClsPishFactor cls)
         {
             try
             {
@@ -519,23 +519,23 @@ namespace IXRIVAN.Adapters
 
                 for (int i = 0; i < cls.Items.Count; i++)
                 {
-                    if (cls.Items[i].ProductID == ID && QT > 0)
+                    if (cls.Items[i].ProductId == ID && QT > 0)
                     {
                         cls.Items[i].Quantity = QT;
                         done = true;
                         break;
                     }
-                    else if (cls.Items[i].ProductID == ID && QT == 0)
+                    else if (cls.Items[i].ProductId == ID && QT == 0)
                     {
                         cls.Items.RemoveAt(i);
                     }
                 }
                 if (done == false && QT > 0)
                 {
-                    CLSProducts product = new CLSProducts(ID);
+                    ClsProducts product = new ClsProducts(ID);
                     // A new line takes its unit price from the product loaded by id, the absolute
                     // value of the logged-in user's depot id, and the order's current discount.
-                    CLSPishfactorDetails temp = new CLSPishfactorDetails(0, ID, QT, product.sell1, (short)Math.Abs(new CLSUser(LoginInfo.GetUserAccId()).DepotID), "", cls.Discount, 0, 0, 0, "");
+                    ClsPishfactorDetails temp = new ClsPishfactorDetails(0, ID, QT, product.Sell1, (short)Math.Abs(new ClsUser(LoginInfo.GetUserAccId()).DepotId), "", cls.Discount, 0, 0, 0, "");
                     cls.Items.Add(temp);
                 }
             }
@@ -596,7 +596,11 @@ namespace IXRIVAN.Adapters
         /// The order lives on the host activity, which must implement IFactor. The adapter keeps no
         /// copy of its own.
         /// </summary>
-        public CLSPishFactor Factor { get => ((IFactor)context).Factor; set => ((IFactor)context).Factor = value; }
+        public ClsPishFactor Factor { get => ((IFactor)context).Factor; set => ((IFactor)context).Factor = value; }
+
+        // This list keeps the order it is given and shows the first sell price only.
+        public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items) => items;
+        public void ChangePriceLevel(Enum.ProductPriceLevel level) { }
 
         void IProductAdapter.NotifyDataSetChanged()
         {

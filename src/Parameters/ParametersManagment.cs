@@ -8,13 +8,13 @@ namespace IXRIVAN.Parameters
     /// </summary>
     public static class ParametersManagment
     {
-        public static int Parameter2int(string value, int defaultValue)
+        public static int Parameter2int(this string value, int defaultValue = 0)
         {
             int result;
             return int.TryParse(value, out result) ? result : defaultValue;
         }
 
-        public static string Parameter2String(string value, string defaultValue)
+        public static string Parameter2String(this string value, string defaultValue)
         {
             return value ?? defaultValue;
         }
@@ -23,6 +23,18 @@ namespace IXRIVAN.Parameters
         {
             decimal result;
             return decimal.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        public static decimal Parameter2Decimal(this string value, decimal defaultValue = 0)
+        {
+            decimal result;
+            return decimal.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        public static float Parameter2float(this string value, float defaultValue = 0)
+        {
+            float result;
+            return float.TryParse(value, out result) ? result : defaultValue;
         }
 
         public static DateTime Parameter2Date(string value, DateTime defaultValue)
