@@ -92,6 +92,9 @@ namespace IXRIVAN
                           "statuse VARCHAR);";
                 _sqldb.ExecSQL(_sqldbQuery);
 
+                // The multi-unit table the invoice line screens read (empty until something fills it).
+                _sqldb.ExecSQL(ClsprdVahedMulti.CreateTableQuery);
+
                 _sqldbQuery = "CREATE TABLE IF NOT EXISTS webProducts (" +
                           "ID INTEGER PRIMARY KEY," +
                           "ID_PRODUCTS INTEGER," +

@@ -101,7 +101,7 @@ namespace IXRIVAN.Activities
             catch (Exception ex) { Loger.StartLog(ex); }
         }
 
-        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        protected override async void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             try
             {
@@ -109,7 +109,8 @@ namespace IXRIVAN.Activities
                 if ((int)resultCode == (int)Result.Ok)
                 {
                     // Request code 2 appends a new line. Request code 3 replaces the line at
-                    // _Index.
+                    // _Index. A draft is saved before it is written back, so the stored copy
+                    // carries the Id the first save gives it and later saves update that row.
                     if (requestCode == 2 || requestCode == 3)
                     {
                         int PRDID = data.GetStringExtra("PishFactorDets_PRDID").Parameter2int();
@@ -140,14 +141,14 @@ namespace IXRIVAN.Activities
                         {
                             ClsPishFactor cls = Factor;
                             cls.Items.Add(items);
-                            if (cls.IsTemp == true) { cls.AutoSaveOnThread(); }
+                            if (cls.IsTemp == true) { await cls.AutoSaveOnThread(); }
                             Factor = cls;
                         }
                         else
                         {
                             ClsPishFactor cls = Factor;
                             cls.Items[_Index] = items;
-                            if (cls.IsTemp == true) { cls.AutoSaveOnThread(); }
+                            if (cls.IsTemp == true) { await cls.AutoSaveOnThread(); }
                             Factor = cls;
                         }
                         List_PishFactor_Details();

@@ -21,7 +21,7 @@ using Android.Support.V7.App;
 namespace IXRIVAN.Activities
 {
     [Activity(Label = "لیست کالاها", MainLauncher = false, Icon = "@drawable/icon", Theme = "@style/AppTheme", WindowSoftInputMode = SoftInput.AdjustPan | SoftInput.StateHidden)]
-    class Factor_Products_Activity : AppCompatActivity
+    class Factor_Products_Activity : AppCompatActivity, Interfaces.IFactor
     {
         bool _SelectMode;
         RecyclerView _Products_Recycler;
@@ -246,7 +246,7 @@ namespace IXRIVAN.Activities
 
         /// <summary>
         /// The invoice lives as XML in the parent tab host's intent, so all tabs read and write the
-        /// same copy; each get parses a new object.
+        /// same copy; each get parses a new object. The product adapters reach it through IFactor.
         /// </summary>
         public ClsPishFactor Factor
         {
@@ -275,6 +275,12 @@ namespace IXRIVAN.Activities
             }
         }
 
+
+        public ClsReception Reception
+        {
+            get { return ClsReception.FromXml(Parent.Intent.GetStringExtra("ReceptionCLS")); }
+            set { Parent.Intent.PutExtra("ReceptionCLS", value.ToXml()); }
+        }
 
         private async Task RefreshForm()
         {

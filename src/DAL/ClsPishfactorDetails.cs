@@ -158,7 +158,7 @@ namespace IXRIVAN.DAL
             return true;
         }
 
-        public int Id { get; private set; }
+        public int Id { get; set; }
         public int OrderId { get; set; }
         public int ProductId { get; set; }
 

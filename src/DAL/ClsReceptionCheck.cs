@@ -123,7 +123,7 @@ namespace IXRIVAN.DAL
               + "','" + Quote(PoshtNomreh) + "','" + Quote(Description) + "','" + Modified + "')");
             return true;
         }
-        public int Id { get; private set; }
+        public int Id { get; set; }
         public int IdSanad { get; set; }
         public bool Aval2Re { get; set; }
         public string Number

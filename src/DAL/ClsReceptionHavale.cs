@@ -93,7 +93,7 @@ namespace IXRIVAN.DAL
               + IdSanad + "','" + Quote(Number) + "','" + BankId + "','" + Price + "','" + Date + "','" + Quote(Description) + "','" + Modified + "','" + Type + "')");
             return true;
         }
-        public int Id { get; private set; }
+        public int Id { get; set; }
         public int IdSanad { get; set; }
         public string Number
         {

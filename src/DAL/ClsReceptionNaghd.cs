@@ -90,7 +90,7 @@ namespace IXRIVAN.DAL
               + IdSanad + "','" + IdSandogh + "','" + Price + "','" + Quote(Description) + "','" + DateM + "','" + DateSh + "','" + Modified + "')");
             return true;
         }
-        public int Id { get; private set; }
+        public int Id { get; set; }
         public int IdSanad { get; set; }
         public int IdSandogh { get; set; }
         public string AutoDesc => "نقدی";
