@@ -73,10 +73,10 @@ namespace IXRIVAN.Activities
             {
                 base.OnResume();
 
-                // Positions above zero map to price level Position - 1. Position 0 leaves the
-                // prices as they are.
+                // Positions above zero map to price level Position - 1. Position 0, or no
+                // position before the spinner has its items, leaves the prices as they are.
                 ClsPishFactor Cls = Factor;
-                if (this.priceLevel.SelectedItemPosition != 0)
+                if (this.priceLevel.SelectedItemPosition > 0)
                 {
                     Cls.ChangePriceLevel(this.priceLevel.SelectedItemPosition - 1);
                 }

@@ -52,15 +52,16 @@ namespace IXRIVAN.Activities
 
                 SetContentView(Resource.Layout.factor_items);
 
-                // With no parent intent the ID is 0. The invoice is reloaded by ID only when the
-                // stored one has a different ID.
+                // With no parent intent the ID is 0. A stored invoice is reloaded by ID only when
+                // the stored one has a different ID; a new one (ID 0) keeps the draft the other
+                // tabs may already have saved.
                 int ID = 0;
                 if (this.Parent != null && this.Parent.Intent != null)
                 {
                     ID = this.Parent.Intent.GetIntExtra("PishFactor_ID", 0);
                 }
 
-                if (Factor.Id != ID)
+                if (ID > 0 && Factor.Id != ID)
                 {
                     Factor = new ClsPishFactor(ID);
                 }
