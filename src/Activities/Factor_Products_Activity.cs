@@ -21,7 +21,7 @@ using Android.Support.V7.App;
 namespace IXRIVAN.Activities
 {
     [Activity(Label = "لیست کالاها", MainLauncher = false, Icon = "@drawable/icon", Theme = "@style/AppTheme", WindowSoftInputMode = SoftInput.AdjustPan | SoftInput.StateHidden)]
-    class Factor_Products_Activity : AppCompatActivity, Interfaces.IFactor
+    class Factor_Products_Activity : AppCompatActivity, Interfaces.IFactor, Interfaces.ICustomProductItem
     {
         bool _SelectMode;
         RecyclerView _Products_Recycler;
@@ -280,6 +280,22 @@ namespace IXRIVAN.Activities
         {
             get { return ClsReception.FromXml(Parent.Intent.GetStringExtra("ReceptionCLS")); }
             set { Parent.Intent.PutExtra("ReceptionCLS", value.ToXml()); }
+        }
+
+        /// <summary>
+        /// A line edited in FactorItemDialogFragment replaces the invoice's line of the same
+        /// product, or is added when the product has none.
+        /// </summary>
+        public void SetCustomProduct(ClsPishfactorDetails item)
+        {
+            var factor = Factor;
+            int index = factor.Items.FindIndex(x => x.ProductId == item.ProductId);
+            if (index >= 0)
+                factor.Items[index] = item;
+            else
+                factor.Items.Add(item);
+            Factor = factor;
+            _Products_Recycler.GetAdapter()?.NotifyDataSetChanged();
         }
 
         private async Task RefreshForm()
