@@ -51,9 +51,9 @@ namespace IXRIVAN
                         .Select(c => c.e).ToList();
                 }
 
-                // Both references point to the same list here; a filter is expected to replace
-                // Items and leave originalList as the source.
-                this.originalList = this.Items = items;
+                // Both references point to the same sorted list here; a filter is expected to
+                // replace Items and leave originalList as the source.
+                this.originalList = this.Items = Sort(items).ToList();
             }
             catch (System.Exception ex)
             {
@@ -198,11 +198,23 @@ namespace IXRIVAN
         }
 
         /// <summary>
-        /// This list keeps the order the products were given in; the constructor does not sort either.
+        /// The order comes from the "productSort" preference (1 when unset), as in the other
+        /// product adapters; a value matching no case keeps the given order.
         /// </summary>
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
-            return items;
+            switch ((Enum.ProductSort)context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1))
+            {
+                case Enum.ProductSort.NameAsc: return items.OrderBy(x => x.Name);
+                case Enum.ProductSort.NameDesc: return items.OrderByDescending(x => x.Name);
+                case Enum.ProductSort.CodeAsc: return items.OrderBy(x => x.GetIdProduct());
+                case Enum.ProductSort.CodeDesc: return items.OrderByDescending(x => x.GetIdProduct());
+                case Enum.ProductSort.PriceAsc: return items.OrderBy(x => x.GetDefaultPrice());
+                case Enum.ProductSort.PriceDesc: return items.OrderByDescending(x => x.GetDefaultPrice());
+                case Enum.ProductSort.InventoryAsc: return items.OrderBy(x => x.Amount);
+                case Enum.ProductSort.InventoryDesc: return items.OrderByDescending(x => x.Amount);
+                default: return items;
+            }
         }
 
         /// <summary>

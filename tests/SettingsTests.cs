@@ -37,6 +37,27 @@ namespace IXRIVAN.Tests
         }
 
         [Fact]
+        public void The_home_product_list_and_its_search_follow_the_sort_chosen_in_settings()
+        {
+            server.SignInAndSync();
+            try
+            {
+                App.Start("IXRIVAN.Activities.SettingsActivity");
+                App.Do("select tabs 2", "check fragment_settings_products_check_price_desc", "back");
+                App.Start("IXRIVAN.Product_List_Activity");
+                Assert.Equal(new[] { "Salted nuts 250g", "Orange juice 1L", "Potato chips 100g", "Cola 330ml", "Mineral water 1.5L #" }, Names(App.Do("wait 1")));
+                Assert.Equal(new[] { "Potato chips 100g", "Mineral water 1.5L #" }, Names(App.Do("type prd_fWordList3 at")));
+            }
+            finally
+            {
+                Application.Context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).Edit().Remove("productSort").Commit();
+            }
+        }
+
+        static string[] Names(string screen) => Regex.Matches(screen, "product_list_name TextView \"([^\"]+)\"")
+            .Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
         public void The_calendar_shows_this_month()
         {
             server.SignInAndSync();
