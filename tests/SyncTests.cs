@@ -35,9 +35,17 @@ namespace IXRIVAN.Tests
         }
 
         [Fact]
-        public void LoadAllData_fills_every_table_and_the_pictures_folder()
+        public void The_update_drawer_fills_every_table_and_the_pictures_folder_showing_progress_then_the_sync_time()
         {
-            Cache.LoadAllData().Wait();
+            _server.SignInAndSync();
+            Info.Settings.CustomersLastSync = Info.Settings.ProductsLastSync = new DateTime(2000, 1, 1);
+            App.Start("IXRIVAN.Activities.Main_Activity");
+            var screen = App.Do("tap Personell_content_main_image", "tap allImg");
+            for (int i = 0; i < 400 && !screen.Contains("اشخاص(100%)  کالا(100%)"); i++)
+                screen = App.Do("wait 0.05");
+            Assert.Contains("material_drawer_account TextView \"اشخاص(100%)  کالا(100%)\"", screen);
+            Assert.True(WaitFor(() => App.Do("wait 0.5").Contains("آخرین بروزرسانی:" + Info.Settings.LastSyncSH)), "no last-sync time");
+            Assert.True(Info.Settings.LastSyncM > DateTime.Now.AddMinutes(-1));
 
             foreach (var table in new[] { "User_", "Setting", "CusDetail", "WebCusTitle", "WebCusGroup", "WebPrdGroup2", "webProducts", "WebProducts_anbar_relation2", "WebPrdVahed", "WebDepot", "Web_HesabTree", "Web_SanadDetail_Temporary" })
                 Assert.True(WaitFor(() => Rows(table) > 0), table + " stays empty");

@@ -579,6 +579,32 @@ namespace IXRIVAN.Activities
             }
         }
 
+        private void btn_pardakht_Click(object sender, EventArgs ea)
+        {
+            try
+            {
+                Fragments.PaymentAndReception.PaymentMultiChoiceDialogFragment.NewInstance().Show(SupportFragmentManager, "payment");
+            }
+            catch (Exception ex)
+            {
+                Loger.StartLog(ex);
+            }
+        }
+
+        private void btn_rpt_pardakht_Click(object sender, EventArgs ea)
+        {
+            try
+            {
+                Intent activityIntent = new Intent(this, typeof(ReceptionListActivity));
+                activityIntent.PutExtra("isReception", false);
+                StartActivity(activityIntent);
+            }
+            catch (Exception ex)
+            {
+                Loger.StartLog(ex);
+            }
+        }
+
         private void btn_rpt_reception_Click(object sender, EventArgs ea)
         {
             try
@@ -719,6 +745,14 @@ namespace IXRIVAN.Activities
                 }
                 _main_btn_reception.Click -= btn_reception_Click;
                 _main_btn_reception.Click += btn_reception_Click;
+
+                _btn_main_pardakht.Enabled = IXRIVAN.Classes.AccessControl.GetValue(Classes.State.Pardakht_Insert);
+                _btn_main_pardakht.Click -= btn_pardakht_Click;
+                _btn_main_pardakht.Click += btn_pardakht_Click;
+
+                _btn_main_rpt_pardakht.Enabled = IXRIVAN.Classes.AccessControl.GetValue(Classes.State.Pardakht_Report);
+                _btn_main_rpt_pardakht.Click -= btn_rpt_pardakht_Click;
+                _btn_main_rpt_pardakht.Click += btn_rpt_pardakht_Click;
 
                 if (IXRIVAN.Classes.AccessControl.GetValue(Classes.State.PishFactor_Insert))
                 {

@@ -827,9 +827,12 @@ namespace IXRIVAN.DAL
 				currentLine = 11;
 				currentLine = 12;
 				var cusListLocal = new List<ClsCustomerDetail>(cusList.Length);
+				DbStatus.Cls.CusTotal = cusList.Length;
+				DbStatus.Cls.CusCurrent = 0;
 				foreach (WebCus wcus in cusList)
 				{
 					currentLine = 13;
+					DbStatus.Cls.CusCurrent += 1;
 					// A customer whose name contains '#' is flagged IsSpecial. Customer groups,
 					// product groups and products follow the same rule.
 					ClsCustomerDetail cus = new ClsCustomerDetail(wcus.Id, wcus.Name, wcus.Family, wcus.AccountFirst, wcus.Account, wcus.IdGroup, wcus.Status, wcus.Title,
@@ -1527,9 +1530,12 @@ namespace IXRIVAN.DAL
 
 				current = 13;
 				List<ClsProducts> l = new List<ClsProducts>(prdlist.Length);
+				DbStatus.Cls.PrdTotal = prdlist.Length;
+				DbStatus.Cls.PrdCurrent = 0;
 				foreach (webProducts P in prdlist)
 				{
 					current = 14;
+					DbStatus.Cls.PrdCurrent += 1;
 					ClsProducts p = new ClsProducts(P.Id, P.IdProduct, P.Vahed, P.name, P.Description, P.IdGroup, P.Status, P.Buy1, P.Buy2, P.Buy3, P.Sell1,
 						P.Sell2, P.Sell3, P.Sell4, P.Sell5, P.Sell6, P.Sell7, P.Sell8, P.Pic, P.modified, P.H, P.W, P.Weight, P.T1, P.T2, P.T3, P.T4, P.T5, P.T6,
 						P.T7, P.T8, P.Mojodi, P.BazaryabPercent, P.DiscountPercent, P.VahedName, P.GroupName, P.Amount);
