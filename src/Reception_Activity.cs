@@ -21,6 +21,7 @@ namespace IXRIVAN
         private Button _btn_add_naghd;
         private Android.Support.V7.Widget.RecyclerView Aghlam_ListView;
         private IXRIVAN.DAL.ClsReception _CLS;
+        private object _editItem;
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -71,7 +72,7 @@ namespace IXRIVAN
 
         /// <summary>
         /// Request codes: 1 is customer selection, 2/3 cash items, 4/5 cheque items, 6/7 transfer
-        /// items. Only the even codes add an item; the odd codes just refresh the form.
+        /// items. The even codes add an item; the odd codes put it in place of the one being edited.
         /// </summary>
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
@@ -101,6 +102,7 @@ namespace IXRIVAN
                     {
                         _CLS.ItemsNaghd.Add(naghd);
                     }
+                    else _CLS.ItemsNaghd[_CLS.ItemsNaghd.IndexOf((IXRIVAN.DAL.ClsReceptionNaghd)_editItem)] = naghd;
                     RefreshForm();
                     return;
                 }
@@ -121,6 +123,7 @@ namespace IXRIVAN
                     {
                         _CLS.ItemsHavale.Add(havale);
                     }
+                    else _CLS.ItemsHavale[_CLS.ItemsHavale.IndexOf((IXRIVAN.DAL.ClsReceptionHavale)_editItem)] = havale;
                     RefreshForm();
                     return;
                 }
@@ -143,6 +146,7 @@ namespace IXRIVAN
                     {
                         _CLS.ItemsCheck.Add(check);
                     }
+                    else _CLS.ItemsCheck[_CLS.ItemsCheck.IndexOf((IXRIVAN.DAL.ClsReceptionCheck)_editItem)] = check;
                     RefreshForm();
                 }
             }
@@ -198,6 +202,7 @@ namespace IXRIVAN
             Type screen = item is IXRIVAN.DAL.ClsReceptionNaghd ? typeof(Reception_Naghd_Activity) : item is IXRIVAN.DAL.ClsReceptionCheck ? typeof(Reception_Check_Activity) : typeof(Reception_Havale_Activity);
             Intent intent = new Intent(this, screen);
             intent.PutExtra("SelectMode", "false");
+            _editItem = item;
             StartActivityForResult(intent, screen == typeof(Reception_Naghd_Activity) ? 3 : screen == typeof(Reception_Check_Activity) ? 5 : 7);
         }
 

@@ -10,6 +10,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using IXRIVAN.Adapters;
+using IXRIVAN.Classes;
 using IXRIVAN.Classes.Misc;
 using IXRIVAN.DAL;
 using IXRIVAN.Fragments.PaymentAndReception;
@@ -33,6 +34,8 @@ namespace IXRIVAN.Activities
         private ClsPayment payment;
         private TextView customerName;
         private TextView sum;
+        private TextView previousRem;
+        private TextView futurRem;
         private EditText description;
         private RecyclerView items;
         private ReceptionCashFragment naghd;
@@ -61,6 +64,16 @@ namespace IXRIVAN.Activities
             }
             customerName = FindViewById<TextView>(Resource.Id.reception_taraf_hesab);
             sum = FindViewById<TextView>(Resource.Id.reception_receiption_sum);
+            previousRem = FindViewById<TextView>(Resource.Id.reception_receiption_previousRem);
+            futurRem = FindViewById<TextView>(Resource.Id.reception_receiption_futurRem);
+            // Header as FactorReceptionFragment fills it; there is no invoice here, and no draft.
+            var number = FindViewById<EditText>(Resource.Id.reception_number_value);
+            number.Text = (isReception ? reception.Id2 : payment.Id2).ToString();
+            var date = new PersianCalendar(isReception ? reception.Date : payment.Date);
+            FindViewById<TextView>(Resource.Id.reception_date_value).Text = date.DateSH;
+            FindViewById<TextView>(Resource.Id.reception_time_value).Text = date.TimeFormat;
+            FindViewById(Resource.Id.reception_factor_sum).Visibility = ViewStates.Gone;
+            FindViewById(Resource.Id.btn_reception_temp_save).Visibility = ViewStates.Invisible;
             description = FindViewById<EditText>(Resource.Id.reception_description_value);
             items = FindViewById<RecyclerView>(Resource.Id.receipt_list_recycler);
             items.SetLayoutManager(new LinearLayoutManager(this));
@@ -70,6 +83,7 @@ namespace IXRIVAN.Activities
             {
                 save.Visibility = ViewStates.Invisible;
                 description.Enabled = false;
+                number.Enabled = false;
                 FindViewById(Resource.Id.reception_receiption_container).Visibility = ViewStates.Gone;
             }
             else
@@ -139,8 +153,13 @@ namespace IXRIVAN.Activities
         private void RefreshForm()
         {
             int customerId = isReception ? reception.IdCustomer : payment.IdCustomer;
-            customerName.Text = customerId > 0 ? new ClsHesabTree(HesabTypes.Customers, customerId).Name : "";
-            sum.Text = (isReception ? reception.Sum : payment.Sum).ToString("N0");
+            var hesab = new ClsHesabTree(HesabTypes.Customers, customerId);
+            customerName.Text = customerId > 0 ? hesab.Name : "";
+            decimal total = isReception ? reception.Sum : payment.Sum;
+            sum.Text = total.ToString("N0");
+            // The customer's balance before this document, and after it: a receipt lowers it, a payment raises it.
+            previousRem.Text = hesab.Account.ToString("N0");
+            futurRem.Text = (hesab.Account + (isReception ? -total : total)).ToString("N0");
             items.SetAdapter(new ReceptionAddAdapter(this, isReception ? reception.AllItems : payment.AllItems, isFinal, items));
         }
 
