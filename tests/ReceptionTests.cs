@@ -24,7 +24,7 @@ namespace IXRIVAN.Tests
         }
 
         [Fact]
-        public void Receipt_with_cash_and_cheque_is_saved_listed_reopened_and_uploaded()
+        public void Receipt_with_cash_and_cheque_is_edited_saved_listed_reopened_and_uploaded()
         {
             _server.SignInAndSync();
             App.Start("IXRIVAN.Reception_Activity");
@@ -33,10 +33,11 @@ namespace IXRIVAN.Tests
             App.Do("tap btn_add_naghd", "type reception_naghd_sandogh_code_val 01", "type reception_naghd_price_val 100000", "tap btn_naghd_save",
                 "tap btn_add_check", "type reception_check_bank_name_val Melli", "type reception_check_serial_val 556677", "type reception_check_price_val 250000",
                 "type reception_check_day_val 15", "type reception_check_month_val 10", "type reception_check_year_val 1405", "tap btn_Check_save",
+                "rowtap reception_aghlam_list 0 list_rec_add_item_edit", "type reception_naghd_sandogh_code_val 01", "type reception_naghd_price_val 150000", "tap btn_naghd_save",
                 "type reception_description_value test receipt 15", "tap btn_reception_save");
             var c = Database.GetRecordCursor("SELECT Sum, ISMovaghat FROM WebReception1 WHERE Description='test receipt 15'");
             Assert.True(c.MoveToFirst());
-            Assert.Equal("350000", c.GetString(0));
+            Assert.Equal("400000", c.GetString(0));
             Assert.Equal("false", c.GetString(1));
             c.Close();
             Assert.True(WaitFor(() => _server.Data.Contains("test receipt 15")), "receipt not uploaded");
@@ -54,8 +55,12 @@ namespace IXRIVAN.Tests
         {
             _server.SignInAndSync();
             App.Start("IXRIVAN.Reception_List_Activity");
-            App.Do("start IXRIVAN.Activities.ReceptionActivity isReception=false paymentType=1", "row listCustomers 0", "type reception_naghd_price_val 70000", "tap btn_naghd_save",
-                "select reception_tabs 2", "type fragment_payment_check_serial 7788", "type fragment_payment_check_price 20000",
+            var screen = App.Do("start IXRIVAN.Activities.ReceptionActivity isReception=false paymentType=1", "row listCustomers 0", "type reception_naghd_price_val 70000", "tap btn_naghd_save");
+            Assert.Contains("reception_date_value TextView \"" + new Classes.PersianCalendar(DateTime.Now).DateSH, screen);
+            Assert.Matches("reception_number_value EditText \"\\d+\"(.|\n)*reception_time_value TextView \"\\d\\d:\\d\\d\"", screen);
+            Assert.Contains("futurRem PersianTextView \"230,000\"\n  reception_receiption_previousRem PersianTextView \"300,000\"", screen);
+            Assert.Contains("btn_reception_temp_save Button \"\" invisible", screen);
+            App.Do("select reception_tabs 2", "type fragment_payment_check_serial 7788", "type fragment_payment_check_price 20000",
                 "type fragment_payment_check_date_day 20", "type fragment_payment_check_date_month 11", "type fragment_payment_check_date_year 1405",
                 "select fragment_payment_check_spinner_hesab 1", "tap fragment_payment_check_save",
                 "type reception_description_value test payment 17", "tap btn_reception_save");

@@ -157,9 +157,9 @@ namespace IXRIVAN.Activities
             customerName.Text = customerId > 0 ? hesab.Name : "";
             decimal total = isReception ? reception.Sum : payment.Sum;
             sum.Text = total.ToString("N0");
-            // The customer's balance before this document, and after it: a receipt lowers it, a payment raises it.
+            // The customer's balance (positive is credit) before this document and after it, as FactorActivity stores them.
             previousRem.Text = hesab.Account.ToString("N0");
-            futurRem.Text = (hesab.Account + (isReception ? -total : total)).ToString("N0");
+            futurRem.Text = (hesab.Account + (isReception ? total : -total)).ToString("N0");
             items.SetAdapter(new ReceptionAddAdapter(this, isReception ? reception.AllItems : payment.AllItems, isFinal, items));
         }
 
