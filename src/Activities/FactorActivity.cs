@@ -5,7 +5,9 @@ using Android.Content;
 using Android.OS;
 using Android.Support.Design.Widget;
 using Android.Support.V4.View;
+using Android.Support.V4.Widget;
 using Android.Support.V7.App;
+using Android.Views;
 using Android.Widget;
 using Firebase.Crash;
 using IXRIVAN.Adapters;
@@ -23,10 +25,11 @@ namespace IXRIVAN.Activities
     /// pages of Fragments/Factor: products, chosen items with discount, and for sales and purchase
     /// returns the receipt. Extras in: int "FactorType", int "SelectedId" (customer) for a new
     /// invoice, int "PishFactor_ID" to open a saved one, whose own kind is kept. On final save the
-    /// result is Ok with int "DialogResult" = the invoice id.
+    /// result is Ok with int "DialogResult" = the invoice id. A stored final invoice is not changed:
+    /// it has no product page, and its save reprints it.
     /// </summary>
     [Activity(Label = "فاکتور", MainLauncher = false, Icon = "@drawable/icon", Theme = "@style/AppTheme")]
-    public class FactorActivity : AppCompatActivity, IFactor, ICustomProductItem, IReception, IEntityPickable
+    public class FactorActivity : AppCompatActivity, IFactor, ICustomProductItem, IReception, IEntityPickable, IProductActivityHasGroup
     {
         ClsPishFactor factor;
         ClsReception reception;
@@ -37,6 +40,10 @@ namespace IXRIVAN.Activities
         PersianTextView customer;
         PersianTextView description;
         PersianTextView sum;
+        ProductGroupsFragment groupsPage;
+        DrawerLayout drawer;
+        Android.Support.V7.Widget.SearchView search;
+        ViewModeImageView viewMode;
 
         ClsPishFactor IFactor.Factor { get { return factor; } set { factor = value; } }
         ClsReception IFactor.Reception { get { return reception; } set { reception = value; } }
@@ -61,32 +68,50 @@ namespace IXRIVAN.Activities
                     factor.HId = Intent.GetIntExtra("SelectedId", 0);
                     factor.UserAccid = LoginInfo.GetUserAccId();
                 }
-                reception = factor.ReceptionId > 0 ? new ClsReception(factor.ReceptionId) : new ClsReception { IsTemp = true };
+                reception = factor.ReceptionId > 0 ? new ClsReception(factor.ReceptionId) : new ClsReception { IsTemp = factor.IsTemp };
                 if (reception.IdCustomer <= 0)
                     reception.IdCustomer = factor.HId;
                 if (reception.IdUser <= 0)
                     reception.IdUser = (short)LoginInfo.GetUserAccId();
 
                 var adapter = new ViewPagerAdapter(SupportFragmentManager);
-                mainPage = FactorMainFragment.NewInstance(factor.HId, 0);
+                drawer = FindViewById<DrawerLayout>(Resource.Id.Drawer);
+                if (factor.IsTemp)
+                {
+                    mainPage = FactorMainFragment.NewInstance(factor.HId, 0);
+                    adapter.AddFragment(mainPage, "کالاها");
+                    mainPage.SumChanged += Page_SumChanged;
+                    groupsPage = ProductGroupsFragment.NewInstance(Cache.ProductGroups.Where(x => x.ParentId == 0), 0);
+                    SupportFragmentManager.BeginTransaction().Add(Resource.Id.ProductsGroup, groupsPage).Commit();
+                }
                 extraPage = FactorExtraFragment.NewInstance();
-                adapter.AddFragment(mainPage, "کالاها");
                 adapter.AddFragment(extraPage, "اقلام فاکتور");
                 if (factor.FactorType == FactorTypes.Sell || factor.FactorType == FactorTypes.BackBuy)
                 {
                     receptionPage = FactorReceptionFragment.NewInstance();
                     adapter.AddFragment(receptionPage, "دریافت");
                 }
-                mainPage.SumChanged += Page_SumChanged;
                 extraPage.SumChanged += Page_SumChanged;
                 var pager = FindViewById<ViewPager>(Resource.Id.factorActivity_pager);
                 pager.Adapter = adapter;
                 FindViewById<TabLayout>(Resource.Id.factorActivity_tabs).SetupWithViewPager(pager);
 
-                customer.Click += (s, e) => PickCustomer();
-                description.Click += (s, e) => DescriptionMakerDialogFragment.NewInstance().Show(SupportFragmentManager, "descriptionMaker");
-                FindViewById<PersianButton>(Resource.Id.factorActivity_save).Click += (s, e) => SaveFactor(false);
-                FindViewById<PersianButton>(Resource.Id.factorActivity_saveTemp).Click += (s, e) => SaveFactor(true);
+                var save = FindViewById<PersianButton>(Resource.Id.factorActivity_save);
+                var saveTemp = FindViewById<PersianButton>(Resource.Id.factorActivity_saveTemp);
+                if (factor.IsTemp)
+                {
+                    customer.Click += (s, e) => PickCustomer();
+                    description.Click += (s, e) => DescriptionMakerDialogFragment.NewInstance().Show(SupportFragmentManager, "descriptionMaker");
+                    save.Click += (s, e) => SaveFactor(false);
+                    saveTemp.Click += (s, e) => SaveFactor(true);
+                }
+                else
+                {
+                    // As the older header screen: the save of a final invoice reprints what is stored, and no draft is made of it.
+                    save.Text = "چاپ مجدد";
+                    save.Click += (s, e) => new Printer(new ClsPishFactor(factor.Id).GetPrintStyle(reception.Sum)).Print();
+                    saveTemp.Visibility = ViewStates.Invisible;
+                }
                 RefreshHeader();
             }
             catch (Exception ex)
@@ -94,6 +119,72 @@ namespace IXRIVAN.Activities
                 Loger.StartLog(ex);
                 FirebaseCrash.Report(ex);
             }
+        }
+
+        /// <summary>
+        /// Search, view mode and the group drawer of the product page, as the older products screen
+        /// offers them; a final invoice has no product page and no menu.
+        /// </summary>
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            if (mainPage == null)
+                return base.OnCreateOptionsMenu(menu);
+            MenuInflater.Inflate(Resource.Menu.Factor_Products_toolbar, menu);
+            search = Android.Runtime.Extensions.JavaCast<Android.Support.V7.Widget.SearchView>(menu.FindItem(Resource.Id.Factor_Products_Search).ActionView);
+            search.QueryHint = "جستجوی کالا...";
+            search.QueryTextChange += (s, e) => mainPage.FilterableAdapter.Filter.InvokeFilter(e.NewText);
+            viewMode = Android.Runtime.Extensions.JavaCast<ViewModeImageView>(menu.FindItem(Resource.Id.Factor_Products_ViewMode).ActionView);
+            var mode = new ClsSetting("DefaultFactorViewMode").Value;
+            viewMode.ChangeMode(string.IsNullOrEmpty(mode) ? ViewMode.List : (ViewMode)int.Parse(mode));
+            viewMode.Click += ViewMode_Click;
+            return base.OnCreateOptionsMenu(menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId != Resource.Id.FactorProduct_GroupDrawer)
+                return base.OnOptionsItemSelected(item);
+            var groups = FindViewById(Resource.Id.ProductsGroup);
+            if (drawer.IsDrawerOpen(groups))
+                drawer.CloseDrawers();
+            else
+                drawer.OpenDrawer(groups);
+            return true;
+        }
+
+        /// <summary>
+        /// Each tap steps the product page List to GridLarge to GridSmall and back to List; the
+        /// search is applied to the new adapter.
+        /// </summary>
+        private void ViewMode_Click(object sender, EventArgs e)
+        {
+            viewMode.ChangeMode(viewMode.Mode == ViewMode.List ? ViewMode.GridLarge : viewMode.Mode == ViewMode.GridLarge ? ViewMode.GridSmall : ViewMode.List);
+            mainPage.ChangeViewMode(viewMode.Mode);
+            mainPage.FilterableAdapter.Filter.InvokeFilter(search.Query);
+        }
+
+        /// <summary>A group tapped in the drawer: its subgroups in the drawer, its products on the product page.</summary>
+        public void GroupItemClickedDown(ClsPrdGroup group)
+        {
+            ShowGroup(group.Id);
+        }
+
+        /// <summary>Going up: the drawer and the product page show the parent's (all products at the top).</summary>
+        public void GroupItemClickedUp(ClsPrdGroup group)
+        {
+            ShowGroup(group.ParentId);
+        }
+
+        /// <summary>
+        /// The drawer lists the group's subgroups (a group without any keeps its own level); the
+        /// product page the group's own products and those of its subgroups, filtered by the search.
+        /// </summary>
+        private void ShowGroup(int groupId)
+        {
+            groupsPage.ChangeItemSet(Cache.ProductGroups.Where(x => x.ParentId == groupId), groupId, false);
+            var subgroups = Cache.ProductGroups.Where(x => x.IsChildOf(groupId)).ToList();
+            mainPage.ChangeItemSet(groupId == 0 ? Cache.Products : Cache.Products.Where(x => x.IdGroup == groupId || x.IsInGroup(subgroups)), groupId);
+            mainPage.FilterableAdapter.Filter.InvokeFilter(search.Query);
         }
 
         private void RefreshHeader()
@@ -152,7 +243,7 @@ namespace IXRIVAN.Activities
                 factor.Items[index] = item;
             else
                 factor.Items.Add(item);
-            mainPage.RefreshAdapter();
+            mainPage?.RefreshAdapter();
             extraPage.OnSumChanged(EventArgs.Empty);
             Page_SumChanged(this, EventArgs.Empty);
         }

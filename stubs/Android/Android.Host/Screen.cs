@@ -152,12 +152,11 @@ namespace Android.Host
             }
             if (v is Android.Support.V4.View.ViewPager vp)
             {
-                var pages = vp.Children.ToList();
-                for (int i = 0; i < pages.Count; i++)
+                for (int i = 0; i < (vp.Adapter?.Count ?? 0); i++)
                 {
                     if (i != vp.CurrentItem) { sb.Append(new string(' ', inner * 2)).Append("page ").Append(i).AppendLine(" (off screen)"); continue; }
                     sb.Append(new string(' ', inner * 2)).Append("* page ").Append(i).Append(':').AppendLine();
-                    PrintView(sb, pages[i], inner + 1);
+                    foreach (var page in vp.Children.Where(c => vp.HostPosition(c) == i).ToList()) PrintView(sb, page, inner + 1);
                 }
                 return;
             }
@@ -182,7 +181,7 @@ namespace Android.Host
         /// <summary>A drawer of a DrawerLayout that is closed: off the screen, as on Android.</summary>
         internal static bool ClosedDrawer(View v) =>
             v.Parent is Android.Support.V4.Widget.DrawerLayout d && d.IndexOfChild(v) > 0 && !d.HostIsOpen(v)
-            || v.Parent is Android.Support.V4.View.ViewPager p && p.IndexOfChild(v) != p.CurrentItem;
+            || v.Parent is Android.Support.V4.View.ViewPager p && p.HostPosition(v) != p.CurrentItem;
 
         /// <summary>Shown to the user: visible up to the root and not in a closed drawer.</summary>
         internal static bool Shown(View v)

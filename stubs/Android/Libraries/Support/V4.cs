@@ -171,7 +171,8 @@ namespace Android.Support.V4.View
         public void NotifyDataSetChanged() => HostChanged?.Invoke();
     }
 
-    /// <summary>A pager: the host instantiates every page (each page's fragment view is in the tree); `select ID N` sets the current page.</summary>
+    /// <summary>A pager: as Android, the host instantiates the current page and its neighbours up to OffscreenPageLimit, the others as
+    /// they come near (each page's fragment view is then in the tree); `select ID N` sets the current page.</summary>
     public class ViewPager : ViewGroup
     {
         public interface IOnPageChangeListener : IJavaObject
@@ -203,6 +204,7 @@ namespace Android.Support.V4.View
         int _current;
         readonly List<IOnPageChangeListener> _listeners = new List<IOnPageChangeListener>();
         readonly List<Java.Lang.Object> _pages = new List<Java.Lang.Object>();
+        readonly Dictionary<Android.Views.View, int> _positions = new Dictionary<Android.Views.View, int>();
         bool _posted;
 
         public ViewPager(Context context) : base(context) { }
@@ -237,19 +239,35 @@ namespace Android.Support.V4.View
             UiThread.Post(() => { _posted = false; HostPages(); });
         }
 
-        /// <summary>Instantiates the pages the adapter has, as the pager does in its layout pass.</summary>
+        /// <summary>Instantiates the pages near the current one, as the pager does in its layout pass.</summary>
         internal void HostPages()
         {
             if (_adapter == null) return;
             var n = _adapter.Count;
             _adapter.StartUpdate(this);
-            for (int i = _pages.Count; i < n; i++) _pages.Add(_adapter.InstantiateItem(this, i));
-            while (_pages.Count > n) { var i = _pages.Count - 1; _adapter.DestroyItem(this, i, _pages[i]); _pages.RemoveAt(i); }
+            while (_pages.Count < n) _pages.Add(null);
+            while (_pages.Count > n) { var i = _pages.Count - 1; if (_pages[i] != null) _adapter.DestroyItem(this, i, _pages[i]); _pages.RemoveAt(i); }
             if (_current >= n) _current = Math.Max(0, n - 1);
+            Populate();
             if (n > 0) _adapter.SetPrimaryItem(this, _current, _pages[_current]);
             _adapter.FinishUpdate(this);
             HostAdapterChanged?.Invoke();
         }
+
+        /// <summary>Instantiates the pages within OffscreenPageLimit of the current one that are not yet; their views keep their position.</summary>
+        void Populate()
+        {
+            for (int i = Math.Max(0, _current - OffscreenPageLimit); i <= Math.Min(_pages.Count - 1, _current + OffscreenPageLimit); i++)
+            {
+                if (_pages[i] != null) continue;
+                var before = ChildCount;
+                _pages[i] = _adapter.InstantiateItem(this, i);
+                for (int c = before; c < ChildCount; c++) _positions[GetChildAt(c)] = i;
+            }
+        }
+
+        /// <summary>The page position of a child view, or -1.</summary>
+        internal int HostPosition(Android.Views.View child) => _positions.TryGetValue(child, out var i) ? i : -1;
 
         public int CurrentItem { get => _current; set => SetCurrentItem(value, true); }
 
@@ -259,6 +277,7 @@ namespace Android.Support.V4.View
             if (item >= _adapter.Count) item = _adapter.Count - 1;
             if (item == _current) return;
             _current = item;
+            Populate();
             if (item < _pages.Count) _adapter.SetPrimaryItem(this, item, _pages[item]);
             foreach (var l in _listeners.ToArray()) l.OnPageSelected(item);
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
