@@ -68,7 +68,7 @@ namespace IXRIVAN.Activities
                     factor.HId = Intent.GetIntExtra("SelectedId", 0);
                     factor.UserAccid = LoginInfo.GetUserAccId();
                 }
-                reception = factor.ReceptionId > 0 ? new ClsReception(factor.ReceptionId) : new ClsReception { IsTemp = factor.IsTemp };
+                reception = factor.ReceptionId > 0 ? new ClsReception(factor.ReceptionId) : new ClsReception { IsTemp = true };
                 if (reception.IdCustomer <= 0)
                     reception.IdCustomer = factor.HId;
                 if (reception.IdUser <= 0)
@@ -86,7 +86,8 @@ namespace IXRIVAN.Activities
                 }
                 extraPage = FactorExtraFragment.NewInstance();
                 adapter.AddFragment(extraPage, "اقلام فاکتور");
-                if (factor.FactorType == FactorTypes.Sell || factor.FactorType == FactorTypes.BackBuy)
+                // A final invoice shows only the receipt stored with it; a new one would not be saved.
+                if ((factor.FactorType == FactorTypes.Sell || factor.FactorType == FactorTypes.BackBuy) && (factor.IsTemp || factor.ReceptionId > 0))
                 {
                     receptionPage = FactorReceptionFragment.NewInstance();
                     adapter.AddFragment(receptionPage, "دریافت");
