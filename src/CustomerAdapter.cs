@@ -155,7 +155,7 @@ namespace IXRIVAN
 			var itemPos = recycler.GetChildAdapterPosition(sender as View);
 			Id = GetItemId(itemPos);
 			
-				var intent = new Intent(context, typeof(RPT_Sanad_Det_Activity));
+				var intent = new Intent(context, typeof(RptSanadDetActivity));
 				// This path sends the id as a string under "CustomerID", while a plain click sends
 				// a long under "customerId".
 				intent.PutExtra("CustomerID", Id.ToString());

@@ -213,7 +213,7 @@ namespace IXRIVAN
             // sender must be a view the RecyclerView can map to an adapter position.
             int pos = recycler.GetChildAdapterPosition(sender as View);
             id = GetItemId(pos);
-            var intent = new Intent(context, typeof(RPT_Sanad_Det_Activity));
+            var intent = new Intent(context, typeof(Activities.RptSanadDetActivity));
             // This activity receives the id as a string under "CustomerID", with HesabType as the
             // string "1". The detail activity below receives a long under "customerId".
             intent.PutExtra("CustomerID", id.ToString());

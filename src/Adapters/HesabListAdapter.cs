@@ -185,7 +185,7 @@ namespace IXRIVAN.Adapters
 
                 if (!_selectMode)
                 {
-                    Intent ir = new Intent(context, typeof(IXRIVAN.RPT_Sanad_Det_Activity));
+                    Intent ir = new Intent(context, typeof(RptSanadDetActivity));
                     // The report receives HesabId and the type's short value, both as strings.
                     ir.PutExtra("CustomerID", items[position].HesabId.ToString());
                     ir.PutExtra("HesabType", ((short)type).ToString());

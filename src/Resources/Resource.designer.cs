@@ -2495,6 +2495,9 @@ namespace IXRIVAN
 			// aapt resource value: 0x7F0603AB
 			public const int numberPicker_cancel = 2131100587;
 			
+			// aapt resource value: 0x7F061701
+			public const int rptSanadDetContainer = 2131105537;
+			
 			static Id()
 			{
 			}
@@ -2854,6 +2857,9 @@ namespace IXRIVAN
 			
 			// aapt resource value: 0x7F0300B1
 			public const int dialog_number_picker = 2130903217;
+			
+			// aapt resource value: 0x7F030171
+			public const int rpt_sanad_det_gardesh = 2130903409;
 			
 			static Layout()
 			{
