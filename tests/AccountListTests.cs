@@ -55,8 +55,8 @@ namespace IXRIVAN.Tests
             Assert.Equal("35,000,000", Value(screen, "aHome_remCal"));
 
             screen = App.Do("row hesabRecyclerList 0");
-            Assert.Contains("IXRIVAN.RPT_Sanad_Det_Activity", screen);
-            Assert.Equal("800,000", Value(screen, "list_javaheReport_totalDebit"));
+            Assert.Contains("IXRIVAN.Activities.RptSanadDetActivity", screen);
+            Assert.Equal("800,000", Value(screen, "totalDebitTv"));
         }
     }
 }

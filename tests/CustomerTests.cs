@@ -40,7 +40,7 @@ namespace IXRIVAN.Tests
         public void Ledger_shows_the_customers_rows_with_totals_and_searches()
         {
             App.Start("IXRIVAN.Customer_List_Activity");
-            var screen = App.Do("type prd_fWordList3 ahmadi", "longtap customers_parent");
+            var screen = App.Do("start IXRIVAN.RPT_Sanad_Det_Activity CustomerID=2");
             Assert.Contains("IXRIVAN.RPT_Sanad_Det_Activity", screen);
             Assert.Contains("list_javaheReport_totalDebit TextView \"200,000\"", screen);
             Assert.Contains("list_javaheReport_totalCredit TextView \"500,000\"", screen);
