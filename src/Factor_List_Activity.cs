@@ -21,6 +21,9 @@ namespace IXRIVAN
     public class Factor_List_Activity : Activity
     {
         private FactorTypes _Type;
+        // Set by a caller that picks an invoice (the visit dialog): only that customer's invoices are
+        // listed, and a tapped row is returned instead of opened.
+        private int _CustomerId;
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
@@ -30,6 +33,7 @@ namespace IXRIVAN
             float type;
             float.TryParse(Intent.GetStringExtra("FactorType"), out type);
             _Type = (FactorTypes)(int)type;
+            _CustomerId = Intent.GetIntExtra("CustomerId", 0);
             // This list is filled before the ListView field is assigned, so List_PishFactor looks
             // the view up again itself instead of using the field.
             List_PishFactor();
@@ -49,7 +53,10 @@ namespace IXRIVAN
                 _listView_factor_list.SetLayoutManager(new LinearLayoutManager(this));
                 // The empty search string passes every row to the adapter, so the list shows all
                 // factors of the chosen type.
-                _listView_factor_list.SetAdapter(new FactorListAdapter(_listView_factor_list, this, ClsPishFactor.GetAll(_Type), ""));
+                var factors = _CustomerId <= 0 ? ClsPishFactor.GetAll(_Type)
+                    : Intent.GetBooleanExtra("ShowOnlyFinalizedFactors", false) ? ClsPishFactor.GetAll(_Type, _CustomerId, true)
+                    : ClsPishFactor.GetAll(_Type, _CustomerId);
+                _listView_factor_list.SetAdapter(new FactorListAdapter(_listView_factor_list, this, factors, ""));
             }
             catch (Exception E)
             {
@@ -64,12 +71,19 @@ namespace IXRIVAN
 
         /// <summary>
         /// Opens the chosen factor by its adapter item id in FactorActivity, which reads the int
-        /// extras "PishFactor_ID" and "FactorType" (the list's kind, the invoice's own).
+        /// extras "PishFactor_ID" and "FactorType" (the list's kind, the invoice's own). Picked for a
+        /// customer, the id goes back to the caller as the int extra "DialogResult" with Result.Ok.
         /// </summary>
         public void OnListItemClick(long id)
         {
             Intent intent = new Intent();
-            if (intent != null)
+            if (_CustomerId > 0)
+            {
+                intent.PutExtra("DialogResult", (int)id);
+                SetResult(Result.Ok, intent);
+                Finish();
+            }
+            else if (intent != null)
             {
                var _Intent = new Intent(this, typeof(Activities.FactorActivity));
                _Intent.PutExtra("PishFactor_ID", (int)id);

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using IXRIVAN.DAL;
 using Xunit;
@@ -39,6 +41,39 @@ namespace IXRIVAN.Tests
             }
             Assert.Contains("[VisitorDesc]=N'come back on monday'", _server.Data);
             Assert.Contains("UPDATE [Visit] Set [ST]='2'", _server.Data);
+        }
+
+        [Fact]
+        public void Select_invoice_lists_the_visits_customers_final_pre_invoices_and_attaches_the_one_picked()
+        {
+            _server.SignInAndSync();
+            App.Start("IXRIVAN.Activities.Main_Activity");
+            foreach (var (customer, save) in new[] { ("Mar", "factorActivity_save"), ("Mar", "factorActivity_saveTemp"), ("Ham", "factorActivity_save") })
+                App.Do("tap btn_main_pish_factor", "wait 1", "tap factorActivity_customer", "type fragment_dialog_edit " + customer,
+                    "row fragment_dialog_edit 0", "tap fragment_dialog_ok", "rowtap mainFactorRecycler 0 Product_increase_v1", "tap " + save, "wait 1");
+            var finals = ClsPishFactor.GetAll(FactorTypes.PishFactor, 2, true);
+
+            App.Start("IXRIVAN.Activities.VisitorTourActivity");
+            var screen = App.Do("row visitTour_items 1", "check Detail_factored", "tap Detail_selectFactor");
+            Assert.Contains("IXRIVAN.Factor_List_Activity", screen);
+            Assert.Equal(finals.Count, Regex.Matches(screen, "factorslist_row_fullname TextView \"Maryam Ahmadi\"").Count);
+            Assert.Equal(finals.Count, Regex.Matches(screen, "factorslist_row_fullname").Count);
+            Assert.DoesNotContain("\"موقت\"", screen);
+
+            Assert.Contains("الصاق فاکتور موفق بود", App.Do("row list_factors 0"));
+            App.Do("tap Detail_done");
+            var c = Database.GetRecordCursor("SELECT VisitStatus, OrderId FROM VisitDetail WHERE VisitId=1 AND HId=2");
+            Assert.True(c.MoveToFirst());
+            Assert.Equal(2, c.GetInt(0));
+            Assert.Equal(finals[0].Id, c.GetInt(1));
+            c.Close();
+            var end = DateTime.Now.AddSeconds(60);
+            while (!_server.Data.Contains("[OrderID]='" + finals[0].Id + "'") && DateTime.Now < end)
+            {
+                Cache.SendScripts2Server();
+                Thread.Sleep(500);
+            }
+            Assert.Contains("[VisitST]='2' ,[OrderID]='" + finals[0].Id + "'", _server.Data);
         }
     }
 }
