@@ -1,6 +1,3 @@
-using Android.Host;
-using Android.Support.V7.App;
-using IXRIVAN.Fragments.PaymentAndReception;
 using Xunit;
 
 namespace IXRIVAN.Tests
@@ -13,15 +10,24 @@ namespace IXRIVAN.Tests
         public PaymentChoiceTests(ServerFixture server) => _server = server;
 
         [Fact]
-        public void Payment_choice_opens_a_withdrawal_payment_for_its_customer()
+        public void Payment_choice_opens_a_withdrawal_payment_and_the_home_payment_buttons_follow_the_payment_rights()
         {
             _server.SignInAndSync();
+            try
+            {
+                LoginInfo.SetUserAccID(2);
+                var home = App.Start("IXRIVAN.Activities.Main_Activity");
+                Assert.Contains("btn_main_pardakht Button \"\" disabled", home);
+                Assert.Contains("btn_main_rpt_pardakht Button \"\" disabled", home);
+            }
+            finally
+            {
+                LoginInfo.SetUserAccID(1);
+            }
             App.Start("IXRIVAN.Activities.Main_Activity");
-            // Nothing in the app shows the dialog yet; it is shown here as NewInstance(customerId) is meant to be.
-            PaymentMultiChoiceDialogFragment.NewInstance(2).Show(((AppCompatActivity)ActivityManager.Top).SupportFragmentManager, "payment");
-            Assert.Contains("fragment_payment_multi_withdraw", App.Do("screen"));
+            Assert.Contains("fragment_payment_multi_withdraw", App.Do("tap btn_main_pardakht"));
 
-            var screen = App.Do("tap fragment_payment_multi_withdraw");
+            var screen = App.Do("tap fragment_payment_multi_withdraw", "type prd_fWordList3 ahmadi", "row listCustomers 0");
             Assert.Contains("IXRIVAN.Activities.ReceptionActivity", screen);
             Assert.Contains("reception_taraf_hesab TextView \"Maryam Ahmadi\"", screen);
             Assert.DoesNotContain("fragment_payment_multi_withdraw", screen);

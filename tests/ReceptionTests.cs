@@ -54,8 +54,8 @@ namespace IXRIVAN.Tests
         public void Payment_with_cash_and_cheque_is_saved_listed_and_uploaded()
         {
             _server.SignInAndSync();
-            App.Start("IXRIVAN.Reception_List_Activity");
-            var screen = App.Do("start IXRIVAN.Activities.ReceptionActivity isReception=false paymentType=1", "row listCustomers 0", "type reception_naghd_price_val 70000", "tap btn_naghd_save");
+            App.Start("IXRIVAN.Activities.Main_Activity");
+            var screen = App.Do("tap btn_main_pardakht", "tap fragment_payment_multi_persons", "row listCustomers 0", "type reception_naghd_price_val 70000", "tap btn_naghd_save");
             Assert.Contains("reception_date_value TextView \"" + new Classes.PersianCalendar(DateTime.Now).DateSH, screen);
             Assert.Matches("reception_number_value EditText \"\\d+\"(.|\n)*reception_time_value TextView \"\\d\\d:\\d\\d\"", screen);
             Assert.Contains("futurRem PersianTextView \"230,000\"\n  reception_receiption_previousRem PersianTextView \"300,000\"", screen);
@@ -71,7 +71,10 @@ namespace IXRIVAN.Tests
             c.Close();
             Assert.True(WaitFor(() => _server.Data.Contains("test payment 17")), "payment not uploaded");
 
-            Assert.Contains("test payment 17", App.Do("start IXRIVAN.Activities.ReceptionListActivity isReception=false"));
+            Assert.Contains("test payment 17", App.Do("tap btn_main_rpt_pardakht"));
+            screen = App.Do("row receptionRecycler 0");
+            Assert.Contains("btn_reception_save Button \"\" invisible", screen);
+            Assert.Contains("reception_receiption_container CardView gone", screen);
         }
     }
 }
