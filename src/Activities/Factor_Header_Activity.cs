@@ -685,6 +685,9 @@ namespace IXRIVAN.Activities
 
                     ClsPishFactor CLS = Factor;
                     CLS.HId = HID;
+                    // Written back at once too: OnResume runs while the save below is awaited and
+                    // writes back the copy it reads.
+                    Factor = CLS;
 
                     if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
                     Factor = CLS;
