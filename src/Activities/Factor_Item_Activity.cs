@@ -509,9 +509,9 @@ namespace IXRIVAN.Activities
                 try
                 {
                     double o = 0;
-                    // Unlike the main quantity, a comma here is not converted to the decimal point
+                    // As with the main quantity, a comma here is converted to the decimal point
                     // before parsing.
-                    double.TryParse(_factordet_qt2_value.Text.Replace("/", Text.DecimalPoint).Replace(".", Text.DecimalPoint), out o);
+                    double.TryParse(_factordet_qt2_value.Text.Replace("/", Text.DecimalPoint).Replace(",", Text.DecimalPoint).Replace(".", Text.DecimalPoint), out o);
                     o = Math.Round(o, 4);
                     return o;
                 }
