@@ -38,6 +38,11 @@ namespace IXRIVAN.Activities
         {
             base.OnStart();
         }
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            outState.PutInt("Factor_Items_Index", _Index);
+        }
         protected override void OnResume()
         {
             base.OnResume();
@@ -49,6 +54,7 @@ namespace IXRIVAN.Activities
             try
             {
                 base.OnCreate(bundle);
+                if (bundle != null) { _Index = bundle.GetInt("Factor_Items_Index", -1); }
 
                 SetContentView(Resource.Layout.factor_items);
 
