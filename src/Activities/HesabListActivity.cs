@@ -122,7 +122,8 @@ namespace IXRIVAN.Activities
         {
             // Detaches the handler hooked in OnCreateOptionsMenu; search is null if the menu was
             // never created.
-            search.QueryTextChange -= SearchTextChanged;
+            if (search != null)
+                search.QueryTextChange -= SearchTextChanged;
 
             base.OnDestroy();
         }
@@ -131,12 +132,12 @@ namespace IXRIVAN.Activities
         #region Functions
 
         /// <summary>
-        /// Each keystroke refilters the current adapter; this throws if the adapter was never set
-        /// or is another type.
+        /// Each keystroke refilters the current adapter, if one was set; this throws if the adapter
+        /// is another type.
         /// </summary>
         private void SearchTextChanged(object sender, SearchView.QueryTextChangeEventArgs e)
         {
-            ((HesabListAdapter)_hesabRecycler.GetAdapter()).Filter.InvokeFilter(e.NewText);
+            ((HesabListAdapter)_hesabRecycler.GetAdapter())?.Filter.InvokeFilter(e.NewText);
         }
 
         private void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
