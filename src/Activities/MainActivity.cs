@@ -63,6 +63,7 @@ namespace IXRIVAN.Activities
         string locationProvider;
         bool loginInflated;
         bool locationReequested;
+        bool permissionsRequested;
 
         static FirebaseAnalytics analytics;
 
@@ -339,8 +340,11 @@ namespace IXRIVAN.Activities
                 }
             }
 
-            if (_permissions.Count > 0)
+            if (_permissions.Count > 0 && !permissionsRequested)
+            {
+                permissionsRequested = true;
                 ActivityCompat.RequestPermissions(this, _permissions.ToArray(), AGGREGATE);
+            }
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults)
@@ -365,6 +369,8 @@ namespace IXRIVAN.Activities
                 case AGGREGATE:
                     for (int i = 0; i < permissions.Length; i++)
                     {
+                        if (i >= grantResults.Length || grantResults[i] != Permission.Granted)
+                            continue;
                         switch (permissions[i])
                         {
                             case Manifest.Permission.WriteExternalStorage:
