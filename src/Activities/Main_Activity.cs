@@ -1061,7 +1061,6 @@ namespace IXRIVAN.Activities
                     switch (permission)
                     {
                         case Android.Manifest.Permission.WriteExternalStorage:
-                            CopyDatabase();
                             break;
                         case Android.Manifest.Permission.ReadPhoneState:
                             LoginInfo.Get_IME();
@@ -1109,7 +1108,6 @@ namespace IXRIVAN.Activities
                         switch (permissions[i])
                         {
                             case Android.Manifest.Permission.WriteExternalStorage:
-                                CopyDatabase();
                                 break;
                             case Android.Manifest.Permission.ReadPhoneState:
                                 LoginInfo.Get_IME();
