@@ -67,6 +67,8 @@ namespace IXRIVAN.Adapters
             View row = (sender as View).Parent as View;
 
             int position = recycler.GetChildAdapterPosition(row);
+            if (position < 0)
+                return;
             Factor.Items.RemoveAt(position);
             NotifyItemRemoved(position);
             frag.OnSumChanged(new EventArgs());
