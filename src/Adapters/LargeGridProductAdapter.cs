@@ -261,6 +261,8 @@ namespace IXRIVAN.Adapters
             // the position lookup.
             View foot = (View)(sender as View).Parent.Parent;
             int Position = recycler.GetChildAdapterPosition(foot);
+            if (Position < 0)
+                return;
             ProductDetailDialogFragment prodFragment = ProductDetailDialogFragment.NewInstance(Items[Position].Id);
             prodFragment.Show(context.SupportFragmentManager, "productDetail");
         }
@@ -269,6 +271,8 @@ namespace IXRIVAN.Adapters
         {
             View foot = (View)(sender as View).Parent.Parent;
             int Position = recycler.GetChildAdapterPosition(foot);
+            if (Position < 0)
+                return;
             DispatchTakePictureIntent(Items[Position]);
         }
 
