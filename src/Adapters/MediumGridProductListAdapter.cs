@@ -219,7 +219,7 @@ namespace IXRIVAN.Adapters
             var vahed = new ClsprdVahedMulti(Items[position].Id);
 
             double temp;
-            double.TryParse(vh.OrderCount2.Text, out temp);
+            double.TryParse(vh.OrderCount2.Text.Replace("/", Text.DecimalPoint), out temp);
 
 
             lock (lockk)
@@ -449,6 +449,7 @@ namespace IXRIVAN.Adapters
                 await TempFactor.AutoSaveOnThread();
                 Factor = TempFactor;
 
+                NotifyItemChanged(position);
                 OnInventoryChanged(new EventArgs());
             }
             catch (System.Exception e)
