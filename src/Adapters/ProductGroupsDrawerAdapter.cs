@@ -154,6 +154,7 @@ namespace IXRIVAN.Adapters
             {
                 // With no items given, the set is filled from the cache with the group whose Id
                 // equals parentId.
+                parentCount = 0;
                 this.list.AddRange(Cache.ProductGroups.Where(x => x.Id == parentGroupID));
             }
             // else set the indent view level for this set
@@ -257,8 +258,8 @@ namespace IXRIVAN.Adapters
             {
                 // get item by reversing parent hierarchy level; because GetItemViewType returns a value between 1 and the present amount of the different parents
                 ClsPrdGroup item = list[0];
-                // Parent rows are resolved by walking itemType steps up from list[0].
-                for (int i = 0; i < itemType; i++)
+                // Parent rows are resolved by walking ItemViewTypeCount - itemType steps up from list[0].
+                for (int i = 0; i < ItemViewTypeCount - itemType; i++)
                 {
                     item = item.GetParent();
                 }
