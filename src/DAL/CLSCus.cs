@@ -98,6 +98,7 @@ namespace IXRIVAN.DAL
             ICursor cr = Database.GetRecordCursor(query);
 
             LoadData(cr, 0);
+            if (cr != null) cr.Close();
         }
         private void LoadData(ICursor cr, int index)
         {
@@ -167,6 +168,7 @@ namespace IXRIVAN.DAL
                 // customers strictly in index order.
                 List.Add(new CLSCus(cr, i));
             }
+            cr.Close();
 
             
             return List;
@@ -187,7 +189,7 @@ namespace IXRIVAN.DAL
                 string query;
                 // INSERT OR REPLACE keyed on ID overwrites any existing row with the same ID, so
                 // saving a new customer with an ID already in use replaces that customer.
-                query="INSERT OR REPLACE INTO WebCUS (ID,Name,Family,Tell1,Tell2,FAX,MOB1,Mob2,ADD1,ADD2,DESCRIPTION,ZIP,ACCOUNT_FIRST,Account,ID_GROUP,STATUS,Title,EtebarCheck,EghtesadiNO,CodeMeli,Company,Job,Etebar,Code,VisitorID) values('" + ID.ToString() + "','" + Escape(Name) + "','" + Escape(Family) + "','" + Escape(Tell1) + "','" + Escape(Tell2) + "','" + Escape(FAX) + "','" + Escape(MOB1) + "','" + Escape(Mob2) + "','" + Escape(ADD1) + "','" + Escape(ADD2) + "','" + Escape(DESCRIPTION) + "','" + Escape(ZIP) + "','" + ACCOUNT_FIRST.ToString() + "','" + Account.ToString() + "','" + ID_GROUP.ToString() + "','" + STATUS.ToString() + "','" + Title.ToString() + "','" + EtebarCheck.ToString() + "','" + Escape(EghtesadiNO) + "','" + Escape(CodeMeli) + "','" + Escape(Company) + "','" + Escape(Job) + "','" + Etebar.ToString() + "','" + Escape(Code.ToString()) + "','" + VisitorID.ToString() + "')";
+                query="INSERT OR REPLACE INTO WebCUS (ID,Name,Family,Tell1,Tell2,FAX,MOB1,Mob2,ADD1,ADD2,DESCRIPTION,ZIP,ACCOUNT_FIRST,Account,ID_GROUP,STATUS,Title,EtebarCheck,EghtesadiNO,CodeMeli,Company,Job,Etebar,Code,VisitorID) values('" + ID.ToString() + "','" + Escape(Name) + "','" + Escape(Family) + "','" + Escape(Tell1) + "','" + Escape(Tell2) + "','" + Escape(FAX) + "','" + Escape(MOB1) + "','" + Escape(Mob2) + "','" + Escape(ADD1) + "','" + Escape(ADD2) + "','" + Escape(DESCRIPTION) + "','" + Escape(ZIP) + "','" + ACCOUNT_FIRST.ToString() + "','" + Account.ToString() + "','" + ID_GROUP.ToString() + "','" + STATUS.ToString() + "','" + Title.ToString() + "','" + EtebarCheck.ToString() + "','" + Escape(EghtesadiNO) + "','" + Escape(CodeMeli) + "','" + Escape(Company) + "','" + Escape(Job) + "','" + Etebar.ToString() + "','" + Escape(Code) + "','" + VisitorID.ToString() + "')";
                 Database.ExecuteQuery(query);
                 return true;
             }
