@@ -521,7 +521,7 @@ namespace IXRIVAN.DAL
                     model.GUID = guid;
                     break;
                 case "DefPrice":
-                    Convert.ToDecimal(reader.Value);
+                    model.DefPrice = Convert.ToInt16(reader.Value);
                     break;
                 case "DepID":
                     model.DepID = Convert.ToInt16(reader.Value);
