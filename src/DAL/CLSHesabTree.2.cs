@@ -163,7 +163,7 @@ namespace IXRIVAN.DAL
             Android.Database.ICursor Cr = db.GetRecordCursor(SQLString);
 
             LoadData(Cr, 0);
-            Cr.Close();
+            Cr?.Close();
 
         }
 
@@ -175,7 +175,7 @@ namespace IXRIVAN.DAL
             Android.Database.ICursor Cr = db.GetRecordCursor(SQLString);
 
             LoadData(Cr, 0);
-            Cr.Close();
+            Cr?.Close();
         }
         private void LoadData(HesabTypes HType, string Code)
         {
@@ -184,7 +184,7 @@ namespace IXRIVAN.DAL
             Android.Database.ICursor Cr = db.GetRecordCursor(SQLString);
 
             LoadData(Cr, 0);
-            Cr.Close();
+            Cr?.Close();
         }
 
         /// <summary>
@@ -376,6 +376,10 @@ namespace IXRIVAN.DAL
             catch (Exception ex)
             {
                 Loger.StartLog(ex, "Line:");
+                if ((Type == HesabTypes.Sandogh && !user.AccessAllSandoghs) || (Type == HesabTypes.Bank && !user.AccessAllBanks))
+                {
+                    return new System.Collections.Generic.List<CLSHesabTree>();
+                }
                 return GetAll_(Type).Where((e) => e._HesabType == Type).ToList();
             }
         }
