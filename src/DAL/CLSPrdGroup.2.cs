@@ -375,8 +375,11 @@ namespace IXRIVAN.DAL
             while (current.ParentID > 0 && Limit < 4)
             {
                 Limit++;
-                parents.Add(current.GetParent());
-                current = current.GetParent();
+                CLSPrdGroup parent = current.GetParent();
+                if (parent == null)
+                    break;
+                parents.Add(parent);
+                current = parent;
             }
 
             return parents;
@@ -393,7 +396,7 @@ namespace IXRIVAN.DAL
         }
 
         /// <summary>
-        /// Adds this group, then recurses into every group for which IsChildOf(this.ID) is true.
+        /// Adds this group, then recurses into every other group whose ParentID is this.ID.
         /// The level counter limits the recursion to 4 levels.
         /// </summary>
         private List<CLSPrdGroup> GetChilds(int level)
@@ -407,7 +410,7 @@ namespace IXRIVAN.DAL
                 childs.Add(this);
 
 
-                List<CLSPrdGroup> childes = Cache.Product_Groups.Where(x => x.IsChildOf(this.ID)).ToList();
+                List<CLSPrdGroup> childes = Cache.Product_Groups.Where(x => x.ParentID == this.ID && x.ID != this.ID).ToList();
 
                 foreach (CLSPrdGroup prdgrp in childes)
                     childs.AddRange(prdgrp.GetChilds(level));
