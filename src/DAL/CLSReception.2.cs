@@ -475,6 +475,7 @@ namespace IXRIVAN.DAL
                 }
 
                 cr.Close();
+                LST = LST.OrderByDescending(x => x.Date).ToList();
                 return LST;
             }
             catch (Exception ex)
