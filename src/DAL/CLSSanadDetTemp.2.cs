@@ -601,7 +601,7 @@ namespace IXRIVAN.DAL
 
             // This overload takes no filter and returns every row. It yields an empty list when
             // the cursor is null.
-            string query = "Select HType,HID,DATE,DESCRIPTION,ASID,ASType,Debit,Credit, Rem,UID,SanadNO,SanadST,KolID,MoeinID,TafsilID,Modified,Serial, discount, Price, QT, QT2, ID2, Bazaryab, VID, DPTID, PrdID, RDesc,TypeID,SanadDesc,DateMoaser from Web_SanadDetail_Temporary2 ";
+            string query = "Select HType,HID,DATE,DESCRIPTION,ASID,ASType,Debit,Credit, Rem,UID,SanadNO,SanadST,KolID,MoeinID,TafsilID,Modified,Serial, discount, Price, QT, QT2, ID2, Bazaryab, VID, DPTID, PrdID, RDesc,TypeID,SanadDesc,DateMoaser from Web_SanadDetail_Temporary ";
             Database ocon = new Database();
             ICursor cr = ocon.GetRecordCursor(query);
             if (cr == null)
