@@ -163,13 +163,13 @@ namespace IXRIVAN.DAL
                 bool val = true;
                 if (_AccessAllSandoghs_Name == ("US" + ID.ToString()) && _AccessAllSandoghs_Val != "")
                 {
-                    bool.TryParse(_AccessAllSandoghs_Val, out val);
+                    if (!bool.TryParse(_AccessAllSandoghs_Val, out val)) val = true;
                 }
                 else
                 {
                     _AccessAllSandoghs_Name = ("US" + ID.ToString());
                     _AccessAllSandoghs_Val = new CLSSetting(_AccessAllSandoghs_Name).Value;
-                    bool.TryParse(_AccessAllSandoghs_Val, out val);
+                    if (!bool.TryParse(_AccessAllSandoghs_Val, out val)) val = true;
                 }
                 return val;
             }
@@ -184,13 +184,13 @@ namespace IXRIVAN.DAL
                 bool val = true;
                 if (_AccessAllBanks_Name == ("UK" + ID.ToString()) && _AccessAllBanks_Val != "")
                 {
-                    bool.TryParse(_AccessAllBanks_Val, out val);
+                    if (!bool.TryParse(_AccessAllBanks_Val, out val)) val = true;
                 }
                 else
                 {
                     _AccessAllBanks_Name = ("UK" + ID.ToString());
                     _AccessAllBanks_Val = new CLSSetting(_AccessAllBanks_Name).Value;
-                    bool.TryParse(_AccessAllBanks_Val, out val);
+                    if (!bool.TryParse(_AccessAllBanks_Val, out val)) val = true;
                 }
                 return val;
             }
