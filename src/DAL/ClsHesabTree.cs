@@ -52,6 +52,7 @@ namespace IXRIVAN.DAL
 
         private int _id;
         private static Reports _reports;
+        private static readonly object ReportsLock = new object();
         private Task _task;
 
         #region CTors
@@ -501,12 +502,11 @@ namespace IXRIVAN.DAL
         {
             try
             {
-                // An unfinished task is reused so that repeated calls share one fetch. One that is
-                // created but not yet running is treated as stale and replaced, as is a faulted or
-                // cancelled one.
+                // An unfinished task is reused so that repeated calls share one fetch. A finished
+                // one, whether completed, faulted or cancelled, is replaced by a new fetch.
                 if (_task == null)
                     _task = Task.Run(() => SaveReports_());
-                else if (_task.Status != TaskStatus.RanToCompletion && _task.Status != TaskStatus.Running)
+                else if (_task.IsCompleted)
                     _task = Task.Run(() => SaveReports_());
                 await _task;
             }
@@ -701,15 +701,19 @@ namespace IXRIVAN.DAL
         {
             get
             {
-                if (_reports == null)
+                lock (ReportsLock)
                 {
-                    _reports = new Reports();
-                    _reports.CookieContainer = new System.Net.CookieContainer();
-                    _reports.EnableDecompression = true;
-                    _reports.Timeout = 15000;
-                    _reports.Login2(LoginInfo.UserName, LoginInfo.Password, LoginInfo.ExtentionReports);
+                    if (_reports == null)
+                    {
+                        var reports = new Reports();
+                        reports.CookieContainer = new System.Net.CookieContainer();
+                        reports.EnableDecompression = true;
+                        reports.Timeout = 15000;
+                        reports.Login2(LoginInfo.UserName, LoginInfo.Password, LoginInfo.ExtentionReports);
+                        _reports = reports;
+                    }
+                    return _reports;
                 }
-                return _reports;
             }
 
         }
