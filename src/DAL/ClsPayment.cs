@@ -84,8 +84,8 @@ namespace IXRIVAN.DAL
             get
             {
                 // Rebuilt on every read while IdCustomer is non-zero. With IdCustomer 0 the last
-                // built value, or null, is returned, and callers such as GetPrintStyle then
-                // dereference it.
+                // built value, or null, is returned, and callers such as GetPrintStyle must
+                // allow for null.
                 if (IdCustomer !=0)
                     _hesab = new ClsHesabTree((HesabTypes)Type, IdCustomer);
                 return _hesab;
@@ -618,14 +618,14 @@ namespace IXRIVAN.DAL
             s = Printer.SetParameter_String("NO", Id2.ToString(), s);
             s = Printer.SetParameter_String("Date", DateSh, s);
             s = Printer.SetParameter_String("Time", ClsPishFactor.TimeForPrint(Date), s);
-            // Hesab is null when IdCustomer is 0, so printing a voucher with no customer throws
-            // here.
-            s = Printer.SetParameter_String("CodeCus", Hesab.Code, s);
-            s = Printer.SetParameter_String("CusName", Hesab.Name, s);
+            // Hesab is null when IdCustomer is 0; the customer fields then print empty and the
+            // balances as zero.
+            s = Printer.SetParameter_String("CodeCus", Convert.ToString(Hesab?.Code), s);
+            s = Printer.SetParameter_String("CusName", Convert.ToString(Hesab?.Name), s);
             // All three balance placeholders receive the same Hesab.Account value.
-            s = Printer.SetParameter_Decimal("AfterAccount", Hesab.Account, s);
-            s = Printer.SetParameter_Decimal("BeforeAccount", Hesab.Account, s);
-            s = Printer.SetParameter_Decimal("CurrentAccount", Hesab.Account, s);
+            s = Printer.SetParameter_Decimal("AfterAccount", Hesab?.Account ?? 0, s);
+            s = Printer.SetParameter_Decimal("BeforeAccount", Hesab?.Account ?? 0, s);
+            s = Printer.SetParameter_Decimal("CurrentAccount", Hesab?.Account ?? 0, s);
             s = Printer.SetParameter_Decimal("TotalSum", Sum, s);
             s = Printer.SetParameter_Decimal("Sum_Naghd", SumNaghd, s);
             s = Printer.SetParameter_Decimal("Sum_Check", SumCheckSh, s);
