@@ -117,7 +117,7 @@ namespace IXRIVAN.DAL
                 Id = cr.GetInt(0);
                 OrderId = cr.GetInt(1);
                 ProductId = cr.GetInt(2);
-                // Columns 8, 12, 13, 15, 16 and 17 are skipped; RowSum is recomputed from
+                // Columns 8, 13, 15, 16 and 17 are skipped; RowSum is recomputed from
                 // Quantity, Price and Discount instead of read back.
                 Quantity = float.Parse(cr.GetString(3));
                 Price = decimal.Parse(cr.GetString(4));
@@ -129,6 +129,7 @@ namespace IXRIVAN.DAL
                 V2Qt = double.Parse(cr.GetString(11));
                 TypeId = short.Parse(cr.GetString(14));
                 Serial = cr.GetString(18);
+                V2Price = decimal.Parse(cr.GetString(12));
             }
             catch (Exception ex)
             {
