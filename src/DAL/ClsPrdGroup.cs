@@ -270,8 +270,8 @@ namespace IXRIVAN.DAL
                     model.Name = (string)reader.Value;
                     break;
                 case "ParentID":
-                    // ParentID goes through Int16, so an id above 32767 throws.
-                    model.ParentId = Convert.ToInt16(reader.Value);
+                    // ParentID goes through Int32, matching the full range of group ids.
+                    model.ParentId = Convert.ToInt32(reader.Value);
                     break;
                 case "Pic":
                     model.Pic = (string)reader.Value;
