@@ -380,7 +380,7 @@ namespace IXRIVAN.DAL
                 }
                 _MyDataReader.Close();
                 _MyDataReader?.Dispose();
-                return _List;
+                return _List.OrderByDescending(r => r.Date).ToList();
             }
             catch (Exception ex)
             {
@@ -878,12 +878,11 @@ namespace IXRIVAN.DAL
             {
                 try
                 {
-                    // When no number has been assigned yet, a fresh one is computed on every read,
-                    // and it is not stored in _id2. Two reads can differ if a row is inserted
-                    // between them.
+                    // When no number has been assigned yet, a fresh one is computed and kept in
+                    // _id2, so later reads return the same number.
                     if (_id2 <= 0)
                     {
-                        return NextId2();
+                        _id2 = NextId2();
                     }
                     return _id2;
                 }
