@@ -222,6 +222,7 @@ namespace IXRIVAN.DAL
             try
             {
                 Database.ExecuteQuery(@"DELETE FROM Web_SanadDetail_Temporary WHERE [HID]='" + hid + "' and [HType]='" + (int)hType + "'");
+                return true;
             }
             catch (Exception ex)
             {
@@ -626,7 +627,7 @@ namespace IXRIVAN.DAL
                 else
                     des = AutoDescription;
                 if (Discount > decimal.Zero)
-                    des += " تخفیف " + DiscountPercent + "%";
+                    des += " تخفیف " + (DiscountPercent * 100) + "%";
                 return des;
             }
         }
