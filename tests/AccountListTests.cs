@@ -26,12 +26,12 @@ namespace IXRIVAN.Tests
             Assert.Equal("2", Value(screen, "lst_itm_blanc_count"));
             Assert.Equal("47,500,000", Value(screen, "lst_itm_blanc_rem"));
 
-            // User 101's cash box is the main one (SandoghId 1).
+            // User 101 has no stored cash box access setting, so every cash box is listed.
             screen = App.Do("back", "tap btn_main_sandoghs");
             Assert.Contains("Main cash box", screen);
-            Assert.DoesNotContain("Van 1 cash box", screen);
-            Assert.Equal("1", Value(screen, "lst_itm_blanc_count"));
-            Assert.Equal("3,200,000", Value(screen, "lst_itm_blanc_rem"));
+            Assert.Contains("Van 1 cash box", screen);
+            Assert.Equal("2", Value(screen, "lst_itm_blanc_count"));
+            Assert.Equal("3,650,000", Value(screen, "lst_itm_blanc_rem"));
 
             screen = App.Do("row hesab_list_1_list 0");
             Assert.Contains("IXRIVAN.RPT_Sanad_Det_Activity", screen);

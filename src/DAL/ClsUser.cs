@@ -195,7 +195,8 @@ namespace IXRIVAN.DAL
 				}
 				_accessAllSandoghsName = "US" + Id;
 				_accessAllSandoghsVal = new ClsSetting(_accessAllSandoghsName).Value;
-				bool.TryParse(_accessAllSandoghsVal, out ret);
+				if (!bool.TryParse(_accessAllSandoghsVal, out ret))
+					ret = true;
 
 				return ret;
 			}
@@ -213,7 +214,8 @@ namespace IXRIVAN.DAL
 				}
 				_accessAllBanksName = "UK" + Id;
 				_accessAllBanksVal = new ClsSetting(_accessAllBanksName).Value;
-				bool.TryParse(_accessAllBanksVal, out ret);
+				if (!bool.TryParse(_accessAllBanksVal, out ret))
+					ret = true;
 
 				return ret;
 			}
