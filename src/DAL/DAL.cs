@@ -273,6 +273,7 @@ namespace IXRIVAN.DAL
             {
                 try
                 {
+                    _t_CusTitle = new Thread(ReloadCustomer_Title_Private);
                     _t_CusTitle.Start();
                 }
                 catch (Exception e)
@@ -781,6 +782,7 @@ namespace IXRIVAN.DAL
 
                 try
                 {
+                    _t_PishFactor2Server = new Thread(SendPishFactor2Server_Private);
                     _t_PishFactor2Server.Start();
                 }
                 catch (Exception e)
@@ -812,6 +814,8 @@ namespace IXRIVAN.DAL
         {
             try
             {
+                while (true)
+                {
                 List<CLSReception> Reces = CLSReception.GetAll_NotSent2Server();
                 if (Reces == null)
                     return;
@@ -828,8 +832,7 @@ namespace IXRIVAN.DAL
                 }
 
                 Thread.Sleep(30000);
-
-                SendReception2Server_Private();
+                }
             }
             catch (Exception ex)
             {
@@ -840,6 +843,8 @@ namespace IXRIVAN.DAL
         {
             try
             {
+                while (true)
+                {
                 List<CLSGPS> GPSs = CLSGPS.GetAll_NotSent2Server();
                 if (GPSs == null)
                     return;
@@ -878,7 +883,7 @@ namespace IXRIVAN.DAL
                     GPSs[i].Save();
                 }
                 Thread.Sleep(30000);
-                SendGPS2Server_Private();
+                }
             }
             catch (Exception ex)
             {
@@ -894,6 +899,8 @@ namespace IXRIVAN.DAL
         {
             try
             {
+                while (true)
+                {
                 List<CLSPishFactor> PishFactor = CLSPishFactor.GetAll_NotSent2Server();
                 if (PishFactor == null)
                     return;
@@ -910,8 +917,7 @@ namespace IXRIVAN.DAL
                 }
 
                 Thread.Sleep(30000);
-
-                SendPishFactor2Server_Private();
+                }
             }
             catch (Exception ex)
             {
