@@ -98,7 +98,7 @@ namespace IXRIVAN.DAL
             HddSerial = "H:" + Info.Screen.Height + " W:" + Info.Screen.Width;
             LkSerial = Info.Application.AppVersion.ToString();
             DepUUserName = LoginInfo.UserName;
-            DepUPass = LoginInfo.Password;
+            DepUPass = "";
         }
 
         private void LoadData(int id)
