@@ -28,7 +28,7 @@ namespace IXRIVAN.DAL
 			{
 				if (_tLoadImages == null)
 					return false;
-				if (_tLoadImages.Status == TaskStatus.Running || _tLoadImages.Status == TaskStatus.WaitingToRun)
+				if (!_tLoadImages.IsCompleted)
 					return true;
 				return false;
 			}
@@ -62,8 +62,9 @@ namespace IXRIVAN.DAL
 
 				while (nextIndex < WithinTypeConcurrencyLevel && nextIndex < downloadList.Count)
 				{
+					var item = downloadList[nextIndex];
 					imageTaskList.Add(Images.RetryOnFault(() =>
-						Images.Download(downloadList[nextIndex].FullPath, downloadList[nextIndex].FileName, downloadList[nextIndex].Part), 5));
+						Images.Download(item.FullPath, item.FileName, item.Part), 5));
 
 					nextIndex += 1;
 				}
@@ -79,8 +80,9 @@ namespace IXRIVAN.DAL
 
 					if (nextIndex < downloadList.Count)
 					{
+						var item = downloadList[nextIndex];
 						imageTaskList.Add(Images.RetryOnFault(() =>
-							Images.Download(downloadList[nextIndex].FullPath, downloadList[nextIndex].FileName, downloadList[nextIndex].Part), 5));
+							Images.Download(item.FullPath, item.FileName, item.Part), 5));
 						nextIndex += 1;
 					}
 				}
@@ -281,6 +283,7 @@ namespace IXRIVAN.DAL
 			{
 				Loger.StartLog(ex, line + "/" + url + "   " + filename);
 				Firebase.Crash.FirebaseCrash.Report(ex);
+				throw;
 			}
 		}
 		#endregion
