@@ -396,7 +396,7 @@ namespace IXRIVAN.DAL
         #region getalls
 
         /// <summary>
-        /// Invoices of one type, newest first by the stored Date text. Returns an empty list on
+        /// Invoices of one type, newest first by Date. Returns an empty list on
         /// error or when the cursor is null.
         /// </summary>
         public static List<CLSPishFactor> GetAll(FactorTypes FactorType)
@@ -420,7 +420,7 @@ namespace IXRIVAN.DAL
                     Items.Add(item);
                 }
                 cr.Close();
-                return Items;
+                return Items.OrderByDescending(x => x.Date).ToList();
             }
             catch (Exception ex) { Loger.StartLog(ex); return Items; }
         }
@@ -436,7 +436,7 @@ namespace IXRIVAN.DAL
 
                 string qr = "Select ID,id2,Date,HID,Discount,Description,Keraye,Maliat,Bazaryab,ISRead,UserACCID,ServerID,BazaryabHID,SendTime,KerayeHID,KerayeHType,BazaryabHType,MaliatHID,MaliatHType,FactorType,PriceType,ServerPC_ID,ServerPC_ReadTime," +
                     "ISTemp,ReceptionGUID,ReceptionID,GUID,DeliveryID,BeforeAccount,AfterAccount from tblWebPishfactor3" +
-                    "  where FactorType=" + ((int)FactorType).ToString() + "  order by Date desc limit " + top.ToString () ;
+                    "  where FactorType=" + ((int)FactorType).ToString();
 
                 Database db = new Database();
                 ICursor cr = db.GetRecordCursor(qr);
@@ -447,6 +447,8 @@ namespace IXRIVAN.DAL
                     Items.Add(item);
                 }
                 cr.Close();
+                Items = Items.OrderByDescending(x => x.Date).ToList();
+                if (top >= 0) Items = Items.Take(top).ToList();
                 return Items;
             }
             catch (Exception ex) { Loger.StartLog(ex); return Items; }
@@ -821,9 +823,9 @@ namespace IXRIVAN.DAL
 
 
                     CLSProducts _PRD = new CLSProducts(web_PF.ListKala[irow].ProductID);
-                    // RowSum = round(Quantity × Price) - Discount, computed in float. Example: 2.5
+                    // RowSum = round(Quantity × Price) - Discount, computed in decimal. Example: 2.5
                     // × 1,000 = 2,500, minus a discount of 100 gives 2,400.
-                    web_PF.ListKala[irow].RowSum = (decimal)Math.Round(web_PF.ListKala[irow].Quantity * (float)web_PF.ListKala[irow].Price) - web_PF.ListKala[irow].Discount;
+                    web_PF.ListKala[irow].RowSum = Math.Round((decimal)web_PF.ListKala[irow].Quantity * web_PF.ListKala[irow].Price) - web_PF.ListKala[irow].Discount;
                     
                         // B1 = round(BAZARYABPERCENT / 100 × RowSum). Example: 5% of 2,400 is 120.
                         web_PF.ListKala[irow].B1 = (decimal)Math.Round (_PRD.BAZARYABPERCENT / 100 * (float)web_PF.ListKala[irow].RowSum);
