@@ -45,6 +45,9 @@ namespace IXRIVAN
 			{
 			
 				base.OnCreate (bundle);
+				
+				if (bundle != null)
+					_Index = bundle.GetInt("Factor_Item_Index", -1);
 
 				SetContentView (Resource.Layout.Factor_Layout);
 				
@@ -115,6 +118,12 @@ namespace IXRIVAN
 	
 		private void ReDraw()
 		{
+		}
+		
+		protected override void OnSaveInstanceState(Bundle outState)
+		{
+			base.OnSaveInstanceState(outState);
+			outState.PutInt("Factor_Item_Index", _Index);
 		}
 		
 		private void RefreshForm()
@@ -269,8 +278,10 @@ namespace IXRIVAN
 				{
 					_CLS.Items.Add ( item);
 				}
-				else
+				else if (_Index >= 0 && _Index < _CLS.Items.Count)
 					_CLS.Items[ _Index] = item ;
+				else
+					_CLS.Items.Add ( item);
 					
 					
 				// Rebinds the list before refreshing the headers; RefreshForm binds it again
