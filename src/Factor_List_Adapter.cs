@@ -42,7 +42,7 @@ namespace IXRIVAN
                     this.items = new List<ClsPishFactor>();
                     foreach (ClsPishFactor clsFactor in items)
                     {
-                        if (clsFactor.Description.Contains(SearchString))
+                        if (clsFactor.Description != null && clsFactor.Description.Contains(SearchString))
                         {
                             this.items.Add(clsFactor);
                         }
