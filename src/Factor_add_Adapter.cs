@@ -149,6 +149,7 @@ namespace IXRIVAN
             items.RemoveAt(position);
 
             context.Factor = temp;
+            NotifyDataSetChanged();
 
             parent.InvalidateViews();
 
