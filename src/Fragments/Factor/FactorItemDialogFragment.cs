@@ -480,7 +480,7 @@ namespace IXRIVAN.Fragments.Factor
                 try
                 {
                     double _value = 0;
-                    double.TryParse(quantity2Value.Text.Replace("/", Text.DecimalPoint).Replace(".", Text.DecimalPoint), out _value);
+                    double.TryParse(quantity2Value.Text.Replace("/", Text.DecimalPoint).Replace(",", Text.DecimalPoint).Replace(".", Text.DecimalPoint), out _value);
                     return Math.Round(_value, 4);
                 }
                 catch (Exception ex)
@@ -672,7 +672,8 @@ namespace IXRIVAN.Fragments.Factor
         {
             DisableEvents();
 
-            DiscountPercent = Math.Round(Discount / (Quantity * Convert.ToDouble(UnitPrice)) * 100D,3);
+            double total = Quantity * Convert.ToDouble(UnitPrice);
+            DiscountPercent = total > 0 ? Math.Round(Discount / total * 100D,3) : 0;
 
             RefreshSum();
             EnableEvents();
