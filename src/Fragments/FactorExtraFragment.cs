@@ -232,7 +232,7 @@ namespace IXRIVAN.Fragments
             {
                 // The percentage is kept fixed and the amount follows it, so adding items raises
                 // the discount amount.
-                var enteredDiscount = decimal.Parse(discountPercent.Text);
+                var enteredDiscount = decimal.Parse(Text.FixString(discountPercent.Text));
 
                 var factor = ((IFactor)Activity).Factor;
 
