@@ -201,7 +201,7 @@ namespace IXRIVAN.Fragments
         {
             effectiveProducts = null;
             // Releases the last adapter created for this fragment.
-            adapter.Dispose();
+            adapter?.Dispose();
             SumChanged = null;
             base.OnDestroy();
         }
