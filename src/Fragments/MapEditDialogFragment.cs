@@ -31,6 +31,7 @@ namespace IXRIVAN.Fragments
 		SupportMapFragment mapFragment;
 		PersianTextView cancel, ok;
 		Marker marker;
+		bool updated;
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
@@ -92,8 +93,12 @@ namespace IXRIVAN.Fragments
 		{
             if (marker != null)
             {
+				updated = false;
 				await UpdateCustomerAsync(CustomerEditColumn.Location, marker.Position);
-				Dismiss();
+				if (updated)
+					Dismiss();
+				else
+					Toast.MakeText(Activity, "ثبت موقعیت انجام نشد.", ToastLength.Long).Show();
 			}
             else
 				Toast.MakeText(Activity, "نقطه ای بر روی نقشه مشخص نشده است.", ToastLength.Long).Show();
@@ -139,6 +144,7 @@ namespace IXRIVAN.Fragments
 						UpdateCustomerInstance(loc);
 						await Task.Run(() => customer.Save());
 						(Activity as CustomerDetailActivity).AfterUpdate(col, loc);
+						updated = true;
 					}
 				}
             }
