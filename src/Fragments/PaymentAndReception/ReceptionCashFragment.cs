@@ -94,15 +94,15 @@ namespace IXRIVAN.Fragments.PaymentAndReception
 
         /// <summary>
         /// Edit-mode factory. It takes a ClsReceptionNaghd even when isReception is false, and it
-        /// always stores it under "receptionForEdit". OnCreate reads the payment from
-        /// "paymentForEdit" instead.
+        /// stores it under "receptionForEdit" or "paymentForEdit", matching the key OnCreate reads
+        /// for isReception.
         /// </summary>
         public static ReceptionCashFragment NewInstance(ClsReceptionNaghd rec,bool isReception)
         {
             var fragment = new ReceptionCashFragment {Arguments = new Bundle()};
             fragment.Arguments.PutBoolean("isEditing", true);
             fragment.Arguments.PutBoolean("isReception", isReception);
-            fragment.Arguments.PutString("receptionForEdit", JsonConvert.SerializeObject(rec));
+            fragment.Arguments.PutString(isReception ? "receptionForEdit" : "paymentForEdit", JsonConvert.SerializeObject(rec));
             return fragment;
         }
         private void FindObjectsAndHandleEvents(View view)
