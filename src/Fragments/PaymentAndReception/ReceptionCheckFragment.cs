@@ -132,6 +132,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             HesabNO = rec.HesabNum;
             Number = rec.Number;
             DateM = rec.Date;
+            Description = rec.Description;
         }
         public decimal Price
         {
