@@ -58,10 +58,14 @@ namespace IXRIVAN.Fragments.PaymentAndReception
         {
             var view = inflater.Inflate(Resource.Layout.reception_havale, container, false);
             FindObjectsAndHandleEvents(view);
+            if (isEditing)
+                Fill();
             try
             {
                 // Default bank selection from the user's four bank slots. Each later slot that is
                 // set overrides the earlier ones, so the highest-numbered configured slot wins.
+                if (isEditing)
+                    return view;
                 var user = new ClsUser(LoginInfo.GetUserAccId());
                 if (user.IdBank1 > 0)
                 {
@@ -177,7 +181,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             {
                 rec = JsonConvert.DeserializeObject<ClsReceptionHavale>(this.Arguments.GetString("receptionForEdit"));
             }
-            else if (isEditing && isReception)
+            else if (isEditing && !isReception)
             {
                 pay = JsonConvert.DeserializeObject<ClsPaymentHavale>(this.Arguments.GetString("paymentForEdit"));
             }
@@ -208,7 +212,7 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             var args = new Bundle();
             args.PutBoolean("isEditing", true);
             args.PutBoolean("isReception", isReception);
-            args.PutString("receptionForEdit", JsonConvert.SerializeObject(rec));
+            args.PutString(isReception ? "receptionForEdit" : "paymentForEdit", JsonConvert.SerializeObject(rec));
             frag3.Arguments = args;
             return frag3;
         }
@@ -229,7 +233,13 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                 // field.
                 _reception_Havale_price_val.TextChanged += delegate { RefreshSum(); };
                 _btn_Havale_save.Click += Save_clicked;
-                _btn_Havale_escape.Click += delegate { ClearForm(); };
+                _btn_Havale_escape.Click += delegate
+                {
+                    ClearForm();
+                    isEditing = false;
+                    adapterPositionToEdit = -1;
+                    _btn_Havale_save.Text = "اضافه کردن";
+                };
 
                 var adapter = new ArrayAdapter(this.Activity, Resource.Layout.spinner_layout_black, banks);
                 adapter.SetDropDownViewResource(Resource.Layout.spinner_layout_Bold);
@@ -237,15 +247,15 @@ namespace IXRIVAN.Fragments.PaymentAndReception
 
                 bank.ItemSelected += Bank_ItemSelected;
 
-                // When editing, the stored bank is preselected by its Id. First throws if that
+                // When editing, the stored bank is preselected by its HesabId. First throws if that
                 // bank is no longer in the list, and the outer catch logs it.
                 if (rec != null && rec.BankId > 0)
                 {
-                    bank.SetSelection(banks.IndexOf(banks.First(x => x.Id == rec.BankId)));
+                    bank.SetSelection(banks.IndexOf(banks.First(x => x.HesabId == rec.BankId)));
                 }
                 if (pay != null && pay.BankId > 0)
                 {
-                    bank.SetSelection(banks.IndexOf(banks.First(x => x.Id == pay.BankId)));
+                    bank.SetSelection(banks.IndexOf(banks.First(x => x.HesabId == pay.BankId)));
                 }
             }
             catch (Exception e)
@@ -288,6 +298,9 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                 _BankID = pay.BankId;
             }
             var bankH = new ClsHesabTree(HesabTypes.Bank, _BankID);
+            var bankIndex = banks.FindIndex(x => x.HesabId == _BankID);
+            if (bankIndex >= 0)
+                bank.SetSelection(bankIndex);
         }
         #endregion
         #region Properties
