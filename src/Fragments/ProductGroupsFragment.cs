@@ -88,19 +88,27 @@ namespace IXRIVAN.Fragments
                 parentGroupID = parentId;
                 if (list.Count != 0)
                 {
-                    (recycler.GetAdapter() as ProductGroupsDrawerAdapter).ChangeItemSet(list, parentGroupID);
+                    ApplyList();
                 }
                 else
                 {
                     ClsPrdGroup cur = Cache.ProductGroups.Where(x => x.Id == parentGroupID).First();
                     list = Cache.ProductGroups.Where(x => x.ParentId == cur.ParentId).ToList();
-                    (recycler.GetAdapter() as ProductGroupsDrawerAdapter).ChangeItemSet(list, parentGroupID);
+                    ApplyList();
                 }
             }catch(Exception e)
             {
                 Loger.StartLog(e);
                 FirebaseCrash.Report(e);
             }
+        }
+        private void ApplyList()
+        {
+            var adapter = recycler.GetAdapter() as ProductGroupsDrawerAdapter;
+            if (adapter == null)
+                recycler.SetAdapter(new ProductGroupsDrawerAdapter(Activity, list, recycler, parentGroupID));
+            else
+                adapter.ChangeItemSet(list, parentGroupID);
         }
     }
 }
