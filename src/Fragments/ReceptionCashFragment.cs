@@ -114,7 +114,7 @@ namespace IXRIVAN.Fragments
                     {
                         // Selecting programmatically raises ItemSelected, which sets _SandoghID
                         // from the selected position.
-                        sandogh.SetSelection(_SandoghItems.IndexOf(_SandoghItems.Where(x => x.ID == rec.IDSandogh).First()));
+                        sandogh.SetSelection(_SandoghItems.IndexOf(_SandoghItems.Where(x => x.HesabID == rec.IDSandogh).First()));
                     }
                 }
             }
