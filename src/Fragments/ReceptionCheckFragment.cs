@@ -122,9 +122,8 @@ namespace IXRIVAN.Fragments
                 _reception_check_price_val.TextChanged += (sender, e) => RefreshSum();
 
                 _btn_Check_save.Click += Save_clicked;
-                // Escape wipes the form but leaves isEditing, rec and the list position as they
-                // are.
-                _btn_Check_escape.Click += delegate { ClearForm(); };
+                // Escape wipes the form and returns it to add mode.
+                _btn_Check_escape.Click += delegate { ClearForm(); isEditing = false; adapterPositionToEdit = -1; _btn_Check_save.Text = "اضافه کردن"; };
                 _btn_Check_escape.Click += delegate { Escape(); };
             }
             catch (Exception ex)
