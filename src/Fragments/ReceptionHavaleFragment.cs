@@ -60,6 +60,7 @@ namespace IXRIVAN.Fragments
             var view = inflater.Inflate(Resource.Layout.ReceptionHavaleFragment, container, false);
             FindObjectsAndHandleEvents(view);
 
+            if (!isEditing)
             try
             {
                 // The user's bank slots are checked in order 1 to 4, and each one found overrides
@@ -151,6 +152,10 @@ namespace IXRIVAN.Fragments
             {
                 Loger.StartLog(ex);
             }
+            if (isEditing)
+            {
+                Fill();
+            }
             return view;
         }
         public override void OnCreate(Bundle savedInstanceState)
@@ -214,10 +219,10 @@ namespace IXRIVAN.Fragments
                 bank.ItemSelected += Bank_ItemSelected;
 
                 // OnCreate runs before OnCreateView, so rec is already set here in edit mode. This
-                // lookup matches on ID, while the selection handler stores HesabID.
+                // lookup matches on HesabID, as the selection handler stores.
                 if (rec != null && rec.BankID > 0)
                 {
-                    bank.SetSelection(banks.IndexOf(banks.Where(x => x.ID == rec.BankID).First()));
+                    bank.SetSelection(banks.IndexOf(banks.Where(x => x.HesabID == rec.BankID).First()));
                 }
             }
             catch (Exception ex)
