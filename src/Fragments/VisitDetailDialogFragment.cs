@@ -48,6 +48,7 @@ namespace IXRIVAN.Fragments
         /// </summary>
         ClsCustomerDetail customer;
         VisitDet visit;
+        bool keepLoadedStatus;
         LinearLayout almightyParent;
         /// <summary>
         /// One request code serves both picking an existing order and creating a new one;
@@ -149,7 +150,8 @@ namespace IXRIVAN.Fragments
         /// <summary>
         /// The order of work matters here. The radio state is set before the click handlers are
         /// attached. The spinner adapter is set before ItemSelected is wired. SetSelection then
-        /// fires Reason_ItemSelected, which writes the same status back and also updates EndDate.
+        /// fires Reason_ItemSelected, which writes the same status back and also updates EndDate,
+        /// except that a loaded Ordered status is kept while the spinner shows it as Other.
         /// </summary>
         void Populate()
         {
@@ -211,6 +213,7 @@ namespace IXRIVAN.Fragments
 
             reason.Adapter = adapter;
             reason.ItemSelected += Reason_ItemSelected;
+            keepLoadedStatus = visit.VisitStatus == VisitDetailStatus.Ordered;
 
             // set reason selection
             if (visit.VisitStatus == VisitDetailStatus.Unknown)
@@ -302,6 +305,9 @@ namespace IXRIVAN.Fragments
         /// </summary>
         void Reason_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
+            if (keepLoadedStatus && e.Position == 5)
+                return;
+            keepLoadedStatus = false;
 
             if (e.Position == 0)
                 visit.VisitStatus = VisitDetailStatus.Unknown;
