@@ -60,9 +60,8 @@ namespace IXRIVAN
             var item = Items[position];
             try
             {
-                // This throws when the cache has no entry for the product, because vahed is then
-                // null and its fields are read further down. The catch logs it and leaves the row
-                // partly bound.
+                // vahed is null when the cache has no entry for the product. The row is then bound
+                // without the second-unit controls.
                 var vahed = Cache.MultiVahed.Where(x => x.PRDID == item.ID).FirstOrDefault();
 
                 vh.Code.Text = item.ID_PRODUCTS;
@@ -124,7 +123,7 @@ namespace IXRIVAN
                 // Only products with a second unit id and a positive factor get the second-unit
                 // controls. In every other case they are hidden and the stock figure moves into
                 // the label.
-                if (vahed.V2ID > 0 && vahed.V2QT > 0)
+                if (vahed != null && vahed.V2ID > 0 && vahed.V2QT > 0)
                 {
                     vh.Increase2.Visibility = ViewStates.Visible;
                     vh.Decrease2.Visibility = ViewStates.Visible;
@@ -148,7 +147,7 @@ namespace IXRIVAN
                     vh.Value.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity).FirstOrDefault().ToString("N", CultureInfo.CreateSpecificCulture("fa-IR"));
                     // The second box shows the main quantity divided by the unit factor. For
                     // example, 24 in the main unit with V2QT of 12 shows 2.00.
-                    vh.Value2.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => e.Quantity / vahed.V2QT).FirstOrDefault().ToString("N2", CultureInfo.CreateSpecificCulture("fa-IR"));
+                    vh.Value2.Text = Factor.Items.Where(e => e.ProductID == item.ID).Select(e => vahed == null ? 0 : e.Quantity / vahed.V2QT).FirstOrDefault().ToString("N2", CultureInfo.CreateSpecificCulture("fa-IR"));
                     isEditing = false;
                 }
                 vh.Image.SetTag(vh.Image.Id, item.ID.ToString());
@@ -156,7 +155,8 @@ namespace IXRIVAN
                 {
 
                     using Bitmap bitmap = await Images.GetImage(item.pic, vh.Image.Width, vh.Image.Height, context, PicType.products);
-                    vh.Image.SetImageBitmap(bitmap);
+                    if (vh.Image.GetTag(vh.Image.Id)?.ToString() == item.ID.ToString())
+                        vh.Image.SetImageBitmap(bitmap);
                 }
                 else
                     vh.Image.SetImageResource(Resource.Drawable.bg_packman);
@@ -174,9 +174,11 @@ namespace IXRIVAN
             View viewContainer =
                 (View)((View)sender).Parent.Parent;
 
-            // This returns NO_POSITION (-1) when the row is no longer attached, and the Items
-            // lookup then throws.
+            // This returns NO_POSITION (-1) when the row is no longer attached, and the tap is
+            // then ignored.
             int position = recycler.GetChildAdapterPosition(viewContainer);
+            if (position == RecyclerView.NoPosition)
+                return;
 
             var cls = Factor.Items.Where(x => x.ProductID == Items[position].ID);
             CLSPishfactorDetails pd;
@@ -347,6 +349,16 @@ namespace IXRIVAN
                             isEditing = false;
                         }
                     });
+
+                vh.Value.Post(() =>
+                {
+                    lock (lockk)
+                    {
+                        isEditing = true;
+                        vh.Value.Text = temp.Select(x => x.Quantity).FirstOrDefault().ToString("N", CultureInfo.CreateSpecificCulture("fa-IR"));
+                        isEditing = false;
+                    }
+                });
 
                 Factor = cls;
                 OnInventoryChanged(new EventArgs());
