@@ -183,7 +183,7 @@ namespace IXRIVAN
             var vh = recycler.GetChildViewHolder(v) as ProductsFactorViewHolder;
             int pos = recycler.GetChildAdapterPosition(v);
             var vahed = new ClsprdVahedMulti(Items[pos].Id);
-            double.TryParse(vh.Value2.Text, out var t2);
+            double.TryParse(vh.Value2.Text.Replace("/", Text.DecimalPoint), out var t2);
             lock (lockk)
             {
                 isEditing = true;
