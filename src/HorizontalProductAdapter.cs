@@ -189,8 +189,10 @@ namespace IXRIVAN
             // RecyclerView knows; a layout change to that nesting breaks the lookup.
             var v = ((View)sender).Parent.Parent as View;
             // GetChildAdapterPosition returns -1 (NoPosition) for a row being removed, and
-            // indexing Items with it throws.
+            // indexing Items with it would throw, so such a click is ignored.
             int itemPosition = recycler.GetChildAdapterPosition(v);
+            if (itemPosition == RecyclerView.NoPosition)
+                return;
             ProductDetailDialogFragment.NewInstance(Items[itemPosition].Id).Show(context.SupportFragmentManager, "productDetail");
         }
 
@@ -198,6 +200,8 @@ namespace IXRIVAN
         {
             var v = ((View)sender).Parent.Parent as View;
             int itemPosition = recycler.GetChildAdapterPosition(v);
+            if (itemPosition == RecyclerView.NoPosition)
+                return;
             DispatchTakePictureIntent(Items[itemPosition]);
         }
 
