@@ -77,8 +77,11 @@ namespace IXRIVAN
                 else if (_Department_UserID < 0)
                 {
                     _Department_UserID = 0;
-                    _Department_UserID = Info.UserId;
-                    Department_UserID = Info.UserId;
+                    var info = Info;
+                    if (info != null)
+                    {
+                        Department_UserID = info.UserId;
+                    }
                 }
                 if (_Department_UserID <= 0)
                 {
@@ -140,9 +143,10 @@ namespace IXRIVAN
                 {
                     _t_getInfo = GetInfoAsync();
                 }
-                // Only a finished or running task is reused. A task in any other state, such as
-                // faulted or canceled, is rebuilt here.
-                if (_t_getInfo.Status != TaskStatus.RanToCompletion && _t_getInfo.Status != TaskStatus.Running)
+                // A pending task, or one that finished with a profile, is reused. A task that
+                // faulted, was canceled or finished without a profile is rebuilt here.
+                if (_t_getInfo.IsFaulted || _t_getInfo.IsCanceled
+                    || (_t_getInfo.Status == TaskStatus.RanToCompletion && _t_getInfo.Result == null))
                 {
                     _t_getInfo = GetInfoAsync();
                 }
