@@ -56,8 +56,7 @@ namespace IXRIVAN
                 {
                     System.Environment.Exit(0);
                 }
-                // These handlers are attached to a static object and never removed, so each new
-                // instance of this activity adds another pair.
+                // These handlers are attached to a static object and removed again in OnDestroy.
                 DBStatus.cls.Customer_Update += Customer_Update;
                 DBStatus.cls.Products_Update += Products_Update;
                 // An empty user name means the key-transfer step has not been done, so that screen
@@ -141,7 +140,7 @@ namespace IXRIVAN
                 // above, so that height is computed from whatever value Width held before.
                 Info.Screen.GetResolotion(this);
                 // The timer fires at once and then every second on a pool thread. Timer_Tick moves
-                // the work to the UI thread. The timer is never disposed here.
+                // the work to the UI thread. The timer is disposed in OnDestroy.
                 _timer = new System.Threading.Timer(o =>
                 {
                     Timer_Tick();
@@ -172,6 +171,25 @@ namespace IXRIVAN
             catch (Exception ee)
             {
             }
+        }
+        protected override void OnPause()
+        {
+            base.OnPause();
+            if (_locationManager != null)
+                _locationManager.RemoveUpdates(this);
+        }
+        protected override void OnDestroy()
+        {
+            DBStatus.cls.Customer_Update -= Customer_Update;
+            DBStatus.cls.Products_Update -= Products_Update;
+            if (_timer != null)
+            {
+                _timer.Dispose();
+                _timer = null;
+            }
+            if (_locationManager != null)
+                _locationManager.RemoveUpdates(this);
+            base.OnDestroy();
         }
         #endregion
         #region ILocationListener
