@@ -27,9 +27,8 @@ namespace IXRIVAN
             }
 
             this.context = context;
-            // The filter matches on Description, while each row displays AutoDescription, so a row
-            // can match on text that is not shown.
-            this.items = items.Where(e => e.Description.Contains(SearchString)).ToList();
+            // The filter matches on AutoDescription, which is the text each row displays.
+            this.items = items.Where(e => e.AutoDescription.Contains(SearchString)).ToList();
             var TotalDebitsums = 0m;
             var TotalCreditsums = 0m;
             var TotalRow = 0;
