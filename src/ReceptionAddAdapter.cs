@@ -67,6 +67,7 @@ namespace IXRIVAN
         {
             Android.Views.View item = (Android.Views.View)((Android.Views.View)sender).Parent;
             int position = recycler.GetChildAdapterPosition(item);
+            if (position == RecyclerView.NoPosition) return;
             ((IReception)context).EditReceptionItem(items[position], position);
             
         }
@@ -269,6 +270,7 @@ namespace IXRIVAN
             Android.Views.View item = (Android.Views.View)((Android.Views.View)sender).Parent;
 
             int position = recycler.GetChildAdapterPosition(item);
+            if (position == RecyclerView.NoPosition) return;
             ((IReception)context).RemoveReceptionItem(items[position]);
             items.RemoveAt(position);
             // A full refresh is needed because removal shifts every later row's odd/even
