@@ -303,11 +303,11 @@ namespace IXRIVAN
                 {
                     return 5;
                 }
-                    else if (HasKeraye(index) && (position == list.Count + 2))
+                    else if (HasAvarez(index) && HasKeraye(index) && (position == list.Count + 2))
                     {
                         return 3;
                     }
-                        else if (HasDiscount(index) && (position == list.Count + 2))
+                        else if (HasDiscount(index) && (HasAvarez(index) || HasKeraye(index)) && (position == list.Count + 2))
                         {
                             return 4;
                         }
@@ -315,7 +315,7 @@ namespace IXRIVAN
                             {
                                 return 5;
                             }
-                else if (HasDiscount(index) && (position == list.Count + 3))
+                else if (HasAvarez(index) && HasKeraye(index) && HasDiscount(index) && (position == list.Count + 3))
                 {
                     return 4;
                 }
@@ -699,10 +699,12 @@ namespace IXRIVAN
 
         private List<ClsSanadDetTemp> RemoveTax(List<ClsSanadDetTemp> list)
         {
-            // Filters the Tax and BuyTax/SellTax types, while GetTax matches
-            // SellMaliyat/BuyMaliyat. Both sets of names are kept as they stand.
+            // Filters the Tax and BuyTax/SellTax types together with
+            // SellMaliyat/BuyMaliyat, which GetTax matches. Both sets of names are kept as they stand.
             return list.Where(x => x.AsType != SanadType.BargashtBuyTax
                                    && x.AsType != SanadType.BargashtSellTax
+                                   && x.AsType != SanadType.BuyMaliyat
+                                   && x.AsType != SanadType.SellMaliyat
                                    && x.AsType != SanadType.BuyTax
                                    && x.AsType != SanadType.SellTax).ToList();
         }
@@ -953,8 +955,7 @@ namespace IXRIVAN
             /// <summary>
             /// Runs on the UI thread and replaces adapter.items with the matches. The original list
             /// is kept inside the filter, so clearing the search restores every entry. With a sort
-            /// other than Date or DateDescending, adapter.items is not reassigned and the previous
-            /// list remains.
+            /// other than Date or DateDescending, the matches keep their original order.
             /// </summary>
             protected override void PublishResults(ICharSequence constraint, FilterResults results)
             {
@@ -980,6 +981,10 @@ namespace IXRIVAN
                             {
                                 adapter.items = resultItems.OrderByDescending(x => x.Date)
                                        .ToList();
+                            }
+                            else
+                            {
+                                adapter.items = resultItems.ToList();
                             }
                         }
                     }
