@@ -10,8 +10,8 @@ using System;
 namespace IXRIVAN
 {
     /// <summary>
-    /// MapFragment that raises TouchDown and TouchUp by laying a transparent, full-size FrameLayout
-    /// over the map view.
+    /// MapFragment that raises TouchDown and TouchUp by wrapping the map view in a transparent,
+    /// full-size FrameLayout.
     /// </summary>
     public class TouchableMapFragment : MapFragment
     {
@@ -22,17 +22,17 @@ namespace IXRIVAN
         {
             View layout = base.OnCreateView(inflater, container, savedInstanceState);
 
-            // The overlay is added last, so it sits on top. It has no children, so its base
-            // dispatch does not consume the touch and the map beneath still gets it.
+            // The wrapper holds the map view as its child, so its base dispatch passes the touch
+            // on to the map and the wrapper keeps receiving the gesture the map consumes.
             TouchableWrapper frameLayout = new TouchableWrapper(Activity);
             frameLayout.SetBackgroundColor(Android.Graphics.Color.Transparent);
-            ((ViewGroup)layout).AddView(frameLayout, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
+            frameLayout.AddView(layout, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
 
             // Forwarded with the fragment as sender; with no subscriber nothing is raised.
             frameLayout.TouchUp += () => TouchUp?.Invoke(this, EventArgs.Empty);
             frameLayout.TouchDown += () => TouchDown?.Invoke(this, EventArgs.Empty);
 
-            return layout;
+            return frameLayout;
         }
 
         public static TouchableMapFragment NewInstance()
