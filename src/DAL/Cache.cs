@@ -2373,7 +2373,7 @@ namespace IXRIVAN.DAL
 		}
 
 		/// <summary>
-		/// Sends all unsent GPS points in one call, then sleeps 30 seconds and calls itself again.
+		/// Sends all unsent GPS points in one call, then sleeps 30 seconds and repeats.
 		/// The loop ends when no unsent points remain, login fails, the answer does not match, or
 		/// an exception is thrown.
 		/// </summary>
@@ -2382,6 +2382,8 @@ namespace IXRIVAN.DAL
 			var current = 0;
 			try
 			{
+				while (true)
+				{
 				System.Net.ServicePointManager.Expect100Continue = true;
 				current = 1;
 				List<ClsGps> items = ClsGps.GetAll_NotSent2Server();
@@ -2471,8 +2473,8 @@ namespace IXRIVAN.DAL
 				current = 30;
 				System.Threading.Thread.Sleep(30 * 1000); //Sleep for 30 seconds
 				current = 31;
-				SendGPS2Server_Private();
 				current = 32;
+				}
 			}
 			catch (System.Net.WebException)
 			{
@@ -2501,6 +2503,8 @@ namespace IXRIVAN.DAL
 		{
 			try
 			{
+				while (true)
+				{
 				GetPishFactor_Delivery(); //get delivery for sent factors to server
 				List<ClsPishFactor> items = ClsPishFactor.GetAll_NotSent2Server();
 				if (items == null)
@@ -2523,7 +2527,7 @@ namespace IXRIVAN.DAL
 				}
 
 				System.Threading.Thread.Sleep(30 * 1000); //Sleep for 30 seconds
-				SendPishFactor2Server_Private();
+				}
 			}
 			catch (System.Net.WebException)
 			{
@@ -2543,6 +2547,8 @@ namespace IXRIVAN.DAL
 		{
 			try
 			{
+				while (true)
+				{
 				List<ClsScript> items = ClsScript.GetAllNonSent2Server();
 				if (items == null || items.Count == 0)
 				{
@@ -2555,7 +2561,7 @@ namespace IXRIVAN.DAL
 				}
 
 				System.Threading.Thread.Sleep(30 * 1000); //Sleep for 30 seconds
-				_SendScripts2Server();
+				}
 			}
 			catch (System.Net.WebException)
 			{
