@@ -179,8 +179,8 @@ namespace IXRIVAN.DAL
                     "Select ID,HesabType,HesabID,Level,Parent,Code,FullCode,Updated,KolID,MoeinID,TafsilID,Name,ParentName,ST,KolName,MoeinName,Mahieat,MahiatName,CodeKol,CodeMoein,Account,Modified,Sync2Server,TafsilLevel  FROM Web_HesabTree WHERE ID=" +
                     id);
             LoadData(cr, 0);
-            cr.Close();
-            cr.Dispose();
+            cr?.Close();
+            cr?.Dispose();
         }
 
         private void LoadData(HesabTypes hType, int hid)
@@ -191,8 +191,8 @@ namespace IXRIVAN.DAL
                     hid +
                     "' and HesabType='" + (int)hType + "'");
             LoadData(cr, 0);
-            cr.Close();
-            cr.Dispose();
+            cr?.Close();
+            cr?.Dispose();
         }
 
         private void LoadData(HesabTypes hType, string code)
@@ -203,8 +203,8 @@ namespace IXRIVAN.DAL
                     (int)hType +
                     "' and code='" + code?.Replace("'", "''") + "'");
             LoadData(cr, 0);
-            cr.Close();
-            cr.Dispose();
+            cr?.Close();
+            cr?.Dispose();
         }
 
         /// <summary>
@@ -411,8 +411,10 @@ namespace IXRIVAN.DAL
             {
                 Loger.StartLog(ex, "Line:" + alertFlag);
                 FirebaseCrash.Report(ex);
-                // The fallback applies only the type filter. If the failure came from the user's
-                // access data, the caller still gets unrestricted cash boxes and banks.
+                // The fallback keeps the user's access: without full access it lists no cash
+                // boxes or banks.
+                if ((type == HesabTypes.Sandogh && !usr.AccessAllSandoghs) || (type == HesabTypes.Bank && !usr.AccessAllBanks))
+                    return new List<ClsHesabTree>();
                 return GetAll_(type)
                     .Where(e => e.HesabType == type).ToList();
             }
