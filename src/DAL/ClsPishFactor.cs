@@ -470,7 +470,7 @@ namespace IXRIVAN.DAL
                 }
                 cr.Close();
                 cr.Dispose();
-                return list;
+                return list.OrderByDescending(x => x.Date).ToList();
             }
             catch (Exception ex)
             {
@@ -488,8 +488,7 @@ namespace IXRIVAN.DAL
                 var cr =
                     Database.GetRecordCursor(
                         "Select ID,id2,Date,HID,Discount,Description,Keraye,Maliat,Bazaryab,ISRead,UserACCID,ServerID,BazaryabHID,SendTime,KerayeHID,KerayeHType,BazaryabHType,MaliatHID,MaliatHType,FactorType,PriceType,ServerPC_ID,ServerPC_ReadTime,ISTemp,ReceptionGUID,ReceptionID,GUID,DeliveryID,BeforeAccount,AfterAccount"
-                        + " from tblWebPishfactor3 where FactorType=" + (int) factorType + "" +
-                        " order by Date desc limit " + top);
+                        + " from tblWebPishfactor3 where FactorType=" + (int) factorType);
                 if (cr == null)
                     return list;
                 for (var i = 0; i < cr.Count; i++)
@@ -499,7 +498,7 @@ namespace IXRIVAN.DAL
                 }
                 cr.Close();
                 cr.Dispose();
-                return list;
+                return list.OrderByDescending(x => x.Date).Take(top < 0 ? list.Count : top).ToList();
             }
             catch (Exception ex)
             {
@@ -554,7 +553,7 @@ namespace IXRIVAN.DAL
                 }
                 cr.Close();
                 cr.Dispose();
-                return list;
+                return list.OrderByDescending(x => x.Date).ToList();
             }
             catch (Exception ex)
             {
@@ -582,7 +581,7 @@ namespace IXRIVAN.DAL
                 }
                 cr.Close();
                 cr.Dispose();
-                return list;
+                return list.OrderByDescending(x => x.Date).ToList();
             }
             catch (Exception ex)
             {
@@ -952,10 +951,10 @@ namespace IXRIVAN.DAL
                     for (var i = 0; i < wpf.ListKala.Count(); i++)
                     {
                         var prd = new ClsProducts(wpf.ListKala[i].ProductId);
-                        // RowSum = round(quantity × price) - row discount, using float math. For
-                        // example, 2.5 × 1999 = 4997.5, which rounds to 4998 (or 4997 depending on
-                        // float error); minus a discount of 100 gives 4898 or 4897.
-                        wpf.ListKala[i].RowSum = (decimal)Math.Round(wpf.ListKala[i].Quantity * (float)wpf.ListKala[i].Price, 0) -
+                        // RowSum = round(quantity × price) - row discount, in decimal. For
+                        // example, 2.5 × 1999 = 4997.5, which rounds to the even 4998; minus a
+                        // discount of 100 gives 4898.
+                        wpf.ListKala[i].RowSum = Math.Round((decimal)wpf.ListKala[i].Quantity * wpf.ListKala[i].Price, 0) -
                                                  wpf.ListKala[i].Discount;
                         // Commission per row = round(product percent / 100 × RowSum). For example,
                         // 3% of 4898 is 146.94, which gives 147.
