@@ -411,11 +411,14 @@ namespace IXRIVAN.DAL
         {
             var res = new List<ClsPrdGroup>();
             var iterrator = 0;
-            // Collects at most four ancestors, nearest first; a null parent along the way throws.
+            // Collects at most four ancestors, nearest first; a parent missing from the cache ends the walk.
             for (var p = this; p.ParentId > 0 && iterrator < 4; p = p.GetParent())
             {
                 iterrator++;
-                res.Add(p.GetParent());
+                var parent = p.GetParent();
+                if (parent == null)
+                    break;
+                res.Add(parent);
             }
             return res;
         }
@@ -428,8 +431,7 @@ namespace IXRIVAN.DAL
 
         /// <summary>
         /// Depth-first list of this group and its descendants, at most four levels including
-        /// itself. IsChildOf matches any ancestor, so deeper descendants can be listed more than
-        /// once.
+        /// itself, reached through each group's direct children.
         /// </summary>
         private List<ClsPrdGroup> GetChilds(int level)
         {
@@ -439,7 +441,7 @@ namespace IXRIVAN.DAL
             if (level < maxLevel + 1)
             {
                 res.Add(this);
-                var childs = Cache.ProductGroups.Where(x => x.IsChildOf(Id)).ToList();
+                var childs = Cache.ProductGroups.Where(x => x.ParentId == Id && x.Id != Id).ToList();
                 foreach (var child in childs)
                 {
                     res.AddRange(child.GetChilds(level));
