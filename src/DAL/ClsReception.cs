@@ -414,7 +414,7 @@ namespace IXRIVAN.DAL
                 Loger.StartLog(ex,"");
                 FirebaseCrash.Report(ex);
             }
-            return _List;
+            return _List.OrderByDescending(r => r.Date).ToList();
         }
 
         public static List<ClsReception> GetAll_NotSent2Server()
