@@ -832,11 +832,10 @@ namespace IXRIVAN.DAL
             {
                 try
                 {
-                    // An unset number is recomputed from the database on every read until it is
-                    // assigned. Two unsaved vouchers can therefore show the same number, and the
-                    // value changes once another voucher is saved.
+                    // An unset number is computed once and kept in _id2, so later reads return the
+                    // same number.
                     if (_id2 <= 0)
-                        return NextId2();
+                        _id2 = NextId2();
                     return _id2;
                 }
                 catch (Exception exception)
