@@ -258,7 +258,7 @@ namespace IXRIVAN.DAL
 		{
 			get
 			{
-				if (_tImages.Status is TaskStatus.Running or TaskStatus.WaitingToRun)
+				if (_tImages.Status is TaskStatus.Running or TaskStatus.WaitingToRun or TaskStatus.WaitingForActivation)
 				{
 					return true;
 				}
