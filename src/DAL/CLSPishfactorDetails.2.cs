@@ -118,7 +118,7 @@ namespace IXRIVAN.DAL
                     cr.MoveToNext();
 
                 // Columns are read by position, so this order must match the SELECT lists in
-                // LoadData(int) and GetByOrderID. Code, V2Price, RowSum, Bazaryab, BHID and BHType
+                // LoadData(int) and GetByOrderID. Code, RowSum, Bazaryab, BHID and BHType
                 // are not loaded back.
                 _ID = cr.GetInt(0);
 
@@ -140,6 +140,7 @@ namespace IXRIVAN.DAL
                 TypeID = short.Parse(cr.GetString(14));
 
                 Serial = cr.GetString(18);
+                V2Price = decimal.Parse(cr.GetString(12));
             }
             catch (System.Exception ee) { Loger.StartLog(ee); }
         }
