@@ -591,7 +591,7 @@ namespace IXRIVAN.DAL
                 else
                     Description = AutoDescription;
                 if (Discount > 0)
-                    Description += " تخفیف " + DiscountPercent.ToString() + "%";
+                    Description += " تخفیف " + (DiscountPercent * 100).ToString() + "%";
                 return Description;
             }
         }
