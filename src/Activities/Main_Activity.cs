@@ -62,6 +62,7 @@ namespace IXRIVAN.Activities
         TextView _Status;
         ImageView _RefreshIcon;
         private bool loginInflated;
+        private bool permissionsRequested;
         protected override void OnCreate(Bundle bundle)
         {
             try
@@ -120,6 +121,13 @@ namespace IXRIVAN.Activities
         {
             base.OnPause();
             _timer.Dispose();
+        }
+        protected override void OnDestroy()
+        {
+            DbStatus.Cls.CustomerUpdate -= Customer_Update;
+            DbStatus.Cls.ProductsUpdate -= Products_Update;
+            _locationManager?.RemoveUpdates(this);
+            base.OnDestroy();
         }
 
         #region setup
@@ -1079,8 +1087,9 @@ namespace IXRIVAN.Activities
                     IXRIVAN.DAL.Loger.StartLog(new Exception(), "doesn't have permission " + permissions[i]);
                 }
             }
-            if (permissions.Count > 0)
+            if (permissions.Count > 0 && !permissionsRequested)
             {
+                permissionsRequested = true;
                 ActivityCompat.RequestPermissions(this, permissions.ToArray(), AGGREGATE);
             }
         }
@@ -1105,6 +1114,8 @@ namespace IXRIVAN.Activities
                 case AGGREGATE:
                     for (int i = 0; i < permissions.Length; i++)
                     {
+                        if (i >= grantResults.Length || grantResults[i] != Android.Content.PM.Permission.Granted)
+                            continue;
                         switch (permissions[i])
                         {
                             case Android.Manifest.Permission.WriteExternalStorage:
