@@ -319,7 +319,6 @@ namespace IXRIVAN.Activities
                     switch (_permissions[i])
                     {
                         case Manifest.Permission.WriteExternalStorage:
-                            CopyDatabase();
                             break;
                         case Manifest.Permission.ReadPhoneState:
                             LoginInfo.Get_IME();
@@ -374,7 +373,6 @@ namespace IXRIVAN.Activities
                         switch (permissions[i])
                         {
                             case Manifest.Permission.WriteExternalStorage:
-                                CopyDatabase();
                                 break;
                             case Manifest.Permission.ReadPhoneState:
                                 LoginInfo.Get_IME();
