@@ -245,9 +245,9 @@ namespace IXRIVAN.Fragments.Factor
         }
         public override void OnDestroyView()
         {
-            // adapter is only assigned by ChangeViewMode or ChangeItemSet. If both failed before
-            // assigning it, this line throws.
-            this.adapter.SumChanged -= Adapter_InventoryChanged;
+            // adapter is only assigned by ChangeViewMode or ChangeItemSet; both may have failed.
+            if (this.adapter != null)
+                this.adapter.SumChanged -= Adapter_InventoryChanged;
             base.OnDestroyView();
         }
         public override void OnDestroy()
