@@ -228,7 +228,7 @@ namespace IXRIVAN.Fragments.Factor
 			}
 			try
 			{
-                decimal effectiveValue = Decimal.Parse( discountPercent.Text );
+                decimal effectiveValue = Decimal.Parse( Text.FixString( discountPercent.Text ) );
                 var factor = ((IFactor)Activity).Factor;
                 lock( loc )
                 {
