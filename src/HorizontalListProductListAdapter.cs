@@ -278,6 +278,7 @@ namespace IXRIVAN
                 }
                 await cls.AutoSaveOnThread();
                 Factor = cls;
+                NotifyItemChanged(pos);
                 OnInventoryChanged(new EventArgs());
             }
             catch (Exception exc)

@@ -287,6 +287,7 @@ namespace IXRIVAN.Adapters
                 // The edited invoice is stored back before the total is recomputed through
                 // SumChanged.
                 Factor = x;
+                NotifyItemChanged(position);
                 OnInventoryChanged(new EventArgs());
             }
             catch (Exception e)
@@ -343,6 +344,7 @@ namespace IXRIVAN.Adapters
                     }
                 }
                 Factor = x;
+                NotifyItemChanged(position);
                 OnInventoryChanged(new EventArgs());
             }
             catch (Exception es)

@@ -336,6 +336,7 @@ namespace IXRIVAN.Adapters
                 }
 
                 Factor = fac;
+                NotifyItemChanged(position);
                 OnInventoryChanged(new EventArgs());
             }
             catch (Exception exp)
