@@ -533,6 +533,8 @@ namespace IXRIVAN
         {
             return list.Where(x => x.AsType != SanadType.BargashtBuyTax
                                 && x.AsType != SanadType.BargashtSellTax
+                                && x.AsType != SanadType.BuyMaliyat
+                                && x.AsType != SanadType.SellMaliyat
                                 && x.AsType != SanadType.BuyTax
                                 && x.AsType != SanadType.SellTax).ToList();
         }
@@ -640,11 +642,11 @@ namespace IXRIVAN
                     return 5;
                 }
 
-                if (HasKeraye(index) && position == list.Count + 2)
+                if (HasAvarez(index) && HasKeraye(index) && position == list.Count + 2)
                 {
                     return 3;
                 }
-                if (HasDiscount(index) && position == list.Count + 2)
+                if (HasDiscount(index) && (HasAvarez(index) || HasKeraye(index)) && position == list.Count + 2)
                 {
                     return 4;
                 }
@@ -653,7 +655,7 @@ namespace IXRIVAN
                     return 5;
                 }
 
-                if (HasDiscount(index) && position == list.Count + 3)
+                if (HasAvarez(index) && HasKeraye(index) && HasDiscount(index) && position == list.Count + 3)
                 {
                     return 4;
                 }
@@ -778,8 +780,7 @@ namespace IXRIVAN
         private ClsSanadDetTemp GetTax(int index)
         {
             // Tax is matched by the Maliyat members for sell and buy but by the Tax members for
-            // returns, while RemoveTax filters only the Tax members. The row numbering relies on
-            // these two sets of types.
+            // returns; RemoveTax filters both sets of types, as the row numbering relies on.
             if (items[index].TafsiliItems.Where(
                     x => (x.AsType == SanadType.SellMaliyat
                     || x.AsType == SanadType.BuyMaliyat
@@ -957,8 +958,8 @@ namespace IXRIVAN
                         {
                             var temp = values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<ClsGardeshHesab>());
                             // Results are sorted again because the filter thread hands them back
-                            // without the adapter's sort applied. With any other Sort value, items
-                            // is left unchanged.
+                            // without the adapter's sort applied. With any other Sort value, the
+                            // matches keep their order.
                             if (sort == Sort.Date)
                             {
                                 adapter.items = temp.OrderBy(x => x.Date).ToList();
@@ -968,6 +969,10 @@ namespace IXRIVAN
                                 if (sort == Sort.DateDescending)
                                 {
                                     adapter.items = temp.OrderByDescending(x => x.Date).ToList();
+                                }
+                                else
+                                {
+                                    adapter.items = temp.ToList();
                                 }
                             }
                         }
