@@ -196,6 +196,7 @@ namespace IXRIVAN
 
             //original position of item in array
             var pos = recycler.GetChildAdapterPosition(parent);
+            if (pos == RecyclerView.NoPosition) return;
 
             (context as Interfaces.IReception).RemoveReceptionItem(items[pos]);
 
@@ -215,6 +216,7 @@ namespace IXRIVAN
 
             //original position of item in array
             var pos = recycler.GetChildAdapterPosition(parent);
+            if (pos == RecyclerView.NoPosition) return;
 
             (context as Interfaces.IReception).EditReceptionItem(items[pos], pos);
         }
