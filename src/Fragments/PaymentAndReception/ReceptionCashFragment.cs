@@ -123,19 +123,18 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                             RefreshSum();
                         };
                 _btn_naghd_save.Click += Save_Clicked;
-                // Escape only empties the fields. isEditing, the row position and the save button
-                // text stay as they are.
-                _btn_naghd_escape.Click += (sender, e) => ClearForm();
+                // Escape empties the fields and returns the form to add mode.
+                _btn_naghd_escape.Click += (sender, e) => { ClearForm(); isEditing = false; adapterPositionToEdit = -1; _btn_naghd_save.Text = "اضافه کردن"; };
                 ArrayAdapter arrayAdapter = new ArrayAdapter(Activity, Resource.Layout.SpinnerItem, sandoghs);
                 arrayAdapter.SetDropDownViewResource(Resource.Layout.SpinnerDropDownItem);
                 sandogh.Adapter = arrayAdapter;
                 sandogh.ItemSelected += Sandogh_ItemSelected;
-                // First throws if the stored cash box id is not in the loaded list. The catch
+                // First throws if the stored cash box HesabId is not in the loaded list. The catch
                 // below then logs it, and the selection stays at its default.
                 if (rec != null && rec.IdSandogh > 0)
-                    sandogh.SetSelection(sandoghs.IndexOf(sandoghs.First(x => x.Id == rec.IdSandogh)));
+                    sandogh.SetSelection(sandoghs.IndexOf(sandoghs.First(x => x.HesabId == rec.IdSandogh)));
                 else if (pay != null && pay.IdSandogh > 0)
-                    sandogh.SetSelection(sandoghs.IndexOf(sandoghs.First(x => x.Id == pay.IdSandogh)));
+                    sandogh.SetSelection(sandoghs.IndexOf(sandoghs.First(x => x.HesabId == pay.IdSandogh)));
             }
             catch (Exception e)
             {
@@ -171,6 +170,9 @@ namespace IXRIVAN.Fragments.PaymentAndReception
                     new ClsHesabTree(HesabTypes.Sandogh, _SandoghID);
                 else new ClsHesabTree(HesabTypes.Sandogh, pay.IdSandogh);
             }
+            var sandoghIndex = sandoghs.FindIndex(x => x.HesabId == _SandoghID);
+            if (sandoghIndex >= 0)
+                sandogh.SetSelection(sandoghIndex);
         }
 
         /// <summary>
@@ -394,8 +396,8 @@ namespace IXRIVAN.Fragments.PaymentAndReception
         }
 
         /// <summary>
-        /// Fill runs before adapterPositionToEdit is set. The spinner is not reselected here, so
-        /// _SandoghID comes from the item itself.
+        /// Fill runs before adapterPositionToEdit is set; it reselects the spinner on the item's
+        /// cash box.
         /// </summary>
         public void Edit(ClsReceptionNaghd item,int adapterPosition)
         {

@@ -370,7 +370,9 @@ namespace IXRIVAN.Fragments.PaymentAndReception
 
         private void Escape()
         {
-            
+            isEditing = false;
+            adapterPositionToEdit = -1;
+            _btn_Check_save.Text = "اضافه کردن";
         }
 
         private void Save_clicked(object sender, EventArgs e)
