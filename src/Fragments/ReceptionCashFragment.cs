@@ -97,7 +97,7 @@ namespace IXRIVAN.Fragments
                 sandogh = view.FindViewById<Spinner>(Resource.Id.reception_naghd_sandogh_value);
                 _reception_naghd_price_val.TextChanged += (sender, e) => { RefreshSum(); };
                 _btn_naghd_save.Click += Save_Clicked;
-                _btn_naghd_escape.Click += (sender, e) => { ClearForm(); };
+                _btn_naghd_escape.Click += (sender, e) => { ClearForm(); isEditing = false; adapterPositionToEdit = -1; _btn_naghd_save.Text = "اضافه کردن"; };
 
                 // user is created but never read here.
                 var user = new CLSUser(LoginInfo.GetUserAccId());

@@ -206,7 +206,7 @@ namespace IXRIVAN.Fragments
                 _reception_Havale_price_val.TextChanged += (sender, e) => RefreshSum();
 
                 _btn_Havale_save.Click += Save_clicked;
-                _btn_Havale_escape.Click += delegate { ClearForm(); };
+                _btn_Havale_escape.Click += delegate { ClearForm(); isEditing = false; adapterPositionToEdit = -1; _btn_Havale_save.Text = "اضافه کردن"; };
 
                 // Loads the bank accounts once per view. The same list backs the spinner and the
                 // index lookups.
@@ -252,6 +252,9 @@ namespace IXRIVAN.Fragments
             // This sets _BankID but not the spinner, so a later selection event can replace it.
             _BankID = rec.BankID;
             var bankHesab = new CLSHesabTree(HesabTypes.Bank, _BankID);
+            var bankIndex = banks.FindIndex(x => x.HesabID == _BankID);
+            if (bankIndex >= 0)
+                bank.SetSelection(bankIndex);
         }
 
         public decimal Price
