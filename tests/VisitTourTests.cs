@@ -74,6 +74,13 @@ namespace IXRIVAN.Tests
                 Thread.Sleep(500);
             }
             Assert.Contains("[VisitST]='2' ,[OrderID]='" + finals[0].Id + "'", _server.Data);
+
+            // Reopened and done again, the visit keeps its ordered status.
+            App.Do("row visitTour_items 1", "tap Detail_done");
+            c = Database.GetRecordCursor("SELECT VisitStatus FROM VisitDetail WHERE VisitId=1 AND HId=2");
+            Assert.True(c.MoveToFirst());
+            Assert.Equal(2, c.GetInt(0));
+            c.Close();
         }
     }
 }
