@@ -70,6 +70,7 @@ namespace IXRIVAN.Tests
             var data = _server.Data;
             Assert.Contains("35.125;51.25", data);
             Assert.Contains("upload test script", data);
+            Assert.DoesNotContain("<DepPass>" + LoginInfo.Password + "</DepPass>", data);
         }
     }
 
