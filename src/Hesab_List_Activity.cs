@@ -29,7 +29,7 @@ namespace IXRIVAN
 		{
 			base.OnCreate (bundle);
 						
-			SetContentView(_Resources.Layout.Hesab_List_1_Main);
+			SetContentView(Resource.Layout.Hesab_List_1_Main);
 
 			// The home screen puts the extra as an int HesabTypes value; a missing extra gives 0 (All).
 			_Type = (HesabTypes)this.Intent.GetIntExtra("HesabType", 0);
@@ -40,7 +40,7 @@ namespace IXRIVAN
 
 			setFromTitle();
 
-			_listView_hesab_list = FindViewById<ListView>(_Resources.Id.hesab_list_1_list);
+			_listView_hesab_list = FindViewById<ListView>(Resource.Id.hesab_list_1_list);
 			_listView_hesab_list.ItemClick += OnListItemClick;
 		}
 
@@ -49,7 +49,7 @@ namespace IXRIVAN
 		{
 			try
 			{
-				var lstitems = FindViewById<ListView>(_Resources.Id.hesab_list_1_list);
+				var lstitems = FindViewById<ListView>(Resource.Id.hesab_list_1_list);
 
 				// Any error during loading is shown as a toast and leaves the list empty.
 				lstitems.Adapter = new ListHesab_Adapter(this,ClsHesabTree.GetAll(this._Type) ,this._Type  );

@@ -38,7 +38,7 @@ namespace IXRIVAN
 			{
 				base.OnCreate (bundle);
 								
-				SetContentView(_Resources.Layout.Reception_Check);
+				SetContentView(Resource.Layout.Reception_Check);
 
 				FindObjectsAndHandleEvents();
 			}
@@ -50,17 +50,17 @@ namespace IXRIVAN
 		#region [ Find Object and Events ]
 		private void FindObjectsAndHandleEvents()
 		{
-			_btn_Check_save = (Button)FindViewById(_Resources.Id.btn_Check_save);
-			_btn_Check_escape = (Button)FindViewById(_Resources.Id.btn_Check_escape);
+			_btn_Check_save = (Button)FindViewById(Resource.Id.btn_Check_save);
+			_btn_Check_escape = (Button)FindViewById(Resource.Id.btn_Check_escape);
 
-			_reception_check_bank_name_val = (EditText)FindViewById(_Resources.Id.reception_check_bank_name_val);
-			_reception_check_serial_val = (EditText)FindViewById(_Resources.Id.reception_check_serial_val);
-			_reception_check_price_val = (EditText)FindViewById(_Resources.Id.reception_check_price_val);
-			_reception_check_hesab_no_val = (EditText)FindViewById(_Resources.Id.reception_check_hesab_no_val);
-			_reception_check_price_hoofi_lbl = (TextView)FindViewById(_Resources.Id.reception_check_price_hoofi_lbl);
-			_reception_check_day_val = (EditText)FindViewById(_Resources.Id.reception_check_day_val);
-			_reception_check_month_val = (EditText)FindViewById(_Resources.Id.reception_check_month_val);
-			_reception_check_year_val = (EditText)FindViewById(_Resources.Id.reception_check_year_val);
+			_reception_check_bank_name_val = (EditText)FindViewById(Resource.Id.reception_check_bank_name_val);
+			_reception_check_serial_val = (EditText)FindViewById(Resource.Id.reception_check_serial_val);
+			_reception_check_price_val = (EditText)FindViewById(Resource.Id.reception_check_price_val);
+			_reception_check_hesab_no_val = (EditText)FindViewById(Resource.Id.reception_check_hesab_no_val);
+			_reception_check_price_hoofi_lbl = (TextView)FindViewById(Resource.Id.reception_check_price_hoofi_lbl);
+			_reception_check_day_val = (EditText)FindViewById(Resource.Id.reception_check_day_val);
+			_reception_check_month_val = (EditText)FindViewById(Resource.Id.reception_check_month_val);
+			_reception_check_year_val = (EditText)FindViewById(Resource.Id.reception_check_year_val);
 
 			_reception_check_price_val.TextChanged +=(s,e)=>
 			{

@@ -36,7 +36,7 @@ namespace IXRIVAN
 			{
 				base.OnCreate (bundle);
 								
-				SetContentView(_Resources.Layout.Reception_Havale);
+				SetContentView(Resource.Layout.Reception_Havale);
 
 				FindObjectsAndHandleEvents();
 			}
@@ -48,14 +48,14 @@ namespace IXRIVAN
 		#region [ Find Object and Events ]
 		private void FindObjectsAndHandleEvents()
 		{
-			_btn_Havale_save = (Button)FindViewById(_Resources.Id.btn_Havale_save);
-			_btn_Havale_escape = (Button)FindViewById(_Resources.Id.btn_Havale_escape);
-			_reception_Havale_description_val = (EditText)FindViewById(_Resources.Id.reception_Havale_description_val);
-			_reception_Havale_Bank_name_lbl = (TextView)FindViewById(_Resources.Id.reception_Havale_Bank_name_lbl);
-			_reception_Havale_Bank_code_val = (EditText)FindViewById(_Resources.Id.reception_Havale_Bank_code_val);
-			_reception_Havale_horofi_lbl = (TextView)FindViewById(_Resources.Id.reception_Havale_horofi_lbl);
-			_reception_Havale_price_val = (EditText)FindViewById(_Resources.Id.reception_Havale_price_val);
-			_reception_havale_number_val = (EditText)FindViewById(_Resources.Id.reception_havale_number_val);
+			_btn_Havale_save = (Button)FindViewById(Resource.Id.btn_Havale_save);
+			_btn_Havale_escape = (Button)FindViewById(Resource.Id.btn_Havale_escape);
+			_reception_Havale_description_val = (EditText)FindViewById(Resource.Id.reception_Havale_description_val);
+			_reception_Havale_Bank_name_lbl = (TextView)FindViewById(Resource.Id.reception_Havale_Bank_name_lbl);
+			_reception_Havale_Bank_code_val = (EditText)FindViewById(Resource.Id.reception_Havale_Bank_code_val);
+			_reception_Havale_horofi_lbl = (TextView)FindViewById(Resource.Id.reception_Havale_horofi_lbl);
+			_reception_Havale_price_val = (EditText)FindViewById(Resource.Id.reception_Havale_price_val);
+			_reception_havale_number_val = (EditText)FindViewById(Resource.Id.reception_havale_number_val);
 
 			_reception_Havale_price_val.TextChanged +=(s,e)=>
 			{

@@ -26,12 +26,12 @@ namespace IXRIVAN
 		{
 			base.OnCreate (bundle);
 
-			SetContentView(_Resources.Layout.Reception_List);
+			SetContentView(Resource.Layout.Reception_List);
 
 			// Must run after SetContentView, because it looks up the list view in that layout.
 			this.List_Reception();
 
-			listView_Reception_list = FindViewById<ListView>(_Resources.Id.reception_list_1_list);
+			listView_Reception_list = FindViewById<ListView>(Resource.Id.reception_list_1_list);
 			// The handler is attached to the same list view that List_Reception filled.
 			listView_Reception_list.ItemClick += OnListItemClick;
 		}
@@ -40,7 +40,7 @@ namespace IXRIVAN
 		{
 			try
 			{
-				var lstitems = FindViewById<ListView>(_Resources.Id.reception_list_1_list);
+				var lstitems = FindViewById<ListView>(Resource.Id.reception_list_1_list);
 
 				lstitems.Adapter = new ListReception_Adapter(this,ClsReception.GetAll() ,""  );
 			}

@@ -43,11 +43,11 @@ namespace IXRIVAN
 				
 				// Must run before FindObjectsAndHandleEvents, since every FindViewById there looks
 				// up views in this layout.
-				SetContentView(_Resources.Layout.Reception_Naghd);
+				SetContentView(Resource.Layout.Reception_Naghd);
 
 				FindObjectsAndHandleEvents();
 			   
-				View v = FindViewById(_Resources.Id.linearLayout1) ;
+				View v = FindViewById(Resource.Id.linearLayout1) ;
 				// Hidden rather than removed, so the space it takes in the layout is kept.
 				v.Visibility = Android.Views.ViewStates.Invisible;
 			}
@@ -61,18 +61,18 @@ namespace IXRIVAN
 		#region [ Find Object and Events ]
 		private void FindObjectsAndHandleEvents()
 		{
-			_btn_naghd_save = (Button)FindViewById(_Resources.Id.btn_naghd_save);
-			_btn_naghd_escape = (Button)FindViewById(_Resources.Id.btn_naghd_escape);
-			_reception_naghd_description_val = (EditText)FindViewById(_Resources.Id.reception_naghd_description_val);
-			_reception_naghd_sandogh_name_lbl = (TextView)FindViewById(_Resources.Id.reception_naghd_sandogh_name_lbl);
-			_reception_naghd_sandogh_code_val = (EditText)FindViewById(_Resources.Id.reception_naghd_sandogh_code_val);
-			_reception_naghd_horofi_lbl = (TextView)FindViewById(_Resources.Id.reception_naghd_horofi_lbl);
-			_reception_naghd_price_val = (EditText)FindViewById(_Resources.Id.reception_naghd_price_val);
-			_reception_naghd_day_val = (EditText)FindViewById(_Resources.Id.reception_naghd_day_val);
-			_reception_naghd_month_val = (EditText)FindViewById(_Resources.Id.reception_naghd_month_val);
-			_reception_naghd_year_val = (EditText)FindViewById(_Resources.Id.reception_naghd_year_val);
-			_reception_naghd_time_min_val = (EditText)FindViewById(_Resources.Id.reception_naghd_time_min_val);
-			_reception_naghd_time_hour_lbl = (TextView)FindViewById(_Resources.Id.reception_naghd_time_hour_lbl);
+			_btn_naghd_save = (Button)FindViewById(Resource.Id.btn_naghd_save);
+			_btn_naghd_escape = (Button)FindViewById(Resource.Id.btn_naghd_escape);
+			_reception_naghd_description_val = (EditText)FindViewById(Resource.Id.reception_naghd_description_val);
+			_reception_naghd_sandogh_name_lbl = (TextView)FindViewById(Resource.Id.reception_naghd_sandogh_name_lbl);
+			_reception_naghd_sandogh_code_val = (EditText)FindViewById(Resource.Id.reception_naghd_sandogh_code_val);
+			_reception_naghd_horofi_lbl = (TextView)FindViewById(Resource.Id.reception_naghd_horofi_lbl);
+			_reception_naghd_price_val = (EditText)FindViewById(Resource.Id.reception_naghd_price_val);
+			_reception_naghd_day_val = (EditText)FindViewById(Resource.Id.reception_naghd_day_val);
+			_reception_naghd_month_val = (EditText)FindViewById(Resource.Id.reception_naghd_month_val);
+			_reception_naghd_year_val = (EditText)FindViewById(Resource.Id.reception_naghd_year_val);
+			_reception_naghd_time_min_val = (EditText)FindViewById(Resource.Id.reception_naghd_time_min_val);
+			_reception_naghd_time_hour_lbl = (TextView)FindViewById(Resource.Id.reception_naghd_time_hour_lbl);
 
 			_reception_naghd_price_val.TextChanged +=(s,e)=>
 			{
