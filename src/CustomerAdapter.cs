@@ -10,8 +10,6 @@ using IXRIVAN.ViewAux;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Net=IXRIVAN.DAL.Loger;
-using Sh=IXRIVAN.DAL;
 
 namespace IXRIVAN
 {
@@ -24,16 +22,16 @@ namespace IXRIVAN
 		Activity context;
 		private CustomersFilter filter;
 		private int groupId;
-		public List<Sh.ClsCustomerSummary> originalItems;
+		public List<ClsCustomerSummary> originalItems;
 		private Android.Support.V7.Widget.RecyclerView recycler;
-		public List<Sh.ClsCustomerSummary> items;
+		public List<ClsCustomerSummary> items;
 
-		public CustomerAdapter(Activity context, List<Sh.ClsCustomerSummary> items, Android.Support.V7.Widget.RecyclerView recycler, int groupId)
+		public CustomerAdapter(Activity context, List<ClsCustomerSummary> items, Android.Support.V7.Widget.RecyclerView recycler, int groupId)
 		{
 			try
 			{
 				if (items == null)
-					items = new List<Sh.ClsCustomerSummary>();
+					items = new List<ClsCustomerSummary>();
 				this.context = context;
 				// Sorted by the saved preference before both fields are set, so the first display
 				// already follows it.
@@ -54,7 +52,7 @@ namespace IXRIVAN
 			}
 			catch (System.Exception exc)
 			{
-                Net.StartLog(exc,"");
+                Loger.StartLog(exc,"");
 				FirebaseCrash.Report(exc);
 				
 			}
@@ -69,7 +67,7 @@ namespace IXRIVAN
 				}
 				catch (System.Exception exc)
 				{
-                    Net.StartLog(exc,"");
+                    Loger.StartLog(exc,"");
 					FirebaseCrash.Report(exc);
 					return 0;
 				}
@@ -83,7 +81,7 @@ namespace IXRIVAN
 			}
 			catch (System.Exception exc)
 			{
-                Net.StartLog(exc,"");
+                Loger.StartLog(exc,"");
 				FirebaseCrash.Report(exc);
 				// A view that is not bound gives position -1, so indexing throws and this returns
 				// -1 as the id.
@@ -104,7 +102,7 @@ namespace IXRIVAN
 			}
 			catch (System.Exception exc)
 			{
-                Net.StartLog(exc,"");
+                Loger.StartLog(exc,"");
 				FirebaseCrash.Report(exc);
 				
 			}
@@ -142,7 +140,7 @@ namespace IXRIVAN
 			}
 			catch (System.Exception exc)
 			{
-                Net.StartLog(exc,"");
+                Loger.StartLog(exc,"");
 				FirebaseCrash.Report(exc);
 				
 			}
@@ -193,7 +191,7 @@ namespace IXRIVAN
 				}
 				catch (System.Exception exc)
 				{
-                    Net.StartLog(exc,"");
+                    Loger.StartLog(exc,"");
 					FirebaseCrash.Report(exc);
 					
 				}
@@ -204,7 +202,7 @@ namespace IXRIVAN
             context.FindViewById<TextView>(Resource.Id.debitSum).Text = debitSum.ToString("N0") + "\r\n" + debitCount.ToString("N0");
 		}
 
-		void SetSum(ref CustomersViewHolder cvh, Sh.ClsCustomerSummary item)
+		void SetSum(ref CustomersViewHolder cvh, ClsCustomerSummary item)
 		{
 			
 			if (item.Account > 0)
@@ -242,7 +240,7 @@ namespace IXRIVAN
 		/// The preference defaults to 1. A value matching no case leaves the input order unchanged.
 		/// The result is lazy, so callers materialise it with ToList.
 		/// </summary>
-		internal static IEnumerable<Sh.ClsCustomerSummary> Sort(Context context, IEnumerable<Sh.ClsCustomerSummary> items)
+		internal static IEnumerable<ClsCustomerSummary> Sort(Context context, IEnumerable<ClsCustomerSummary> items)
 		{
 			var sort= context.GetSharedPreferences("ixrivan.ixrivan",FileCreationMode.Private).GetInt("customerSort", 1);
 			switch ((CustomerSort)sort)
@@ -286,11 +284,11 @@ namespace IXRIVAN
 		private class CustomersFilter : Filter
 		{
 			private CustomerAdapter adapter;
-			private List<Sh.ClsCustomerSummary> list;
+			private List<ClsCustomerSummary> list;
 			private Activity context;
 			private bool[] filters;
 			private int groupId;
-			public CustomersFilter(IEnumerable<Sh.ClsCustomerSummary> list, CustomerAdapter adapter,Activity context,int groupId)
+			public CustomersFilter(IEnumerable<ClsCustomerSummary> list, CustomerAdapter adapter,Activity context,int groupId)
 			{
 				this.list = list.ToList() ?? throw new ArgumentNullException(nameof(list));
 				this.adapter = adapter ?? throw new ArgumentNullException(nameof(adapter));
@@ -325,10 +323,10 @@ namespace IXRIVAN
 
 				try
 				{
-                    List<Sh.ClsCustomerSummary> filtered=new List<Sh.ClsCustomerSummary>();
+                    List<ClsCustomerSummary> filtered=new List<ClsCustomerSummary>();
 					var condition = constraint.ToString();
 					condition = condition.FixString().Trim();
-                    filtered = Sh.ClsCustomerSummary.GetAllByFilter(condition,filters,groupId).OrderBy(x => x.LastName).ThenBy(x => x.Name).ToList();
+                    filtered = ClsCustomerSummary.GetAllByFilter(condition,filters,groupId).OrderBy(x => x.LastName).ThenBy(x => x.Name).ToList();
 					
 					if (filtered.Count == 0)
 					{
@@ -347,7 +345,7 @@ namespace IXRIVAN
 				}
 				catch (System.Exception exc)
 				{
-					Net.StartLog(exc,"");
+					Loger.StartLog(exc,"");
 					FirebaseCrash.Report(exc);
 					
 				}
@@ -362,9 +360,9 @@ namespace IXRIVAN
 					using (var values = results.Values)
 					{
 						if (values == null)
-							adapter.items = new List<Sh.ClsCustomerSummary>();
+							adapter.items = new List<ClsCustomerSummary>();
 						else
-							adapter.items =Sort(adapter.context, values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<Sh.ClsCustomerSummary>()).OrderBy(x => x.LastName).ThenBy(x => x.Name)).ToList();
+							adapter.items =Sort(adapter.context, values.ToArray<Java.Lang.Object>().Select(x => x.ToNetObject<ClsCustomerSummary>()).OrderBy(x => x.LastName).ThenBy(x => x.Name)).ToList();
 						adapter.context.RunOnUiThread(() => {
 							adapter.NotifyDataSetChanged();
 						});
@@ -376,7 +374,7 @@ namespace IXRIVAN
 				}
 				catch (System.Exception exc)
 				{
-					Net.StartLog(exc,"");
+					Loger.StartLog(exc,"");
 					FirebaseCrash.Report(exc);
 					
 				}
