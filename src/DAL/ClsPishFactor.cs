@@ -1362,16 +1362,14 @@ namespace IXRIVAN.DAL
                 if (string.IsNullOrEmpty(xml))
                     return new ClsPishFactor();
 
-                var f = new ClsPishFactor();
                 var x = new System.Xml.Serialization.XmlSerializer(typeof(ClsPishFactor));
                 var settings = new System.Xml.XmlReaderSettings
                 {
                     DtdProcessing = System.Xml.DtdProcessing.Prohibit,
                     XmlResolver = null
                 };
-                var writer = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-                var Home = (ClsPishFactor)x.Deserialize(writer);
-                return Home;
+                var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
+                return (ClsPishFactor)x.Deserialize(reader);
             }
             catch (Exception ex)
             {
