@@ -150,7 +150,7 @@ namespace IXRIVAN
                 {
                     vh.ServerSend.SetBackgroundColor(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.OrangeColor)));
                 }
-                else if (item.ServerId <= -1000000)
+                else if (item.ServerId <= -ClsPishFactor.MaxTryCount)
                 {
                     vh.ServerSend.SetBackgroundColor(Color.DarkRed);
                 }

@@ -182,8 +182,8 @@ namespace IXRIVAN.Adapters
                                                                                             "ixrivan.ixrivan",
                                                                                             photoFile);
                         takePictureIntent.PutExtra(Android.Provider.MediaStore.ExtraOutput, photoURI);
-                        // Request code 100 is the one the activity's result handler has to check.
-                        context.StartActivityForResult(takePictureIntent, 100);
+                        // Request code Requests.Camera is the one the activity's result handler has to check.
+                        context.StartActivityForResult(takePictureIntent, (int)Enum.Requests.Camera);
                     }
                 }
             }

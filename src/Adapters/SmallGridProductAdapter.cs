@@ -196,8 +196,8 @@ namespace IXRIVAN.Adapters
                                 photoFile);
                     
                         takePictureIntent.PutExtra(MediaStore.ExtraOutput, photoURI);
-                        // The activity's result handler must look for request code 100.
-                        context.StartActivityForResult(takePictureIntent, 100);
+                        // The activity's result handler must look for request code Requests.Camera.
+                        context.StartActivityForResult(takePictureIntent, (int)Enum.Requests.Camera);
                     }
                 }
 
