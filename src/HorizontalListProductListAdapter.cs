@@ -159,9 +159,9 @@ namespace IXRIVAN
             {
                 i = fa.First();
             }
-            var frg4 = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(i, Factor.HId);
+            var dialog = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(i, Factor.HId);
             
-            frg4.Show(((FragmentActivity)(AppCompatActivity)(context)).SupportFragmentManager, "detailPicker");
+            dialog.Show(((AppCompatActivity)context).SupportFragmentManager, "detailPicker");
             
         }
 
@@ -469,7 +469,7 @@ namespace IXRIVAN
             int.TryParse(vt.GetTag(vt.Id).ToString(),out ID);
 
             float t = 0;
-            float.TryParse(((TextView)vt).Text.Replace("/", Text.DecimalPoint), out t);
+            float.TryParse(vt.Text.Replace("/", Text.DecimalPoint), out t);
             lock (lockk)
             {
                 isEditing = true;

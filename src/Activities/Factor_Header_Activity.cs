@@ -678,7 +678,7 @@ namespace IXRIVAN.Activities
                 base.OnActivityResult(requestCode, resultCode, data);
                 // Request code 1 is the customer picker. Its SelectedID string becomes the invoice
                 // HID, and an unparseable value gives 0.
-                if ((int)resultCode == (int)Result.Ok && requestCode == 1)
+                if (resultCode == Result.Ok && requestCode == 1)
                 {
                     int HID = 0;
                     int.TryParse(data.GetStringExtra("SelectedID"), out HID);
@@ -695,7 +695,7 @@ namespace IXRIVAN.Activities
                     await RefreshForm();
                 }
 
-                else if ((int)resultCode == (int)Result.Ok)
+                else if (resultCode == Result.Ok)
                 {
                     if (requestCode == 2 || requestCode == 3)
                     {

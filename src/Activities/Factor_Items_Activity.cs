@@ -113,7 +113,7 @@ namespace IXRIVAN.Activities
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
-                if ((int)resultCode == (int)Result.Ok)
+                if (resultCode == Result.Ok)
                 {
                     // Request code 2 appends a new line. Request code 3 replaces the line at
                     // _Index. A draft is saved before it is written back, so the stored copy

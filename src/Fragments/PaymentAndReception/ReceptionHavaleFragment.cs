@@ -8,7 +8,6 @@ using System.Globalization;
 using IXRIVAN.DAL;
 using IXRIVAN.Classes.Misc;
 using Android.Support.V4.App;
-using Async = System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
 using Android.Widget;
 using Android.Content;
