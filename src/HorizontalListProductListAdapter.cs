@@ -144,11 +144,11 @@ namespace IXRIVAN
             // from that root, so a layout change in RCV_ProdInventory must keep this depth.
             View v = (View)((View)sender).Parent.Parent;
             int position = recycler.GetChildAdapterPosition(v);
-            var fa = Factor.Items.Where(x => x.ProductId == Items[position].Id);
+            var existingLines = Factor.Items.Where(x => x.ProductId == Items[position].Id);
             ClsPishfactorDetails i;
             // A product not yet in the draft gets a fresh detail with only its ID, so the dialog
             // can still open for it.
-            if(fa.Count() == 0)
+            if(existingLines.Count() == 0)
             {
                  i = new ClsPishfactorDetails()
                 {
@@ -157,7 +157,7 @@ namespace IXRIVAN
             }
             else
             {
-                i = fa.First();
+                i = existingLines.First();
             }
             var dialog = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(i, Factor.HId);
             

@@ -207,13 +207,13 @@ namespace IXRIVAN.Adapters
         {
             try
             {
-                LargeGridProductViewHolder qq = holder as LargeGridProductViewHolder;
+                LargeGridProductViewHolder viewHolder = holder as LargeGridProductViewHolder;
                 ClsProducts prod = Items[position];
 
-                qq.Name.Text = prod.Name;
-                qq.Price.Text = prod.GetPriceForLevel(priceLevel).ToString("N0");
+                viewHolder.Name.Text = prod.Name;
+                viewHolder.Price.Text = prod.GetPriceForLevel(priceLevel).ToString("N0");
                 // The label reads "Inventory:" followed by the raw amount, unformatted.
-                qq.Inventory.Text = "موجودی: " + prod.Amount;
+                viewHolder.Inventory.Text = "موجودی: " + prod.Amount;
 
                 if (!string.IsNullOrEmpty(prod.Pic))
                 {
@@ -221,7 +221,7 @@ namespace IXRIVAN.Adapters
                     Com.Bumptech.Glide.Glide.With(context)
                     .Load(new Java.IO.File(Images.ImagePath(FileManagment_Parts.Pic_PRD, prod.Pic)))
                     .Thumbnail(0.1f)
-                    .Into(qq.ProductImage);
+                    .Into(viewHolder.ProductImage);
                 }
                 else
                 {
@@ -229,7 +229,7 @@ namespace IXRIVAN.Adapters
                     // does not keep the previous product's image.
                     Com.Bumptech.Glide.Glide.With(context)
                     .Load(Resource.Drawable.NoImage)
-                    .Into(qq.ProductImage);
+                    .Into(viewHolder.ProductImage);
                 }
             }
             catch (Exception ex)

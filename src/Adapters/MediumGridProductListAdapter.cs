@@ -180,18 +180,18 @@ namespace IXRIVAN.Adapters
             var recyclerItem = parent.Parent as View;
             var position = recycler.GetChildAdapterPosition(recyclerItem);
 
-            var who = Factor.Items.Where(x => x.ProductId == Items[position].Id);
+            var existingLines = Factor.Items.Where(x => x.ProductId == Items[position].Id);
             ClsPishfactorDetails item;
 
             //if doesn't exist create a new instance else load the existing one
-            if (who.Count() == 0)
+            if (existingLines.Count() == 0)
             {
                 item = new ClsPishfactorDetails();
                 item.ProductId = Items[position].Id;
             }
             else
             {
-                item = who.First();
+                item = existingLines.First();
             }
 
             var factorItemDialogFragment = IXRIVAN.Fragments.Factor.FactorItemDialogFragment.NewInstance(item, Factor.HId);

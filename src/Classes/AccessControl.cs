@@ -77,19 +77,19 @@ namespace IXRIVAN.Classes
                 line = 5;
                 // The value is cached even when it cannot be parsed, so the same parse failure,
                 // which returns false, recurs on every later call.
-                String _QQ = new ClsSetting(AcessName(S)).Value;
+                String storedValue = new ClsSetting(AcessName(S)).Value;
                 line = 6;
                 clsAccess acs = new clsAccess();
                 line = 7;
                 acs.Name = AcessName(S); ;
                 line = 8;
-                acs.Val = _QQ;
+                acs.Val = storedValue;
                 line = 9;
                 LST.Add(acs);
                 line = 10;
-                if (_QQ == "") return true;
+                if (storedValue == "") return true;
                 line = 11;
-                return bool.Parse(_QQ);
+                return bool.Parse(storedValue);
             }
             catch (Exception ex)
             {

@@ -194,12 +194,12 @@ namespace IXRIVAN.Fragments.PaymentAndReception
         /// </summary>
         public static ReceptionHavaleFragment NewInstance(bool isReception)
         {
-            var frag3 = new ReceptionHavaleFragment();
+            var fragment = new ReceptionHavaleFragment();
             var args = new Bundle();
             args.PutBoolean("isEditing", false);
             args.PutBoolean("isReception", isReception);
-            frag3.Arguments = args;
-            return frag3;
+            fragment.Arguments = args;
+            return fragment;
         }
         /// <summary>
         /// The record is passed as JSON inside the arguments Bundle so it can be rebuilt in
@@ -207,13 +207,13 @@ namespace IXRIVAN.Fragments.PaymentAndReception
         /// </summary>
         public static ReceptionHavaleFragment NewInstance(bool isReception, ClsReceptionHavale rec)
         {
-            var frag3 = new ReceptionHavaleFragment();
+            var fragment = new ReceptionHavaleFragment();
             var args = new Bundle();
             args.PutBoolean("isEditing", true);
             args.PutBoolean("isReception", isReception);
             args.PutString(isReception ? "receptionForEdit" : "paymentForEdit", JsonConvert.SerializeObject(rec));
-            frag3.Arguments = args;
-            return frag3;
+            fragment.Arguments = args;
+            return fragment;
         }
 
         void FindObjectsAndHandleEvents(View view)
