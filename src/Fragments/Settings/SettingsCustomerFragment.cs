@@ -44,8 +44,7 @@ namespace IXRIVAN.Fragments.Settings
         /// </summary>
         public static SettingsCustomerFragment NewInstance()
         {
-            SettingsCustomerFragment sus = new SettingsCustomerFragment();
-            return sus;
+            return new SettingsCustomerFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -53,11 +52,11 @@ namespace IXRIVAN.Fragments.Settings
             // زمانی که فرگمنت بسازن و نمایش بدن این قسمت فراخوانی می شود
             //when fragment view is building to be shown. This method is called.
 
-            View viewSus = inflater.Inflate(Resource.Layout.SettingsCustomer, container, false);
+            View view = inflater.Inflate(Resource.Layout.SettingsCustomer, container, false);
 
             //مقداردهی اولیه
             //initialize
-            Initialize(viewSus);
+            Initialize(view);
 
             //ایجاد رویداد ها و درج محتوا
             //Populate events and content
@@ -65,7 +64,7 @@ namespace IXRIVAN.Fragments.Settings
 
             //view اعلام نمایش فرگمنت با ارسال
             //report it be shown by view
-            return viewSus;
+            return view;
         }
 
         private void Initialize(View view)

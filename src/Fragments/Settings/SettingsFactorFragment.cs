@@ -27,11 +27,11 @@ namespace IXRIVAN.Fragments.Settings
             // زمانی که فرگمنت بسازن و نمایش بدن این قسمت فراخوانی می شود
             //when fragment view is building to be shown. This method is called.
 
-            View viewSus = inflater.Inflate(Resource.Layout.SettingsFactor, container, false);
+            View view = inflater.Inflate(Resource.Layout.SettingsFactor, container, false);
 
             //مقداردهی اولیه
             //initialize
-            Initialize(viewSus);
+            Initialize(view);
 
             //ایجاد رویداد ها و درج محتوا
             //Populate events and content
@@ -39,13 +39,12 @@ namespace IXRIVAN.Fragments.Settings
 
             //view اعلام نمایش فرگمنت با ارسال
             //report it be shown by view
-            return viewSus;
+            return view;
         }
 
         public static SettingsFactorFragment NewInstance()
         {
-            SettingsFactorFragment susFrag = new SettingsFactorFragment();
-            return susFrag;
+            return new SettingsFactorFragment();
         }
 
         private void Initialize(View view)
