@@ -242,7 +242,7 @@ namespace IXRIVAN
 		/// </summary>
 		internal static IEnumerable<ClsCustomerSummary> Sort(Context context, IEnumerable<ClsCustomerSummary> items)
 		{
-			var sort= context.GetSharedPreferences("ixrivan.ixrivan",FileCreationMode.Private).GetInt("customerSort", 1);
+			var sort= context.GetSharedPreferences("ixrivan.ixrivan",FileCreationMode.Private).GetInt("customerSort", (int)CustomerSort.NameAsc);
 			switch ((CustomerSort)sort)
 			{
 				case CustomerSort.NameAsc:

@@ -82,9 +82,9 @@ namespace IXRIVAN
 
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
-            // The sort key comes from the "productSort" preference, default 1; a value that
+            // The sort key comes from the "productSort" preference, default NameAsc; a value that
             // matches no case leaves the input order unchanged.
-            var sortType = context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1);
+            var sortType = context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", (int)ProductSort.NameAsc);
             switch ((ProductSort)sortType)
             {
                 case ProductSort.NameAsc:

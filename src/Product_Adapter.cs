@@ -198,12 +198,12 @@ namespace IXRIVAN
         }
 
         /// <summary>
-        /// The order comes from the "productSort" preference (1 when unset), as in the other
+        /// The order comes from the "productSort" preference (NameAsc when unset), as in the other
         /// product adapters; a value matching no case keeps the given order.
         /// </summary>
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
-            switch ((Enum.ProductSort)context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1))
+            switch ((Enum.ProductSort)context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", (int)Enum.ProductSort.NameAsc))
             {
                 case Enum.ProductSort.NameAsc: return items.OrderBy(x => x.Name);
                 case Enum.ProductSort.NameDesc: return items.OrderByDescending(x => x.Name);

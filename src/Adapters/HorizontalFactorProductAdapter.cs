@@ -148,7 +148,7 @@ namespace IXRIVAN.Adapters
         /// </summary>
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
-            var sortItem = (ProductSort)ctxt.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1);
+            var sortItem = (ProductSort)ctxt.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", (int)ProductSort.NameAsc);
             switch (sortItem)
             {
                 case ProductSort.NameAsc:

@@ -124,7 +124,7 @@ namespace IXRIVAN.Adapters
             var activity = context;
             // The sort choice is read from shared preferences on every call, with 1 as the
             // default. A value matching no case leaves the order unchanged.
-            switch ((Enum.ProductSort)activity.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1))
+            switch ((Enum.ProductSort)activity.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", (int)Enum.ProductSort.NameAsc))
             {
                 case Enum.ProductSort.NameAsc:
                     items = items.OrderBy(x => x.Name);

@@ -78,13 +78,13 @@ namespace IXRIVAN.Adapters
         public List<ClsProducts> Items { get; set; }
 
         /// <summary>
-        /// Reads "productSort" from shared preferences, defaulting to 1; a value matching no case
+        /// Reads "productSort" from shared preferences, defaulting to NameAsc; a value matching no case
         /// leaves the input order unchanged.
         /// </summary>
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
             switch ((Enum.ProductSort)(context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private)
-                                       .GetInt("productSort", 1)))
+                                       .GetInt("productSort", (int)Enum.ProductSort.NameAsc)))
             {
                 case Enum.ProductSort.NameAsc:
                     {

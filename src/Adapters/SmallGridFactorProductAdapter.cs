@@ -161,7 +161,7 @@ namespace IXRIVAN.Adapters
 		public IEnumerable<ClsProducts> Sort (IEnumerable<ClsProducts> items) {
 				// The stored value is cast straight to ProductSort, with 1 as the default. A value
 				// that matches no case falls through to default, which leaves the order unchanged.
-				switch ((ProductSort)this.context.GetSharedPreferences ("ixrivan.ixrivan", FileCreationMode.Private).GetInt ("productSort", 1)) {
+				switch ((ProductSort)this.context.GetSharedPreferences ("ixrivan.ixrivan", FileCreationMode.Private).GetInt ("productSort", (int)ProductSort.NameAsc)) {
 				case ProductSort.NameAsc:
 					items = items.OrderBy (x => x.Name);
 					break;

@@ -108,11 +108,11 @@ namespace IXRIVAN.Adapters
 
         public IEnumerable<ClsProducts> Sort(IEnumerable<ClsProducts> items)
         {
-            // The order comes from the "productSort" preference and falls back to 1 when it is
+            // The order comes from the "productSort" preference and falls back to NameAsc when it is
             // unset. A value matching no case leaves the input order unchanged. The result is a
             // deferred LINQ query, so callers must materialise it, as the constructor does with
             // ToList.
-            var sort = (ProductSort)context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", 1);
+            var sort = (ProductSort)context.GetSharedPreferences("ixrivan.ixrivan", FileCreationMode.Private).GetInt("productSort", (int)ProductSort.NameAsc);
 
             switch (sort)
             {
