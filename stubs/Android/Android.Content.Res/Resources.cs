@@ -51,7 +51,7 @@ namespace Android.Content.Res
         public int GetDimensionPixelSize(int id)
         {
             var v = HostResources.Value("@dimen/" + HostResources.Name("Dimen", id));
-            var digits = new string(System_.TakeNumber(v));
+            var digits = new string(TakeNumber(v));
             return float.TryParse(digits, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out var f) ? (int)(f * DisplayMetrics.Density) : 0;
         }
         public int GetInteger(int id) => 0;
@@ -60,10 +60,7 @@ namespace Android.Content.Res
         public string GetResourceName(int resid) => HostResources.Name("Id", resid);
         public string GetResourceEntryName(int resid) => HostResources.Name("Id", resid) ?? HostResources.Name("Drawable", resid);
 
-        static class System_
-        {
-            public static char[] TakeNumber(string s) { var l = new global::System.Collections.Generic.List<char>(); foreach (var c in s ?? "") { if (char.IsDigit(c) || c == '.') l.Add(c); else break; } return l.ToArray(); }
-        }
+        static char[] TakeNumber(string s) { var l = new global::System.Collections.Generic.List<char>(); foreach (var c in s ?? "") { if (char.IsDigit(c) || c == '.') l.Add(c); else break; } return l.ToArray(); }
 
         // Java's %s/%d/%1$s formats.
         internal static string JavaFormat(string format, object[] args)

@@ -99,11 +99,10 @@ namespace Android.OS
 
     public static class SystemClock
     {
-        public static long ElapsedRealtime() => Environment_.TickCount;
-        public static long UptimeMillis() => Environment_.TickCount;
+        public static long ElapsedRealtime() => System.Environment.TickCount & int.MaxValue;
+        public static long UptimeMillis() => System.Environment.TickCount & int.MaxValue;
         public static bool SetCurrentTimeMillis(long millis) => false;
         public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
-        static class Environment_ { public static long TickCount => System.Environment.TickCount & int.MaxValue; }
     }
 
     public static class Process

@@ -330,7 +330,6 @@ namespace Android.Support.V7.Widget
         public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
         public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
         public int SpanCount { get; set; }
-        public SpanSizeLookup SpanSizeLookup_ { get; set; }
         public void SetSpanSizeLookup(SpanSizeLookup lookup) { }
     }
 
