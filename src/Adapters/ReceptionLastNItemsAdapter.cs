@@ -25,8 +25,7 @@ namespace IXRIVAN.Adapters
         /// </summary>
         public ReceptionLastNItemsAdapter(int lastNCount)
         {
-            List<ClsReception> qq = ClsReception.GetAll();
-            receptionList = qq.OrderByDescending(x => x.Id).Take(lastNCount).ToList();
+            receptionList = ClsReception.GetAll().OrderByDescending(x => x.Id).Take(lastNCount).ToList();
         }
 
         public override int ItemCount => receptionList.Count;

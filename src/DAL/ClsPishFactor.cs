@@ -397,10 +397,9 @@ namespace IXRIVAN.DAL
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     ReceptionGuid = System.Guid.Empty;
-                    var cc = ex.Message + "";
                 }
                 try
                 {
