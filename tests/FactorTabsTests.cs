@@ -41,12 +41,14 @@ namespace IXRIVAN.Tests
                 "type factordet_qt1_value 3", "tap btn_save_factor_det", "wait 1");
             var screen = App.Do("select android:tabhost 3");
             Assert.Contains("\"54,000\"", screen);
+            App.Do("wait 1", "type factor_header_factor_description_value deliver at noon", "select android:tabhost 2", "select android:tabhost 3");
             App.Do("wait 1", "tap factor_header_btn_factor_save", "wait 1");
 
             var factor = Last();
             Assert.False(factor.IsTemp);
             Assert.Equal(FactorTypes.Sell, factor.FactorType);
             Assert.Equal(54000m, factor.Sum);
+            Assert.Equal("deliver at noon", factor.Description);
             var c = Database.GetRecordCursor("SELECT COUNT(*) FROM tblWebPishfactor3 WHERE GUID='" + factor.Guid + "'");
             c.MoveToFirst();
             Assert.Equal(1, c.GetInt(0));

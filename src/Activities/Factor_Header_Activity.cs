@@ -297,16 +297,20 @@ namespace IXRIVAN.Activities
                 ClsPishFactor CLS = Factor;
                 CLS.Discount = Discount;
 
-                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
                 Factor = CLS;
+                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
+                ClsPishFactor current = Factor;
+                current.Id = CLS.Id;
+                Factor = current;
 
                 await RefreshForm();
             }
         }
         private void Description_TextChanged(object sender, Android.Text.TextChangedEventArgs e)
         {
-
-            Description = Description;
+            ClsPishFactor CLS = Factor;
+            CLS.Description = Description;
+            Factor = CLS;
         }
         /// <summary>
         /// Runs only while the percent box has focus. The amount is the item total times the
@@ -394,8 +398,13 @@ namespace IXRIVAN.Activities
                 UpdateBeforeAfter();
 
 
-                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
+                // Written back before the save is awaited; afterwards only the Id that the save
+                // gives is taken into the newer copy, so a change made meanwhile is kept.
                 Factor = CLS;
+                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
+                ClsPishFactor current = Factor;
+                current.Id = CLS.Id;
+                Factor = current;
             }
             catch (Exception ex)
             {
@@ -554,7 +563,7 @@ namespace IXRIVAN.Activities
                     }
                     else
                     {
-                        rec.AutoSaveOnThread();
+                        await rec.AutoSaveOnThread();
                     }
                 }
                 else
@@ -721,6 +730,15 @@ namespace IXRIVAN.Activities
                         short VID = (short)data.GetStringExtra("PishFactor_VID").Parameter2int();
 
                         ClsPishfactorDetails items = new ClsPishfactorDetails(0, PRDID, qt, Price, DptID, description, discount, VID, V2QT, 0, "") ;
+
+                        // A new line (request code 2) is appended as Factor_Items_Activity does;
+                        // this screen holds no line index for a replacement (request code 3).
+                        if (requestCode == 2)
+                        {
+                            ClsPishFactor CLS = Factor;
+                            CLS.Items.Add(items);
+                            Factor = CLS;
+                        }
 
                         await RefreshForm();
                     }
