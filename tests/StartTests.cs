@@ -44,6 +44,10 @@ namespace IXRIVAN.Tests
             screen = App.Do("type user_login_pass 1111", "tap user_login_btn_ok");
             Assert.True(screen.Contains("IXRIVAN.Activities.Main_Activity"), screen);
             Assert.Equal(1, LoginInfo.GetUserAccId());
+            var c = Database.GetRecordCursor("SELECT Pass FROM User_ WHERE Code='101'");
+            c.MoveToFirst();
+            Assert.DoesNotContain("1111", c.GetString(0));
+            c.Close();
 
             App.Start();
             Assert.Contains("IXRIVAN.Activities.Main_Activity", App.Do("wait 7"));

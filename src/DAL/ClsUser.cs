@@ -72,9 +72,16 @@ namespace IXRIVAN.DAL
 		#region LoadData
 		private void LoadData(string code, string pass)
 		{
-			ICursor cr = Database.GetRecordCursor("Select ID,Name,Pass,Description,Statuse,DepotID,Code,IDBank1,IDBank2,IDBank3,IDBank4,SandoghID  from User_ where Code='" + code?.Replace("'", "''") + "' and Pass='" + pass?.Replace("'", "''") + "'");
-			LoadData(cr, 0);
-			cr.Close();
+			// The password is stored salted and hashed, so it is checked here, not in the query.
+			ICursor cr = Database.GetRecordCursor("Select ID,Name,Pass,Description,Statuse,DepotID,Code,IDBank1,IDBank2,IDBank3,IDBank4,SandoghID  from User_ where Code=?", code ?? "");
+			for (int i = 0; cr != null && i < cr.Count; i++)
+			{
+				LoadData(cr, i);
+				if (HashPass(pass, Pass) == Pass)
+					break;
+				Id = 0;
+			}
+			cr?.Close();
 			cr?.Dispose();
 		}
 		private void LoadData(int id)
@@ -137,8 +144,33 @@ namespace IXRIVAN.DAL
 		}
 		public bool Save()
 		{
-			Database.ExecuteQuery("INSERT OR REPLACE INTO User_ (ID,Name,Pass,Description,Statuse,DepotID,code,IDBank1,IDBank2,IDBank3,IDBank4,SandoghID ) values('" + Id + "','" + Name?.Replace("'", "''") + "','" + Pass?.Replace("'", "''") + "','" + Description?.Replace("'", "''") + "','" + Status + "','" + DepotId + "','" + Code?.Replace("'", "''") + "','" + IdBank1 + "','" + IdBank2 + "','" + IdBank3 + "','" + IdBank4 + "','" + SandoghId + "')");
+			Database.ExecuteQuery("INSERT OR REPLACE INTO User_ (ID,Name,Pass,Description,Statuse,DepotID,code,IDBank1,IDBank2,IDBank3,IDBank4,SandoghID ) values('" + Id + "','" + Name?.Replace("'", "''") + "','" + HashPass(Pass, null) + "','" + Description?.Replace("'", "''") + "','" + Status + "','" + DepotId + "','" + Code?.Replace("'", "''") + "','" + IdBank1 + "','" + IdBank2 + "','" + IdBank3 + "','" + IdBank4 + "','" + SandoghId + "')");
 			return true;
+		}
+
+		/// <summary>
+		/// PBKDF2 of the password with the salt of <paramref name="stored"/> ("salt:hash" in
+		/// base64), or with a new random salt when it holds none.
+		/// </summary>
+		private static string HashPass(string pass, string stored)
+		{
+			byte[] salt = null;
+			try
+			{
+				salt = Convert.FromBase64String(stored.Substring(0, stored.IndexOf(':')));
+			}
+			catch (Exception)
+			{
+				// None stored, or a password stored before hashing: it matches nothing.
+			}
+			if (salt == null || salt.Length < 8)
+			{
+				salt = new byte[16];
+				using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+					rng.GetBytes(salt);
+			}
+			using (var kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(pass ?? "", salt, 10000))
+				return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
 		}
 		#endregion
 
