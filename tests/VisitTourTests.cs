@@ -23,7 +23,12 @@ namespace IXRIVAN.Tests
             Assert.Contains("Sepehr Market #", screen);
             Assert.DoesNotContain("Noor wholesale", screen);
 
-            App.Do("tap visitTour_state", "row visitTour_items 0", "check Detail_notFactored", "select Detail_spinner 1",
+            // The tour starts on a device whose calendar is not the Gregorian one.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            App.Do("tap visitTour_state");
+            Thread.CurrentThread.CurrentCulture = culture;
+            App.Do("row visitTour_items 0", "check Detail_notFactored", "select Detail_spinner 1",
                 "type Detail_VisitorDescription come back on monday", "tap Detail_done");
             screen = App.Do("row visitTour_items 0");
             Assert.Contains("* item 1:", screen);
@@ -40,7 +45,7 @@ namespace IXRIVAN.Tests
                 Thread.Sleep(500);
             }
             Assert.Contains("[VisitorDesc]=N'come back on monday'", _server.Data);
-            Assert.Contains("UPDATE [Visit] Set [ST]='2'", _server.Data);
+            Assert.Contains("UPDATE [Visit] Set [ST]='2' ,[StartDate]='" + DateTime.Now.ToString("yyyy-MM-dd ", System.Globalization.CultureInfo.InvariantCulture), _server.Data);
         }
 
         [Fact]
