@@ -746,9 +746,7 @@ namespace IXRIVAN
                     _btn_main_rpt_sell.SetBackgroundResource(Resource.Drawable.img_button_rpt_sell_d);
                 }
 
-                // This report button is gated by the BackSell_Insert permission, not a report
-                // permission, so it follows the insert right.
-                if (Classes.AccessControl.GetValue(Classes.State.BackSell_Insert))
+                if (Classes.AccessControl.GetValue(Classes.State.BackSell_Report))
                 {
                     _btn_main_rpt_back_sell.Click -= BTNList_BackSell_Click;
                     _btn_main_rpt_back_sell.Click += BTNList_BackSell_Click;
