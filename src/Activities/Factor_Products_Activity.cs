@@ -228,7 +228,7 @@ namespace IXRIVAN.Activities
                     Intent intent = new Intent();
                     if (intent != null)
                     {
-                        long x = 0;
+                        long x = ((ListView)sender).Adapter.GetItemId(((AdapterView.ItemClickEventArgs)e).Position);
                         intent.PutExtra("SelectedID", Convert.ToString(x));
                         SetResult(Result.Ok, intent);
                         Finish();
