@@ -61,11 +61,6 @@ namespace IXRIVAN.Fragments.Main
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            // Subscribed in OnCreate but removed in OnDestroyView, so after the view is recreated
-            // from the back stack the handlers are no longer attached; Populate reads the counts
-            // again each time the view is built, which keeps the bubbles current at creation.
-            Cache.CustomerCountChanged += Cache_CustomerCountChanged;
-            Cache.ProductCountChanged += Cache_ProductCountChanged;
         }
 
         /// <summary>
@@ -95,6 +90,10 @@ namespace IXRIVAN.Fragments.Main
             var fragment = inflater.Inflate(Resource.Layout.main_basicInfo, container, false);
             Initialize(fragment);
             Populate();
+            // Subscribed with each view and removed in OnDestroyView, so a view recreated from
+            // the back stack keeps its counts current.
+            Cache.CustomerCountChanged += Cache_CustomerCountChanged;
+            Cache.ProductCountChanged += Cache_ProductCountChanged;
             return fragment;
         }
 
