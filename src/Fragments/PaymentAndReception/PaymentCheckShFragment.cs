@@ -93,7 +93,10 @@ namespace IXRIVAN.Fragments.PaymentAndReception
         private void Populate()
         {
             // The two lists are parallel: spinner position i shows banksNameList[i] and stands for
-            // the account id banksHesabIdList[i].
+            // the account id banksHesabIdList[i]. Edit clears bankHesabs, so a view built again
+            // without OnCreate reloads it.
+            if (bankHesabs == null)
+                bankHesabs = ClsHesabTree.GetAll(HesabTypes.Bank);
             foreach (var item in bankHesabs)
             {
                 banksHesabIdList.Add(item.HesabId);
@@ -116,7 +119,6 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             if (pay == null)
                 return;
             Price = pay.Price;
-            // The bank account is restored on the spinner but is never copied back to pay on save.
             Bank = pay.IDbank;
             Serial = pay.Number;
             DateSarresid = pay.DateSaresid;
@@ -325,10 +327,16 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             Fill();
             adapterPositionToEdit = adapterPosition;
             save.Post(() => save.Text = "ویرایش");
-            // The bank list is cleared after Edit; OnCreate reloads it if the fragment is created
-            // again.
+            // The bank list is cleared after Edit; Populate reloads it if the view is built again.
             bankHesabs?.Clear();
             bankHesabs = null;
+        }
+
+        public override void OnDestroy()
+        {
+            Save = null;
+            pay = null;
+            base.OnDestroy();
         }
 
         public override void OnDestroyView()
@@ -336,8 +344,6 @@ namespace IXRIVAN.Fragments.PaymentAndReception
             base.OnDestroyView();
             save.Click -= Save_Click;
             escape.Click -= Escape_Click;
-            Save = null;
-            pay = null;
         }
     }
 }
