@@ -47,10 +47,10 @@ namespace IXRIVAN.Adapters
             // get root PrdGroups in the case of fresh initialization
             if (this.list.Count == 0)
             {
-                // With no items given, the set is filled from the cache with the groups whose Id
-                // equals parentGroupID. This branch leaves parentCount untouched, so the parent
-                // rows depend on its current value.
-                this.list.AddRange(Cache.ProductGroups.Where(x => x.Id == parentGroupID));
+                // With no items given, the set is filled from the cache with the children of
+                // parentGroupID (the root groups for 0). This branch leaves parentCount untouched,
+                // so the parent rows depend on its current value.
+                this.list.AddRange(Cache.ProductGroups.Where(x => x.ParentId == parentGroupID));
             }
             // else set the indent view level for this set
             else
@@ -152,10 +152,10 @@ namespace IXRIVAN.Adapters
             // get root PrdGroups in the case of fresh initialization
             if (this.list.Count == 0)
             {
-                // With no items given, the set is filled from the cache with the group whose Id
-                // equals parentId.
+                // With no items given, the set is filled from the cache with the children of
+                // parentId (the root groups for 0).
                 parentCount = 0;
-                this.list.AddRange(Cache.ProductGroups.Where(x => x.Id == parentGroupID));
+                this.list.AddRange(Cache.ProductGroups.Where(x => x.ParentId == parentGroupID));
             }
             // else set the indent view level for this set
             else
