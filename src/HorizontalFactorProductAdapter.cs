@@ -218,7 +218,10 @@ namespace IXRIVAN
             // The unit factor is loaded again here rather than taken from Cache.MultiVahed.
             var vahed = new CLSPRDVahedMulti(Items[position].ID);
 
-            // When parsing fails, c stays 0, and the line is then dropped through SetQT.
+            // A cleared box is being retyped: the line keeps its price and discount until a
+            // number comes. Other unparseable text gives 0, and the line is dropped through SetQT.
+            if (vh.Value2.Text == "")
+                return;
             double.TryParse(vh.Value2.Text, System.Globalization.NumberStyles.Number, CultureInfo.CreateSpecificCulture("fa-IR"), out var c);
             lock (lockk)
             {
@@ -500,6 +503,9 @@ namespace IXRIVAN
             var vahed = new CLSPRDVahedMulti(Items[position].ID);
 
             EditText senderEditText = (EditText)sender;
+            // A cleared box is being retyped: the line keeps its price and discount.
+            if (senderEditText.Text == "")
+                return;
             int ID = 0;
             int.TryParse(senderEditText.GetTag(senderEditText.Id).ToString(), out ID);
 
