@@ -609,10 +609,10 @@ namespace IXRIVAN
             try
             {
                 List<ClsSanadDetTemp> list = items[index].TafsiliItems;
-                list = RemoveAvarez(list);
-                list = RemoveDiscount(list);
-                list = RemoveKeraye(list);
-                list = RemoveTax(list);
+                if (HasAvarez(index)) list = RemoveAvarez(list);
+                if (HasDiscount(index)) list = RemoveDiscount(list);
+                if (HasKeraye(index)) list = RemoveKeraye(list);
+                if (HasTax(index)) list = RemoveTax(list);
 
 
                 if (position == 0)

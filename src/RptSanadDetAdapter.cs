@@ -273,12 +273,12 @@ namespace IXRIVAN
             try
             {
                 var list = items[index].TafsiliItems;
-                // The plain item count is the list with all four footer kinds removed, so
-                // positions 1..list.Count are item lines.
-                list = RemoveAvarez(list);
-                list = RemoveDiscount(list);
-                list = RemoveKeraye(list);
-                list = RemoveTax(list);
+                // The plain item count is the list less the kinds that get a footer (one item of
+                // the kind), so positions 1..list.Count are item lines, as SetFactorBody lists them.
+                if (HasAvarez(index)) list = RemoveAvarez(list);
+                if (HasDiscount(index)) list = RemoveDiscount(list);
+                if (HasKeraye(index)) list = RemoveKeraye(list);
+                if (HasTax(index)) list = RemoveTax(list);
                 if (position == 0)//factor-header
                 {
                     return 0;

@@ -45,6 +45,11 @@ namespace IXRIVAN.Tests
             screen = App.Do("wait 1");
             Assert.Contains("RPT_SanadDet_Summery_Debit_TextView_Price TextView \"1,750,000\"", screen);
             Assert.Contains("RPT_SanadDet_Summery_Count_TextView_Sum TextView \"2\"", screen);
+
+            // Two duty lines of one invoice get no single duty footer, so both stay as lines.
+            screen = App.Do("start IXRIVAN.Activities.RptSanadDetActivity CustomerID=3 HesabType=1", "row gardeshRecycler 0");
+            Assert.Contains("sfiFactorAghlamTxtSum TextView \"30,000\"", screen);
+            Assert.Contains("sfiFactorAghlamTxtSum TextView \"20,000\"", screen);
         }
     }
 }
