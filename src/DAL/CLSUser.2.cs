@@ -209,31 +209,6 @@ namespace IXRIVAN.DAL
             return value == null ? null : value.Replace("'", "''");
         }
 
-        /// <summary>
-        /// PBKDF2 of the password with the salt of stored ("salt:hash" in base64), or with a new
-        /// random salt when it holds none.
-        /// </summary>
-        private static string HashPass(string pass, string stored)
-        {
-            byte[] salt = null;
-            try
-            {
-                salt = Convert.FromBase64String(stored.Substring(0, stored.IndexOf(':')));
-            }
-            catch (Exception)
-            {
-                // None stored, or a password stored before hashing: it matches nothing.
-            }
-            if (salt == null || salt.Length < 8)
-            {
-                salt = new byte[16];
-                using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
-                    rng.GetBytes(salt);
-            }
-            using (var kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(pass ?? "", salt, 10000))
-                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
-        }
-
         private void LoadData(String Code, string Pass)
         {
             // The password is stored salted and hashed, so it is checked here, not in the query.
@@ -246,7 +221,7 @@ namespace IXRIVAN.DAL
             for (int i = 0; records != null && i < records.Count; i++)
             {
                 LoadData(records, i);
-                if (HashPass(Pass, this.Pass) == this.Pass)
+                if (ClsUser.HashPass(Pass, this.Pass) == this.Pass)
                     break;
                 _ID = 0;
             }
@@ -335,7 +310,7 @@ namespace IXRIVAN.DAL
                   "values" +
                   "('" + this.ID.ToString() + "'," +
                   "'" + EscapeSql(this.Name) + "'," +
-                  "'" + HashPass(this.Pass, null) + "'," +
+                  "'" + ClsUser.HashPass(this.Pass, null) + "'," +
                   "'" + EscapeSql(this.Description) + "'," +
                   "'" + this.Statuse.ToString() + "'," +
                   "'" + this.DepotID.ToString() + "'," +

@@ -152,7 +152,7 @@ namespace IXRIVAN.DAL
 		/// PBKDF2 of the password with the salt of <paramref name="stored"/> ("salt:hash" in
 		/// base64), or with a new random salt when it holds none.
 		/// </summary>
-		private static string HashPass(string pass, string stored)
+		internal static string HashPass(string pass, string stored)
 		{
 			byte[] salt = null;
 			try
