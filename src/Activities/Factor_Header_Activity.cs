@@ -297,11 +297,7 @@ namespace IXRIVAN.Activities
                 ClsPishFactor CLS = Factor;
                 CLS.Discount = Discount;
 
-                Factor = CLS;
-                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
-                ClsPishFactor current = Factor;
-                current.Id = CLS.Id;
-                Factor = current;
+                await AutoSave(CLS);
 
                 await RefreshForm();
             }
@@ -398,19 +394,25 @@ namespace IXRIVAN.Activities
                 UpdateBeforeAfter();
 
 
-                // Written back before the save is awaited; afterwards only the Id that the save
-                // gives is taken into the newer copy, so a change made meanwhile is kept.
-                Factor = CLS;
-                if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
-                ClsPishFactor current = Factor;
-                current.Id = CLS.Id;
-                Factor = current;
+                await AutoSave(CLS);
             }
             catch (Exception ex)
             {
                 Loger.StartLog(ex);
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
+        }
+        /// <summary>
+        /// Writes the copy back before a draft's save is awaited; afterwards only the Id that the
+        /// save gives is taken into the newer copy, so a change made meanwhile is kept.
+        /// </summary>
+        private async Task AutoSave(ClsPishFactor CLS)
+        {
+            Factor = CLS;
+            if (CLS.IsTemp == true) { await CLS.AutoSaveOnThread(); }
+            ClsPishFactor current = Factor;
+            current.Id = CLS.Id;
+            Factor = current;
         }
         private async void btn_factor_save_Click(object sender, EventArgs ea)
         {

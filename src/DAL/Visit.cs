@@ -5,6 +5,7 @@ using Android.Widget;
 using Firebase.Crash;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -283,9 +284,9 @@ namespace IXRIVAN.DAL
             // Dates use "yyyy-MM-dd H:mm", for example 2019-03-05 9:07, regardless of the device
             // culture.
             if (StartDate > initial && EndDate > initial)
-                qry = "UPDATE [Visit] Set [ST]='" + (int)Status + "' ,[StartDate]='" + StartDate.ToString("yyyy-MM-dd H:mm", System.Globalization.CultureInfo.InvariantCulture) + "' ,[EndDate]='" + EndDate.ToString("yyyy-MM-dd H:mm", System.Globalization.CultureInfo.InvariantCulture) + "' where [ID]='" + Id + "'";
+                qry = "UPDATE [Visit] Set [ST]='" + (int)Status + "' ,[StartDate]='" + StartDate.ToString("yyyy-MM-dd H:mm", CultureInfo.InvariantCulture) + "' ,[EndDate]='" + EndDate.ToString("yyyy-MM-dd H:mm", CultureInfo.InvariantCulture) + "' where [ID]='" + Id + "'";
             else if (StartDate > initial)
-                qry = "UPDATE [Visit] Set [ST]='" + (int)Status + "' ,[StartDate]='" + StartDate.ToString("yyyy-MM-dd H:mm", System.Globalization.CultureInfo.InvariantCulture) + "' where [ID]='" + Id + "'";
+                qry = "UPDATE [Visit] Set [ST]='" + (int)Status + "' ,[StartDate]='" + StartDate.ToString("yyyy-MM-dd H:mm", CultureInfo.InvariantCulture) + "' where [ID]='" + Id + "'";
             else
                 return;
             script.Script = qry;

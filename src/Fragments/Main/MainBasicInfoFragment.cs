@@ -58,11 +58,6 @@ namespace IXRIVAN.Fragments.Main
         FrameLayout costDivider;
         FrameLayout withdrawDivider;
 
-        public override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
-        }
-
         /// <summary>
         /// The static Cache events would otherwise keep this fragment and its views alive and let
         /// handlers write to views that are gone. Removing a handler that was never added, as with
